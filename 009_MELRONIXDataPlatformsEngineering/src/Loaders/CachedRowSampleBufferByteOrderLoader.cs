@@ -1,0 +1,42 @@
+using System;
+using System.Collections.Generic;
+using MELRONIX.DataPlatforms.Contracts.Specification.Entities;
+using MELRONIX.DataPlatforms.EngineeringConversion.Core.Abstractions;
+
+namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Loaders
+{
+    /// <summary>
+    /// Caches byte order per controller and buffer address range, asking the wrapped loader only on
+    /// the first request for each range.
+    /// </summary>
+    internal sealed class CachedRowSampleBufferByteOrderLoader : IRowSampleBufferByteOrderLoader
+    {
+        private readonly IRowSampleBufferByteOrderLoader bufferByteOrderLoader;
+        private readonly Dictionary<Tuple<byte, uint, uint>, ByteOrder> cachedInfo = new Dictionary<Tuple<byte, uint, uint>, ByteOrder>();
+
+        public CachedRowSampleBufferByteOrderLoader(IRowSampleBufferByteOrderLoader bufferByteOrderLoader)
+        {
+            this.bufferByteOrderLoader = bufferByteOrderLoader;
+        }
+
+        public ByteOrder GetSampleBufferByteOrder(string sessionKey, byte controllerId, uint bufferStartAddress, uint bufferEndAddress)
+        {
+            // The session key is not part of the cache key, so the first result for a controller
+            // and range is returned for every later session.
+            var tuple = Tuple.Create(controllerId, bufferStartAddress, bufferEndAddress);
+
+            if (this.cachedInfo.TryGetValue(tuple, out var value))
+            {
+                return value;
+            }
+
+            var result = this.bufferByteOrderLoader.GetSampleBufferByteOrder(sessionKey, controllerId, bufferStartAddress, bufferEndAddress);
+
+            // Add would throw on a duplicate key; the dictionary is not synchronized, so
+            // concurrent first lookups of one range can collide here.
+            this.cachedInfo.Add(tuple, result);
+
+            return result;
+        }
+    }
+}

@@ -1,0 +1,28 @@
+using MELRONIX.DataPlatforms.StarProcessor.Core.Models.Common;
+
+namespace MELRONIX.DataPlatforms.StarProcessor.Core.Serialisers.Common
+{
+    /// <summary>
+    /// Wraps a function identifier in a class header of schema 1; other schemas throw.
+    /// </summary>
+    internal class ValueFuncSerialiser : IValueFuncSerialiser
+    {
+        private readonly IFuncIdentSerialiser funcIndentSerialiser;
+        private const ushort ValuefuncSchema1 = 1;
+
+        public ValueFuncSerialiser(IFuncIdentSerialiser funcIndentSerialiser)
+        {
+            this.funcIndentSerialiser = funcIndentSerialiser;
+        }
+
+        public FuncIdent Deserialize(StarBinaryReader reader, MfcClassReader mfcClassReader)
+        {
+            MfcClass packageClass = mfcClassReader.DeserializeClass(reader);
+            if (packageClass.Schema == ValuefuncSchema1)
+            {
+                return funcIndentSerialiser.Deserialise(reader);
+            }
+            throw new NotImplementedException($"Handling of type value {nameof(FuncIdent)} version {packageClass.Schema} is not implemented.");
+        }
+    }
+}

@@ -1,0 +1,66 @@
+using MELRONIX.DataPlatforms.StarProcessor.Ecu.Extensions;
+using MELRONIX.DataPlatforms.StarProcessor.Ecu.Models;
+
+namespace MELRONIX.DataPlatforms.StarProcessor.Ecu.Storage
+{
+    /// <summary>
+    /// Per controller, entries are kept in a SortedList keyed by start address. Ascending key order
+    /// lets a lookup stop at the first start address past the requested end.
+    /// </summary>
+    internal class BufferByteOrderStorage : IBufferByteOrderStorage
+    {
+        private readonly Dictionary<byte, SortedList<uint, List<BufferByteOrder>>> controllerIdAddress = new Dictionary<byte, SortedList<uint, List<BufferByteOrder>>>();
+
+        public void AddRange(ICollection<BufferByteOrder> bufferByteOrders)
+        {
+            foreach (var byteBufferByteOrderGrouped in bufferByteOrders.GroupBy(x => x.ControllerId))
+            {
+                var byteKey = byteBufferByteOrderGrouped.Key;
+                var bufferByteOrderDoubleGroup = byteBufferByteOrderGrouped.ToList();
+
+                if (!controllerIdAddress.TryGetValue(byteKey, out var addressBufferByteOrderDic))
+                {
+                    addressBufferByteOrderDic = new SortedList<uint, List<BufferByteOrder>>();
+                    controllerIdAddress[byteKey] = addressBufferByteOrderDic;
+                }
+
+                // Entries with the same controller and start address share one list, which is
+                // extended in place.
+                foreach (var uIntBufferByteOrderGrouped in bufferByteOrderDoubleGroup.GroupBy(x => x.StartAddress))
+                {
+                    var uIntKey = uIntBufferByteOrderGrouped.Key;
+                    var bufferByteOrders2 = uIntBufferByteOrderGrouped.ToList();
+
+                    if (!addressBufferByteOrderDic.TryGetValue(uIntKey, out var bufferByteOrders3))
+                    {
+                        bufferByteOrders3 = new List<BufferByteOrder>();
+                        addressBufferByteOrderDic[uIntKey] = bufferByteOrders3;
+                    }
+
+                    // Except yields distinct elements, so repeats within this batch and entries
+                    // already stored are both skipped.
+                    var missing = bufferByteOrders2.Except(bufferByteOrders3).ToList();
+
+                    bufferByteOrders3.AddRange(missing);
+                }
+            }
+        }
+
+        public IReadOnlyCollection<BufferByteOrder> Get(byte controllerId, uint bufferStartAddress, uint bufferEndAddress)
+        {
+            if (!this.controllerIdAddress.TryGetValue(controllerId, out var bufferDic))
+            {
+                return new BufferByteOrder[] { };
+            }
+
+            var bufferKeys = bufferDic.Keys;
+
+            var inedx = bufferKeys.BinarySearchIndexOf<uint>(bufferEndAddress);
+
+            // TakeWhile ends the scan at the first start address above bufferEndAddress, which the
+            // sorted keys make safe. The Where then also drops entries whose range ends past it.
+            // For example, with end 0x200, an entry spanning 0x1F0 to 0x210 is excluded.
+            return bufferDic.Skip(inedx).TakeWhile(x => x.Key <= bufferEndAddress).SelectMany(x => x.Value).Where(x => x.EndAddress <= bufferEndAddress).ToList();
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace MELRONIX.DataPlatforms.Contracts.Metrics;
+
+public enum ActivityStatus
+{
+    Unset,
+    Ok,
+    Error
+}

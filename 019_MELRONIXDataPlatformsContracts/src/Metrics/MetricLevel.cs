@@ -1,0 +1,9 @@
+namespace MELRONIX.DataPlatforms.Contracts.Metrics;
+
+public enum MetricLevel
+{
+    Basic,
+
+    Detailed,
+
+}

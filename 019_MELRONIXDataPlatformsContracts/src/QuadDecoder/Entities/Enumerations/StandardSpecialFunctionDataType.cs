@@ -1,0 +1,15 @@
+namespace MELRONIX.DataPlatforms.Contracts.QuadDecoder.Entities.Enumerations;
+
+/// <summary>
+///     Defines DORDAVIA's values for standard SF parameter ids
+/// </summary>
+public enum StandardSpecialFunctionDataType
+{
+    /// <summary>
+    /// Id 0 is not defined.
+    /// </summary>
+    Event = 0b0001,
+    Tune = 0b0010,
+    PgvId = 0b0011,
+    Logging = 0b0100
+}

@@ -1,0 +1,10 @@
+namespace MELRONIX.DataPlatforms.Functions.Services.SECU;
+
+/// <summary>
+/// Sets the order in which the bytes of a masked value are read.
+/// </summary>
+public enum ByteOrder
+{
+    BigEndian,
+    LittleEndian,
+}

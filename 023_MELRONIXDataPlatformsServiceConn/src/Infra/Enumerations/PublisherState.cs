@@ -1,0 +1,10 @@
+namespace MELRONIX.DataPlatforms.ServiceConnectors.Abstractions.Infra.Enumerations;
+
+public enum PublisherState
+{
+    None = 0,
+    Initiated = 1,
+    Started = 2,
+    Stopped = 3,
+    Paused = 4
+}
