@@ -10,7 +10,7 @@ namespace MELRONIX.DataPlatforms.Contracts.Base
     /// </summary>
     [ExcludeFromCodeCoverage]
     [MessagePackObject]
-    public class DataBuffer : ISessionBoundData
+    public class DataBuffer : ISessionBoundData, IDisposable
     {
         private bool disposed;
         /// <summary>

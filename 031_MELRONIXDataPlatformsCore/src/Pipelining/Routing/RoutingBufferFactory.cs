@@ -24,8 +24,7 @@ namespace MELRONIX.DataPlatforms.Core.Pipelining.Routing
             // unbounded one.
             if (bufferLength > 0)
             {
-                var options = new BoundingOptions(bufferLength);
-                var buffer = new BoundedAutoStartBuffer<T>(logger, bufferName, new BufferMetricUpdater(bufferName), null, options);
+                var buffer = new ChannelBoundedAutoStartBuffer<T>(logger, bufferName, bufferLength, new BufferMetricUpdater(bufferName));
                 return buffer;
             }
             else

@@ -1,0 +1,6 @@
+namespace MELRONIX.DataPlatforms.Abstractions;
+
+public interface IHandler<in T>
+{
+    void Handle(T obj);
+}

@@ -1,0 +1,8 @@
+namespace MELRONIX.DataPlatforms.Abstractions.Services;
+
+public interface ICancellationTokenProvider
+{
+    CancellationToken Provide();
+
+    void Cancel();
+}

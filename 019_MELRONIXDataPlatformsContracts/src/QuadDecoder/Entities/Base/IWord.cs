@@ -1,0 +1,5 @@
+namespace MELRONIX.DataPlatforms.Contracts.QuadDecoder.Entities.Base;
+
+public interface IWord : IDisposable
+{
+}
