@@ -48,72 +48,72 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Converters
             {
                 // None and the zero band closed loop codes all give 0. Callers cannot tell these
                 // apart from the result alone.
-                case FrequencyCode.None:
+                case FrequencyCode.Off:
                     return 0;
-                case FrequencyCode.ZeroBandClosedLoop1Hz:
+                case FrequencyCode.OffSub1:
                     return 0;
-                case FrequencyCode.ZeroBandClosedLoop200Hz:
+                case FrequencyCode.Spare1:
                     return 0;
-                case FrequencyCode.ZeroBandClosedLoop500Hz:
+                case FrequencyCode.Spare2:
                     return 0;
-                case FrequencyCode.Hz1:
+                case FrequencyCode.OneHz:
                     return Hz1;
-                case FrequencyCode.Hz2:
+                case FrequencyCode.TwoHz:
                     return Hz2;
-                case FrequencyCode.Hz5:
+                case FrequencyCode.FiveHz:
                     return Hz5;
-                case FrequencyCode.Hz10:
+                case FrequencyCode.TenHz:
                     return Hz10;
                 // Each zero band open loop code shares the interval of the plain code with the
-                // same rate; for example ZeroBandOpenLoop10Hz gives 100,000,000 ns, the same as
-                // Hz10.
-                case FrequencyCode.ZeroBandOpenLoop10Hz:
+                // same rate; for example TenHzSub1 gives 100,000,000 ns, the same as
+                // TenHz.
+                case FrequencyCode.TenHzSub1:
                     return Hz10;
-                case FrequencyCode.Hz20:
+                case FrequencyCode.TwentyHz:
                     return Hz20;
-                case FrequencyCode.ZeroBandOpenLoop20Hz:
+                case FrequencyCode.TwentyHzSub1:
                     return Hz20;
-                case FrequencyCode.Hz50:
+                case FrequencyCode.FiftyHz:
                     return Hz50;
-                case FrequencyCode.ZeroBandOpenLoop50Hz:
+                case FrequencyCode.FiftyHzSub1:
                     return Hz50;
-                case FrequencyCode.Hz100:
+                case FrequencyCode.OneHundredHz:
                     return Hz100;
-                case FrequencyCode.ZeroBandOpenLoop100Hz:
+                case FrequencyCode.OneHundredHzSub1:
                     return Hz100;
-                case FrequencyCode.Hz200:
+                case FrequencyCode.TwoHundredHz:
                     return Hz200;
-                case FrequencyCode.ZeroBandOpenLoop200Hz:
+                case FrequencyCode.TwoHundredHzSub1:
                     return Hz200;
-                case FrequencyCode.Hz500:
+                case FrequencyCode.FiveHundredHz:
                     return Hz500;
-                case FrequencyCode.ZeroBandOpenLoop500Hz:
+                case FrequencyCode.FiveHundredHzSub1:
                     return Hz500;
-                case FrequencyCode.Hz1K:
+                case FrequencyCode.OneThousandHz:
                     return Hz1K;
-                case FrequencyCode.ZeroBandOpenLoop1KHz:
+                case FrequencyCode.OneThousandHzSub1:
                     return Hz1K;
-                case FrequencyCode.Hz2K:
+                case FrequencyCode.TwoThousandHz:
                     return Hz2K;
-                case FrequencyCode.ZeroBandOpenLoop2KHz:
+                case FrequencyCode.TwoThousandHzSub1:
                     return Hz2K;
-                case FrequencyCode.Hz5K:
+                case FrequencyCode.FiveThousandHz:
                     return Hz5K;
-                case FrequencyCode.ZeroBandOpenLoop5KHz:
+                case FrequencyCode.FiveThousandHzSub1:
                     return Hz5K;
-                case FrequencyCode.Hz10K:
+                case FrequencyCode.TenThousandHz:
                     return Hz10K;
-                case FrequencyCode.ZeroBandOpenLoop10KHz:
+                case FrequencyCode.TenThousandHzSub1:
                     return Hz10K;
-                case FrequencyCode.Hz20K:
+                case FrequencyCode.TwentyThousandHzSub1:
                     return Hz20K;
-                case FrequencyCode.Hz50K:
+                case FrequencyCode.FiftyThousandHzSub1:
                     return Hz50K;
-                case FrequencyCode.Hz100K:
+                case FrequencyCode.OneHundredThousandHzSub1:
                     return Hz100K;
-                case FrequencyCode.Hz200K:
+                case FrequencyCode.TwoHundredThousandHzSub1:
                     return Hz200K;
-                case FrequencyCode.Hz500K:
+                case FrequencyCode.FourHundredThousandHzSub1:
                     return Hz500K;
                 // Any code not listed here throws, including unknown numeric values cast to the
                 // enum.

@@ -28,7 +28,7 @@ internal sealed class MessageBlocksFactory : IMessageBlocksFactory
     {
         switch (options.PacketSizeType)
         {
-            case PacketSizeType.Half:
+            case PacketSizeType.SixteenWordPacket:
             {
                 // Half packets are 16 words each. For example, 48 words give 3 blocks. Any count
                 // that is not a multiple of 16 leaves a partial last group that does not fit the
@@ -47,7 +47,7 @@ internal sealed class MessageBlocksFactory : IMessageBlocksFactory
             }
             // A full packet becomes one block that holds every word, with its type read from word
             // 0. An empty body throws here.
-            case PacketSizeType.Full:
+            case PacketSizeType.SixtyFourWordPacket:
                 return [
                     new MessageBlock(options.PacketSizeType,
                         this.packetTypeParser.Parse(options.QuadBodyInfo.Words[0]),

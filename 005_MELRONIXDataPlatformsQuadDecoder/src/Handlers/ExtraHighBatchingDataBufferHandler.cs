@@ -56,21 +56,21 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Handlers
                     {
                         switch (buffer.RecordDataType)
                         {
-                            case RecordDataType.TEL:
-                            case RecordDataType.TI:
-                            case RecordDataType.DAEP:
+                            case RecordDataType.EndOfSession:
+                            case RecordDataType.StartOfSession:
+                            case RecordDataType.CoverageCursor:
                                 // A marker takes the next counter value, so its id follows the
                                 // blocks before it.
                                 messageBlockCounter++;
                                 switch (buffer.RecordDataType)
                                 {
-                                    case RecordDataType.TEL:
-                                        // TEL marks the end of the session and resets the counter,
+                                    case RecordDataType.EndOfSession:
+                                        // EndOfSession marks the end of the session and resets the counter,
                                         // so the next session starts numbering from 1.
-                                        messageBlockInfoHandler.Handle(new IMessageBlockInfo[] { new EndOfSessionBlockInfo(dataSource, sessionKey, buffer.PackageId, messageBlockCounter) });
+                                        messageBlockInfoHandler.Handle(new IMessageBlockInfo[] { new EndOfSessionBlockInfo(dataSource, sessionKey, buffer.PackageId, messageBlockCounter, buffer.OffloadData) });
                                         messageBlockCounter = 0;
                                         break;
-                                    case RecordDataType.DAEP:
+                                    case RecordDataType.CoverageCursor:
                                         try
                                         {
                                             // The first 8 bytes of the buffer are read as the
@@ -86,9 +86,9 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Handlers
                                             break;
                                         }
                                     default:
-                                        // The remaining marker type, TI, starts a session without
+                                        // The remaining marker type, StartOfSession, starts a session without
                                         // resetting the counter.
-                                        messageBlockInfoHandler.Handle(new IMessageBlockInfo[] { new StartOfSessionBlockInfo(dataSource, sessionKey, buffer.PackageId, messageBlockCounter, buffer.TimestampEpoch.Offset) });
+                                        messageBlockInfoHandler.Handle(new IMessageBlockInfo[] { new StartOfSessionBlockInfo(dataSource, sessionKey, buffer.PackageId, messageBlockCounter, buffer.TimestampEpoch.Offset, buffer.OffloadData) });
                                         break;
                                 }
                                 // Marker buffers skip the metrics and the batch list.

@@ -67,7 +67,7 @@ internal sealed class HighBatchingDataBufferHandler : IDataBufferHandler
                             var eosMessageBlockInfo = new EndOfSessionBlockInfo(quadSource,
                                 sessionKey,
                                 dataBuffer.PackageId,
-                                messageBlockCounter);
+                                messageBlockCounter, dataBuffer.OffloadData);
                             messageBlockInfoHandler.Handle([ eosMessageBlockInfo ]);
                             // Reset only after the end marker is handed on, so that marker carries
                             // the last number of the session.
@@ -99,7 +99,7 @@ internal sealed class HighBatchingDataBufferHandler : IDataBufferHandler
                             sessionKey,
                             dataBuffer.PackageId,
                             messageBlockCounter,
-                            dataBuffer.TimestampEpoch.Offset);
+                            dataBuffer.TimestampEpoch.Offset, dataBuffer.OffloadData);
                         messageBlockInfoHandler.Handle([ messageBlockInfo ]);
                         continue;
                     }

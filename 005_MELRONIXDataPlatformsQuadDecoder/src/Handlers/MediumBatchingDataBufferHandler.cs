@@ -63,7 +63,7 @@ internal sealed class MediumBatchingDataBufferHandler : IDataBufferHandler
                             var eosMessageBlockInfo = new EndOfSessionBlockInfo(quadSource,
                                 sessionKey,
                                 dataBuffer.PackageId,
-                                messageBlockCounter);
+                                messageBlockCounter, dataBuffer.OffloadData);
                             messageBlockInfoHandler.Handle([ eosMessageBlockInfo ]);
                             // Reset comes after the end marker is handed on, so the marker keeps
                             // the session's last number.
@@ -95,7 +95,7 @@ internal sealed class MediumBatchingDataBufferHandler : IDataBufferHandler
                             sessionKey,
                             dataBuffer.PackageId,
                             messageBlockCounter,
-                            dataBuffer.TimestampEpoch.Offset);
+                            dataBuffer.TimestampEpoch.Offset, dataBuffer.OffloadData);
                         messageBlockInfoHandler.Handle([ messageBlockInfo ]);
                         continue;
                     }

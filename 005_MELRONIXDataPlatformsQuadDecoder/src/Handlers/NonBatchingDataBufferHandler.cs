@@ -61,7 +61,7 @@ internal sealed class NonBatchingDataBufferHandler : IDataBufferHandler
                             var eosMessageBlockInfo = new EndOfSessionBlockInfo(quadSource,
                                 sessionKey,
                                 dataBuffer.PackageId,
-                                messageBlockCounter);
+                                messageBlockCounter, dataBuffer.OffloadData);
                             messageBlockInfoHandler.Handle([ eosMessageBlockInfo ]);
                             // Reset after the end marker is handed on, so the marker keeps the
                             // last number.
@@ -93,7 +93,7 @@ internal sealed class NonBatchingDataBufferHandler : IDataBufferHandler
                             sessionKey,
                             dataBuffer.PackageId,
                             messageBlockCounter,
-                            dataBuffer.TimestampEpoch.Offset);
+                            dataBuffer.TimestampEpoch.Offset, dataBuffer.OffloadData);
                         messageBlockInfoHandler.Handle([ messageBlockInfo ]);
                         continue;
                     }

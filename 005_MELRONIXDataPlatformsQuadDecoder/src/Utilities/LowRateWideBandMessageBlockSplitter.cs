@@ -14,7 +14,7 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Utilities
         {
             // Only a 16-word block has two 8-word halves to split; any other size is rejected
             // rather than split unevenly.
-            if (parentMessageBlock.PacketSizeType != PacketSizeType.Packet16Word)
+            if (parentMessageBlock.PacketSizeType != PacketSizeType.SixteenWordPacket)
             {
                 throw new BusinessException("Only 16-words packets can be split");
             }

@@ -53,7 +53,7 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Parsers.Quads
                     // Row data needs the 64-word layout, so a row header inside a 16-word packet
                     // is rejected before any offsets are read.
                     if (headerInfo.BlockFormatInfo.TelemetryPacketType == TelemetryPacketType.Row &&
-                        input.PacketSizeType == PacketSizeType.Packet16Word)
+                        input.PacketSizeType == PacketSizeType.SixteenWordPacket)
                     {
                         throw new InvalidDataException(
                             $"Invalid packet type - only 64 word packets can contain row data. Unable to process quad ID: 0x{auxDataInfo.QuadIdentifier.Value:X}");
@@ -80,7 +80,7 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Parsers.Quads
                                 dataSource,
                                 sessionKey,
                                 dataBufferId,
-                                messageId);
+                                messageId, false);
                         case RowPacketHeaderInfo rowPacketHeaderInfo:
                             // Row packets carry a two-word parameter address in words 4 and 5, so
                             // their data starts at word 6.
@@ -94,7 +94,7 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Parsers.Quads
                                 dataSource,
                                 sessionKey,
                                 dataBufferId,
-                                messageId);
+                                messageId, false);
 
                         case LowRatePacketHeaderInfo lowRatePacketHeaderInfo:
                             // A low-rate block packs two 8-word halves. The second half has its
@@ -114,7 +114,7 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Parsers.Quads
                                 dataSource,
                                 sessionKey,
                                 dataBufferId,
-                                messageId);
+                                messageId, false);
                         case SynchroPacketHeaderInfo synchroPacketHeaderInfo:
                             return new SynchroTelemetryPacketInfo(synchroPacketHeaderInfo,
                                 new DataWords(arrayFunctions.Skip(input.Content, 4)),
@@ -123,7 +123,7 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Parsers.Quads
                                 dataSource,
                                 sessionKey,
                                 dataBufferId,
-                                messageId);
+                                messageId, false);
                         case CanPacketHeaderInfo canPacketHeaderInfo:
                             // CAN packets keep the whole content, header words included, as data.
                             return new CanTelemetryPacketInfo(canPacketHeaderInfo,
@@ -133,7 +133,7 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Parsers.Quads
                                 dataSource,
                                 sessionKey,
                                 dataBufferId,
-                                messageId);
+                                messageId, false);
                     }
 
                     // This is reached when the telemetry header parser returns a header type that
@@ -142,7 +142,7 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Parsers.Quads
                 case PacketType.SpecialFunction:
                     return this.specialFunctionPacketInfoParser.Parse(input, auxDataInfo, dataSource, sessionKey, dataBufferId, messageId);
                 case PacketType.Stats:
-                    return new StatsPacketInfo(lapInfoParser.Parse(input), configInfoParser.Parse(input), auxDataInfo, dataSource, sessionKey, dataBufferId, messageId);
+                    return new StatsPacketInfo(lapInfoParser.Parse(input), configInfoParser.Parse(input), auxDataInfo, dataSource, sessionKey, dataBufferId, messageId, false);
             }
 
             throw new BusinessException($"Invalid Packet type. type: {(int)input.PacketType}");

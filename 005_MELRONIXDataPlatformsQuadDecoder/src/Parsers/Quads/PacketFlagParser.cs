@@ -11,10 +11,10 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Parsers.Quads
             // Bit 0 selects the size, with 1 meaning 64 words and 0 meaning 16 words.
             var packetSizeBit = packetFlagsWord.Value & 1;
 
-            var packetSizeType = Contracts.QuadDecoder.Entities.Enumerations.PacketSizeType.Packet16Word;
+            var packetSizeType = Contracts.QuadDecoder.Entities.Enumerations.PacketSizeType.SixteenWordPacket;
             if (packetSizeBit == 1)
             {
-                packetSizeType = Contracts.QuadDecoder.Entities.Enumerations.PacketSizeType.Packet64Word;
+                packetSizeType = Contracts.QuadDecoder.Entities.Enumerations.PacketSizeType.SixtyFourWordPacket;
             }
 
             // Bit 1 set means the packet is logged. The second constructor argument receives the

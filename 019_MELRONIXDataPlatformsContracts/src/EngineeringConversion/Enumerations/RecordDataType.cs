@@ -16,6 +16,10 @@ public enum RecordDataType
     RetranQuadEx = 4,
     RecordEvent = 5,
     Serialised = 6,
+    /// <summary>
+    /// Buffers of this type are skipped by the quad decoder (005) without an error.
+    /// </summary>
+    Ampex = 7,
     OldRecordEvent = 17,
     OldSerialised = 33,
     EndOfSession = -1, /* EndOfSessionDataBuffer buffer */

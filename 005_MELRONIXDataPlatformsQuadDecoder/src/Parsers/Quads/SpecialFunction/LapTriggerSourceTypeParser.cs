@@ -11,11 +11,11 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Parsers.Quads.SpecialFunction
     {
         /// <summary>
         /// Any value between the lowest and highest enum value is cast, even when it falls in a gap
-        /// between defined members. Values outside that range map to Unknown.
+        /// between defined members. Values outside that range map to Default.
         /// </summary>
         public LapTriggerSourceType Parse(Word input)
         {
-            return IsInRange(input.Value) ? (LapTriggerSourceType)input.Value : LapTriggerSourceType.Unknown;
+            return IsInRange(input.Value) ? (LapTriggerSourceType)input.Value : LapTriggerSourceType.Default;
         }
 
         private static bool IsInRange(ushort value)

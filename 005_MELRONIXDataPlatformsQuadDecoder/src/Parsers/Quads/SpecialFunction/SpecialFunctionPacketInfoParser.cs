@@ -30,7 +30,7 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Parsers.Quads.SpecialFunction
         {
             if (messageBlock.PacketSizeType == PacketSizeType.Empty)
             {
-                return new EmptySpecialFunctionPacketInfo(auxDataInfo, dataSource, sessionKey, dataBufferId, messageId);
+                return new EmptySpecialFunctionPacketInfo(auxDataInfo, dataSource, sessionKey, dataBufferId, messageId, false);
             }
 
             //Special function data type(content[15] lo byte ).
@@ -39,17 +39,17 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Parsers.Quads.SpecialFunction
             {
                 case StandardSpecialFunctionDataType.Event:
                     var (webEvent, gripEvent) = eventInfoParser.Parse(messageBlock.Content);
-                    return new EventSpecialFunctionPacketInfo(webEvent, gripEvent, auxDataInfo, dataSource, sessionKey, dataBufferId, messageId);
+                    return new EventSpecialFunctionPacketInfo(webEvent, gripEvent, auxDataInfo, dataSource, sessionKey, dataBufferId, messageId, false);
                 // Lap data is reported as an empty special function packet here. It is not sent to
                 // a lap parser.
                 case StandardSpecialFunctionDataType.Lap:
-                    return new EmptySpecialFunctionPacketInfo(auxDataInfo, dataSource, sessionKey, dataBufferId, messageId);
+                    return new EmptySpecialFunctionPacketInfo(auxDataInfo, dataSource, sessionKey, dataBufferId, messageId, false);
                 case StandardSpecialFunctionDataType.PgvId:
                     // The checksum is built from 8 content words starting at index 1, and words 9
                     // and 10 are passed as their raw values.
-                    return new PgvIdSpecialSpecialFunctionPacketInfo(messageBlock.Content[9].Value, messageBlock.Content[10].Value, pgvChecksumParser.Parse(arrayFunctions.SkipTake(messageBlock.Content, 1, 8)), auxDataInfo, dataSource, sessionKey, dataBufferId, messageId);
+                    return new PgvIdSpecialSpecialFunctionPacketInfo(messageBlock.Content[9].Value, messageBlock.Content[10].Value, pgvChecksumParser.Parse(arrayFunctions.SkipTake(messageBlock.Content, 1, 8)), auxDataInfo, dataSource, sessionKey, dataBufferId, messageId, false);
                 case StandardSpecialFunctionDataType.Empty:
-                    return new EmptySpecialFunctionPacketInfo(auxDataInfo, dataSource, sessionKey, dataBufferId, messageId);
+                    return new EmptySpecialFunctionPacketInfo(auxDataInfo, dataSource, sessionKey, dataBufferId, messageId, false);
                 // Data types not handled above throw a BusinessException.
                 default:
                     throw new BusinessException($"Invalid standard special function data type. Type {specialFunctionDataType}");

@@ -34,7 +34,7 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Parsers.Quads.Telemetry
             }
 
             // The controller ID is the high byte.
-            return new ControllerIdAndRegionSizeInfo(controllerId: (byte)((input.Value & 65280) >> 8), regionSize: new RegionSizeInfo(verificationByte, rowRegionSizeInUnits));
+            return new ControllerIdAndRegionSizeInfo(controllerId: (byte)((input.Value & 65280) >> 8), regionSizeInfo: new RegionSizeInfo(verificationByte, rowRegionSizeInUnits));
         }
     }
 }

@@ -17,7 +17,7 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Parsers.Quads.Telemetry
         public SynchroBlockIdInfo Parse(Word input)
         {
             // The flag is true when any of the low four bits of the word is set.
-            return new SynchroBlockIdInfo(this.paramIdParser.Parse(input), (input.LoByte & 15) != 0);
+            return new SynchroBlockIdInfo(this.paramIdParser.Parse(input), (input.Value & 15) != 0);
         }
     }
 }

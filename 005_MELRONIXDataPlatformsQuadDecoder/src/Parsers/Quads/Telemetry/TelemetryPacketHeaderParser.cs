@@ -38,23 +38,23 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Parsers.Quads.Telemetry
 
             switch (blockFormatInfo.TelemetryPacketType)
             {
-                case TelemetryPacketType.Tg7:
-                case TelemetryPacketType.Tg7V2:
-                case TelemetryPacketType.Full:
-                case TelemetryPacketType.FullV2:
-                case TelemetryPacketType.DualTg7:
-                case TelemetryPacketType.DualTg21:
+                case TelemetryPacketType.TwelveWordWideBand:
+                case TelemetryPacketType.TwelveWordWideBandNotFull:
+                case TelemetryPacketType.SixtyWordWideBand:
+                case TelemetryPacketType.SixtyWordWideBandNotFull:
+                case TelemetryPacketType.TwelveWordCompressedWideBand:
+                case TelemetryPacketType.SixtyWordCompressedWideBand:
                     return new PeriodicPacketHeaderInfo(periodicBlockIdParser.Parse(messageBlock.InitialWord, messageBlock.BlockFormatWord, messageBlock.AuxDataInfo), blockFormatInfo, messageBlock.DeltaSequenceB35ToB20Word, messageBlock.DeltaSequenceB19ToB4Word);
-                case TelemetryPacketType.Sync:
-                case TelemetryPacketType.SyncV2:
+                case TelemetryPacketType.TwelveWordSynchro:
+                case TelemetryPacketType.SixtyWordSynchro:
                     return new SynchroPacketHeaderInfo(synchroBlockIdParser.Parse(messageBlock.InitialWord), blockFormatInfo, messageBlock.DeltaSequenceB35ToB20Word, messageBlock.DeltaSequenceB19ToB4Word);
                 case TelemetryPacketType.Row:
                     return new RowPacketHeaderInfo(controllerIdAndRegionSizeInfoParser.Parse(messageBlock.InitialWord), blockFormatInfo, messageBlock.DeltaSequenceB35ToB20Word, messageBlock.DeltaSequenceB19ToB4Word);
-                case TelemetryPacketType.Lowrate:
-                case TelemetryPacketType.LowrateCONFIG:
+                case TelemetryPacketType.FourWordWideBand:
+                case TelemetryPacketType.FourWordWideBandNotFull:
                     return new LowRatePacketHeaderInfo(periodicBlockIdParser.Parse(messageBlock.InitialWord, messageBlock.BlockFormatWord, messageBlock.AuxDataInfo), blockFormatInfo, messageBlock.DeltaSequenceB35ToB20Word, messageBlock.DeltaSequenceB19ToB4Word);
-                case TelemetryPacketType.Can:
-                case TelemetryPacketType.CanV2:
+                case TelemetryPacketType.Can10:
+                case TelemetryPacketType.Can12:
                     return new CanPacketHeaderInfo(blockFormatInfo, messageBlock.DeltaSequenceB35ToB20Word, messageBlock.DeltaSequenceB19ToB4Word);
                 // Packet kinds not listed here still produce a header instead of throwing, so a
                 // new kind is not rejected.

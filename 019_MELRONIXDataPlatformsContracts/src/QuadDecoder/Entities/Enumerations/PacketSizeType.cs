@@ -9,5 +9,9 @@ public enum PacketSizeType
     /// A one-bit field in the packet.
     /// </summary>
     SixteenWordPacket = 0b0,
-    SixtyFourWordPacket = 0b1
+    SixtyFourWordPacket = 0b1,
+    /// <summary>
+    /// Not a value of the bit: a block with no packet behind it (005 answers it with an empty info).
+    /// </summary>
+    Empty = 0b10
 }

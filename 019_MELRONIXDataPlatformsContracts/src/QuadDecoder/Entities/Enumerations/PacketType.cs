@@ -14,5 +14,10 @@ public enum PacketType
     EndOfSession = 0b11,
     StartOfSession = 0b100,
     CoverageCursor = 0b101,
-    OffloadStart = 0b110
+    OffloadStart = 0b110,
+    /// <summary>
+    /// Placeholder types of the blocks of a quad the decoder (005) could not read; never on the wire.
+    /// </summary>
+    Empty = 0b111,
+    Monitoring = 0b1000
 }
