@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics.CodeAnalysis;
 using MELRONIX.DataPlatforms.Functions.Internal.SECU;
 using MELRONIX.DataPlatforms.Functions.Internal.Virtuals;
+using MELRONIX.DataPlatforms.Functions.Internal.Virtuals.Fdl;
 using MELRONIX.DataPlatforms.Functions.Internal.Virtuals.Fdl.Conversion;
 using MELRONIX.DataPlatforms.Functions.Internal.Virtuals.Fdl.PostProcessing;
 using MELRONIX.DataPlatforms.Functions.Internal.Virtuals.CSharp;

@@ -7,4 +7,5 @@ public enum ByteOrder
 {
     BigEndian,
     LittleEndian,
+    NotNecessary,
 }

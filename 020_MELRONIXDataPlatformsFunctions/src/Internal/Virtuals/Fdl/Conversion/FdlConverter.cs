@@ -22,10 +22,10 @@ namespace MELRONIX.DataPlatforms.Functions.Internal.Virtuals.Fdl.Conversion
             Guard.IsNullOrEmpty(rawCode, nameof(rawCode));
             switch (langType)
             {
-                case LanguageType.SFDL:
+                case LanguageType.Sfdl:
                     return this.sfdlCSharpConverter.Convert(rawCode).Code;
                 case LanguageType.CSharp:
-                case LanguageType.FdlScript:
+                case LanguageType.FdlSharpScript:
                     return rawCode;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(langType), langType, null);
