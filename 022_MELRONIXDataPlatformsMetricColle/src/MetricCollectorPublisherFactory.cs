@@ -191,7 +191,8 @@ internal class MetricCollectorPublisherService(
                             new NatsEndpointDetailConfig("metric_collector")),
                     })
             },
-            Array.Empty<ListeningServiceConfig>());
+            Array.Empty<ListeningServiceConfig>(),
+            PublishStrategy.Single);
 
         return config;
     }
@@ -219,7 +220,8 @@ internal class MetricCollectorPublisherService(
                                 1000000))
                     })
             },
-            Array.Empty<ListeningServiceConfig>());
+            Array.Empty<ListeningServiceConfig>(),
+            PublishStrategy.Single);
 
         return config;
     }

@@ -70,7 +70,7 @@ public class ConnectorModule<TData> : IConnectorModule<TData>
     {
         switch (moduleCreationConfig.PublishStrategy)
         {
-            case PublishStrategy.SingleEndpoint:
+            case PublishStrategy.Single:
                 return new SingleEndpointPublishStrategy<TData>(
                     logger,
                     moduleEndpointFactory.CreatePublishEndpoint(logger, publisherServiceConfig.EndPointConfigs),

@@ -22,7 +22,7 @@ namespace MELRONIX.DataPlatforms.ServiceConnectors.NetMqComponent
             return new NetMqEndpoint(logger, endPointConfig as INetEndPointConfig ?? 
                                     throw new BusinessException("NetMQ detail config is invalid"),
                 endPointConfig.DetailConfig as NetMqEndpointDetailConfig ??
-                throw new BusinessException("NetMQ detail config is invalid"), ServiceMode.Consumer);
+                throw new BusinessException("NetMQ detail config is invalid"), ServiceMode.Listener);
         }
 
         public IReadOnlyList<IPublishEndpoint<byte[]>> CreatePublishEndpoint(ILogger logger, IEnumerable<IEndPointConfig> endPointConfigs)

@@ -8,7 +8,7 @@ public interface IListener
 
     /// <summary>
     /// Initiate prepares the listener before Start, as the ListenerState order None, Initiated,
-    /// Started shows.
+    /// Running shows.
     /// </summary>
     void Initiate();
 

@@ -40,7 +40,7 @@ namespace MELRONIX.DataPlatforms.ServiceConnectors.NetMqComponent.Infra
             // while their inner object is null.
             switch (serviceMode)
             {
-                case ServiceMode.Consumer:
+                case ServiceMode.Listener:
                     // The handler is attached before the shared buffer loop starts, so the first
                     // delivered batch already has a listener.
                     consumer = new Consumer(logger, Host, Port, DetailConfig);

@@ -8,7 +8,7 @@ public enum EndpointState
 {
     None = 0,
     Initiated = 1,
-    Started = 2,
+    Running = 2,
     Stopped = 3,
     Paused = 4
 }

@@ -4,7 +4,7 @@ public enum PublisherState
 {
     None = 0,
     Initiated = 1,
-    Started = 2,
+    Running = 2,
     Stopped = 3,
     Paused = 4
 }
