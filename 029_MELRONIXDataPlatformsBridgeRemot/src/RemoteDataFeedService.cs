@@ -11,7 +11,7 @@ namespace MELRONIX.DataPlatforms.Bridge.RemoteDataFeed.Connector;
 /// The <see cref="RemoteDataFeedService"/> class is a concrete implementation of the 
 /// <see cref="IRemoteDataFeedService"/> interface. 
 /// </remarks>
-internal sealed class RemoteDataFeedService : IRemoteDataFeedService
+public sealed class RemoteDataFeedService : IRemoteDataFeedService
 {
     /// <summary>
     /// Null while stopped; Start and Stop use this field to decide whether to act, so it must be

@@ -3,7 +3,7 @@ namespace MELRONIX.DataPlatforms.Bridge.RemoteDataFeed.Connector.Configs;
 /// <summary>
 /// Represents the configuration settings for the RemoteDataFeed.
 /// </summary>
-internal sealed class RemoteDataFeedConfig
+public sealed class RemoteDataFeedConfig
 {
     /// <summary>
     /// Initializes a new instance of the <see cref="RemoteDataFeedConfig"/> class.
