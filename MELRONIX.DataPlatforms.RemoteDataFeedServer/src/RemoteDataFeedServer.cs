@@ -3,6 +3,7 @@ using Grpc.Core;
 using MELRONIX.DataPlatforms.RemoteDataFeed;
 using MELRONIX.DataPlatforms.RemoteDataFeedServer.Events;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Server.Kestrel.Core;
 using Microsoft.Extensions.DependencyInjection;
 

@@ -27,8 +27,8 @@ public class RemoteDataFeedServiceTests
         public void OnSessionStarted(SessionStartedEventArgs e) => Add($"started {e.SessionKey} {e.SessionType} {e.DataSource}");
         public void OnSessionStopped(SessionStoppedEventArgs e) => Add($"stopped {e.SessionKey} {e.TelemetryMessagesSent}");
         public void OnSessionIdentifierChanged(SessionIdentifierChangedEventArgs e) => Add($"identifier {e.SessionKey} {e.SessionIdentifier}");
-        public void OnSessionDetailsChanged(SessionDetailsChangedEventArgs e) => Add("details " + e.SessionKey);
-        public void OnAssociateSessionsUpdated(AssociateSessionsUpdatedEventArgs e) => Add("associate " + e.ParentSessionKey);
+        public void OnSessionDetailsChanged(SessionDetailsChangedEventArgs e) => Add($"details {e.SessionKey} {string.Join(",", e.Details.Select(d => d.SessionDetailName + "=" + d.SessionDetailValue))}");
+        public void OnAssociateSessionsUpdated(AssociateSessionsUpdatedEventArgs e) => Add($"associate {e.ParentSessionKey} {e.ChildSessionKey} {e.AssociateName} {e.AssociateGroup} {e.AssociateVersion}");
         public void OnShutdownRequested(ShutdownEventArgs e) => Add("shutdown " + e.Reason);
         public void OnInitialiseReceived(InitialiseEventArgs e) => Add("initialise " + e.Key);
         public void OnInitialiseLicenceReceived(InitialiseLicenceEventArgs e) => Add("licence " + e.Licence);
@@ -38,8 +38,12 @@ public class RemoteDataFeedServiceTests
     private static RecordDataBufferHolder Holder(params byte[] bytes) =>
         new() { Buffer = ByteString.CopyFrom(bytes), RecordDataType = RecordDataType._12Word };
 
-    [Fact]
-    public async Task Relays_a_session_fed_over_grpc_to_the_listener_until_stopped()
+    /// <summary>
+    /// Starts the connector on a free loopback port and makes its first call, retrying until the
+    /// server, which the connector starts in the background, listens.
+    /// </summary>
+    private static async Task<(Connector Service, RecordingListener Listener, Feed.RemoteDataFeedServiceClient Client)> StartAsync(
+        Func<Feed.RemoteDataFeedServiceClient, Task> firstCall)
     {
         Environment.SetEnvironmentVariable("RemoteDataFeedServer__ListenAddress", "127.0.0.1");
         var free = new TcpListener(IPAddress.Loopback, 0);
@@ -49,23 +53,28 @@ public class RemoteDataFeedServiceTests
         var listener = new RecordingListener();
         var service = new Connector();
         service.Start(port, listener);
-        using var channel = GrpcChannel.ForAddress($"http://127.0.0.1:{port}");
-        var client = new Feed.RemoteDataFeedServiceClient(channel);
+        var client = new Feed.RemoteDataFeedServiceClient(GrpcChannel.ForAddress($"http://127.0.0.1:{port}"));
 
-        // The connector starts the server in the background: retry until it listens.
         var deadline = DateTime.UtcNow.AddSeconds(10);
         while (true)
         {
             try
             {
-                await client.InitialiseSessionAsync(new InitialiseSessionRequest { SessionKey = "s1", SessionType = "race", DataSource = "car" });
-                break;
+                await firstCall(client);
+                return (service, listener, client);
             }
             catch (RpcException e) when (e.StatusCode == StatusCode.Unavailable && DateTime.UtcNow < deadline)
             {
                 await Task.Delay(100);
             }
         }
+    }
+
+    [Fact]
+    public async Task Relays_a_session_fed_over_grpc_to_the_listener_until_stopped()
+    {
+        var (service, listener, client) = await StartAsync(async client =>
+            await client.InitialiseSessionAsync(new InitialiseSessionRequest { SessionKey = "s1", SessionType = "race", DataSource = "car" }));
 
         await client.PublishTelemetryMessageAsync(new PublishTelemetryMessageRequest
             { SessionKey = "s1", DataBufferHolder = Holder(1, 2, 3), SentTimeTickCountMs = 7, CoverageCursorNs = 5 });
@@ -89,6 +98,35 @@ public class RemoteDataFeedServiceTests
             "telemetry s1 0405 _12Word 8 6",
             "identifier s1 lap 1",
             "stopped s1 2",
+        ], listener.Lines);
+    }
+
+    [Fact]
+    public async Task Relays_the_other_calls_and_answers_them()
+    {
+        HeartbeatResponse heartbeat = null!;
+        var (service, listener, client) = await StartAsync(async client =>
+            heartbeat = await client.HeartbeatAsync(new HeartbeatRequest { Status = "ok" }));
+        var initialise = await client.InitialiseAsync(new InitialiseRequest());
+        await client.InitialiseLicenceAsync(new InitialiseLicenceRequest { Licence = "L" });
+        await client.UpdateSessionDetailsAsync(new UpdateSessionDetailsRequest
+            { SessionKey = "s1", Details = { new SessionDetail { SessionDetailName = "track", SessionDetailValue = "north" } } });
+        await client.AssociateSessionsAsync(new AssociateSessionsRequest
+            { ParentSessionKey = "p", ChildSessionKey = "c", AssociateName = "n", AssociateGroup = "g", AssociateVersion = 3 });
+        var shutdown = await client.ShutdownAsync(new ShutdownRequest { Reason = "done" });
+        service.Stop();
+
+        Assert.Equal("ok", heartbeat.Status);
+        Assert.True(shutdown.Success);
+        Assert.Equal(
+        [
+            "server started",
+            "heartbeat ok",
+            "initialise " + initialise.Key,
+            "licence L",
+            "details s1 track=north",
+            "associate p c n g 3",
+            "shutdown done",
         ], listener.Lines);
     }
 }
