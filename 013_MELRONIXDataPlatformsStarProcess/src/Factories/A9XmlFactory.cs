@@ -200,22 +200,6 @@ public class A9XmlFactory : IA9XmlFactory
         // list alone.
         remoteParameterXml.TextConv = (remoteParam.Conv.TextConversions == null) ? null : new TextConvXml(remoteParam.Conv);
 
-        // A scalar without a rational conversion drops its byte order, bit mask and read-only
-        // flags by setting them to null, which differs from the empty string used for read-only
-        // flags elsewhere.
-        if (remoteParam.MeasParam.Type == Enumerations.ParameterType.Scalar && remoteParameterXml.RationalConv == null)
-        {
-            remoteParameterXml.Parameter.Properties.ByteOrder = null;
-            remoteParameterXml.Parameter.Properties.BitMask = null;
-            remoteParameterXml.Parameter.Properties.ReadOnlyFlags = null;
-        }
-        // A scalar with no text, rational or table conversion is always written as UINT8, whatever
-        // data type the measured parameter carried.
-        if (remoteParam.MeasParam.Type == Enumerations.ParameterType.Scalar && remoteParam.Conv.TextConversions == null && remoteParam.Conv.RationalConv == null && remoteParam.Conv.TableConv == null)
-        {
-            remoteParameterXml.Parameter.DataTypeEnum = EnumUtils.ConvertToString(Enumerations.DataType.UINT8);
-        }
-
         return remoteParameterXml;
     }
 

@@ -1,6 +1,5 @@
 namespace MELRONIX.DataPlatforms.StarProcessor.Core.Services;
 
-using MELRONIX.DataPlatforms.StarProcessor.Core.Interfaces;
 
 internal class ElcbDecompressorService : IElcbDecompressorService
 {

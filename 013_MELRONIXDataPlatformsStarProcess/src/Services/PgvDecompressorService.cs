@@ -1,6 +1,5 @@
 namespace MELRONIX.DataPlatforms.StarProcessor.Core.Services;
 
-using MELRONIX.DataPlatforms.StarProcessor.Core.Interfaces;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Models.Pgv;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Utils.Compressors;
 using Microsoft.IO;

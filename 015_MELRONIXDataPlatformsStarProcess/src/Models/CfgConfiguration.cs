@@ -11,7 +11,7 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Ecu.Models
         {
             ConfigId = configId;
             // Identity depends on configId alone.
-            Identity = configId.GetCfgConfigurationIdentity();
+            Identity = ConfigIdExtensions.GetCfgConfigurationIdentity(configId);
         }
 
         public CfgConfiguration(uint configId, Dictionary<string, uint> applicationNamesToFullyQualifiedIds) : this(configId)

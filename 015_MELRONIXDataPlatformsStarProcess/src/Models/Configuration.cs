@@ -206,15 +206,15 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Ecu.Models
 
         /// <summary>
         /// The result is defined only when every matching entry agrees; no match or entries that
-        /// differ both give ByteOrderUndefined rather than choosing one.
+        /// differ both give Unknown rather than choosing one.
         /// </summary>
         public ByteOrder GetByteOrder(byte controllerId, uint startAddress, uint endAddress)
         {
             var byteOrders = this.bufferByteOrderStorage.Get(controllerId, startAddress, endAddress);
             return byteOrders.Count switch
             {
-                0 => ByteOrder.ByteOrderUndefined,
-                var count when byteOrders.Distinct().Count() > 1 => ByteOrder.ByteOrderUndefined,
+                0 => ByteOrder.Unknown,
+                var count when byteOrders.Distinct().Count() > 1 => ByteOrder.Unknown,
                 _ => byteOrders.First().ByteOrder
             };
         }
@@ -223,7 +223,7 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Ecu.Models
         /// With no channels the range is (0, 0), which looks the same as a real range holding only
         /// channel 0.
         /// </summary>
-        public (uint Min, uint Max) GetChannelIdRange()
+        public (uint minChannelId, uint maxChannelId) GetChannelIdRange()
             => HasChannels ? this.channelInfoStorage.GetIdRange() : (Min: 0, Max: 0);
 
         public ChannelInfo GetChannelInfo(uint channelId)

@@ -38,12 +38,12 @@ public class FileConfigRepository : FileRepositoryBase, IFileConfigRepository
 
    private readonly IConfigSerialiser configSerialiser;
    private readonly ILogger logger;
-   private readonly IRepositoryMetrics metrics;
+   private IRepositoryMetrics metrics;
    private readonly IFileSystemService fileSystemService;
 
    public FileConfigRepository(ILogger logger, IRepositoryMetrics metrics,
       ISerialiserFactory serialiserFactory, IFileSystemService fileSystemService)
-      : base(fileSystemService, logger, metrics, fileSearchPattern: CfgSearchPattern)
+      : base(fileSystemService, logger, metrics, filePattern: CfgSearchPattern)
    {
       if (serialiserFactory is null)
       {
@@ -79,11 +79,17 @@ public class FileConfigRepository : FileRepositoryBase, IFileConfigRepository
          return config;
       }
 
-      // Corrupt means at least one candidate file existed but none deserialised or matched the id;
-      // NotFound means no candidate file was found at all.
+      // Unusable means at least one candidate file existed but none deserialised or matched the id;
+      // Missing means no candidate file was found at all.
       metrics.RecordCfgSearch(sw.ElapsedMilliseconds,
-         onlyUnusableCfgFound ? MetricSearchOutcome.Corrupt : MetricSearchOutcome.NotFound);
+         onlyUnusableCfgFound ? MetricSearchOutcome.Unusable : MetricSearchOutcome.Missing);
       return config;
+   }
+
+   public override void EnableMetrics(IRepositoryMetrics metrics)
+   {
+      base.EnableMetrics(metrics);
+      this.metrics = metrics;
    }
 
    /// <summary>

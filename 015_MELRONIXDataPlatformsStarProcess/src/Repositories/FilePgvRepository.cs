@@ -23,7 +23,7 @@ public partial class FilePgvRepository : FileRepositoryBase, IFilePgvRepository
    private static readonly Regex ProgramNameRegex = new("([0-9ABCDEF]{1,4})?", RegexOptions.Compiled);
 
    private readonly ILogger logger;
-   private readonly IRepositoryMetrics metrics;
+   private IRepositoryMetrics metrics;
    private readonly IFileSystemService fileSystemService;
    private readonly ConcurrentDictionary<ushort, List<string>> programIdToLocationCache = new();
    /// <summary>
@@ -36,7 +36,7 @@ public partial class FilePgvRepository : FileRepositoryBase, IFilePgvRepository
 
    public FilePgvRepository(ILogger logger, IRepositoryMetrics metrics,
       ISerialiserFactory serialiserFactory, IFileSystemService fileSystemService)
-      : base(fileSystemService, logger, metrics, fileSearchPattern: PgvSearchPattern)
+      : base(fileSystemService, logger, metrics, filePattern: PgvSearchPattern)
    {
       if (serialiserFactory is null)
       {
@@ -53,6 +53,12 @@ public partial class FilePgvRepository : FileRepositoryBase, IFilePgvRepository
       this.logger = logger;
       this.metrics = metrics;
       this.fileSystemService = fileSystemService;
+   }
+
+   public override void EnableMetrics(IRepositoryMetrics metrics)
+   {
+      base.EnableMetrics(metrics);
+      this.metrics = metrics;
    }
 
    /// <summary>
@@ -77,7 +83,7 @@ public partial class FilePgvRepository : FileRepositoryBase, IFilePgvRepository
       }
 
       metrics.RecordPgvSearch(sw.ElapsedMilliseconds,
-         onlyUnusablePgvFound ? MetricSearchOutcome.Corrupt : MetricSearchOutcome.NotFound);
+         onlyUnusablePgvFound ? MetricSearchOutcome.Unusable : MetricSearchOutcome.Missing);
       return pgv;
    }
 

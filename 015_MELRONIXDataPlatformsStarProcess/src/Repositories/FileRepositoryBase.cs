@@ -15,7 +15,7 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Ecu.Repositories
         private readonly IFileSystemService fileSystemService;
         private readonly string              filePattern;
         private readonly ILogger logger;
-        private readonly IRepositoryMetrics metrics;
+        private IRepositoryMetrics metrics;
         /// <summary>
         /// The value is a per-watcher lock object, so restarts of different watchers do not block
         /// each other; the dictionary itself is locked for adds and lookups.
@@ -97,6 +97,8 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Ecu.Repositories
             }
         }
 
+        public virtual void EnableMetrics(IRepositoryMetrics metrics) => this.metrics = metrics;
+
         public void SetLocalPath(string path, bool copyLocal)
         {
             // Copying is turned off first, so if folder creation fails the repository is left with
@@ -151,7 +153,7 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Ecu.Repositories
 
             var localFilePath = string.IsNullOrWhiteSpace(parentPath) 
                                     ? localPath 
-                                    : Path.Combine(localPath, filePath.Substring(parentPath.Length).TrimStart('\\'));
+                                    : Path.Combine(localPath, Path.GetRelativePath(parentPath, Path.GetDirectoryName(absFilePath)!));
             // Adds the file name, so the copy ends up at localPath\relativeSubfolder\name.
             localFilePath = Path.GetFullPath(Path.Combine(localFilePath, Path.GetFileName(absFilePath)));
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Xml.Serialization;
-using System.Xml.Serialization.Advanced;
 
 namespace MELRONIX.DataPlatforms.StarProcessor.Core.Models.Cfg;
 

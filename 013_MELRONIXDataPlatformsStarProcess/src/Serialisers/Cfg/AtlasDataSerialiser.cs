@@ -1,4 +1,3 @@
-using MELRONIX.DataPlatforms.Abstractions.Exceptions;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Models;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Models.Cfg;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Models.Common;

@@ -66,7 +66,7 @@ internal class MeasParamSerialiser : IMeasParamSerialiser
     /// Public constructor passes null for the parameter serialiser, so it is resolved on first use.
     /// </summary>
     public MeasParamSerialiser(IValueFuncSerialiser valueFuncSerialiser, IResolverService resolverService, IIfDataBlobKpTagSmSerialiser ifDataBlobKpTagSmSerialiser, IIfDataBlobKpTagAtlasSerialiser ifDataBlobKpTagAtlasSerialiser) : this(
-        valueFuncSerialiser, null, ifDataBlobKpTagSmSerialiser, ifDataBlobKpTagAtlasSerialiser)
+        valueFuncSerialiser, (IParamSerialiser)null, ifDataBlobKpTagSmSerialiser, ifDataBlobKpTagAtlasSerialiser)
     {
         this.resolverService = resolverService;
     }

@@ -1,4 +1,3 @@
-using MELRONIX.DataPlatforms.Abstractions.Exceptions;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Enumerations;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Models.Common;
 

@@ -1,4 +1,3 @@
-using MELRONIX.DataPlatforms.Abstractions.Exceptions;
 
 namespace MELRONIX.DataPlatforms.StarProcessor.Core.Serialisers.Common
 {

@@ -2,6 +2,8 @@ using MELRONIX.DataPlatforms.StarProcessor.Core.Models.Pgv;
 
 namespace MELRONIX.DataPlatforms.StarProcessor.Core.Serialisers.Pgv;
 
+using Pgv = MELRONIX.DataPlatforms.StarProcessor.Core.Models.Pgv.Pgv;
+
 /// <summary>
 /// Entry point that turns a whole PGV file's bytes into a Pgv.
 /// </summary>

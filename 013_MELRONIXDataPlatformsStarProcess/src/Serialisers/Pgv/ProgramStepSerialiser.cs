@@ -1,5 +1,4 @@
 using MELRONIX.DataPlatforms.StarProcessor.Core.Enumerations;
-using MELRONIX.DataPlatforms.StarProcessor.Core.Models.Dsm;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Models.Pgv;
 
 namespace MELRONIX.DataPlatforms.StarProcessor.Core.Serialisers.Pgv;

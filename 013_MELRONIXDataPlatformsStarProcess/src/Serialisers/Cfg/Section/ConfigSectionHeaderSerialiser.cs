@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Enumerations;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Models.Cfg;
-using MELRONIX.DataPlatforms.StarProcessor.Core.Serialisers.Cfg.SectionHeader;
 
 namespace MELRONIX.DataPlatforms.StarProcessor.Core.Serialisers.Cfg.Section;
 

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Models.Cfg;
-using MELRONIX.DataPlatforms.StarProcessor.Core.Serialisers.Cfg.SectionHeader;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Serialisers.Common;
 
 namespace MELRONIX.DataPlatforms.StarProcessor.Core.Serialisers.Cfg.Section;

@@ -6,7 +6,6 @@ using MELRONIX.DataPlatforms.StarProcessor.Core.Enumerations;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Models;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Models.Common;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Models.Cfg;
-using MELRONIX.DataPlatforms.StarProcessor.Core.Serialisers.Cfg.SectionHeader;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Serialisers.Common;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Services;
 using ConfigSectionHeader = MELRONIX.DataPlatforms.StarProcessor.Core.Models.Cfg.ConfigSectionHeader;

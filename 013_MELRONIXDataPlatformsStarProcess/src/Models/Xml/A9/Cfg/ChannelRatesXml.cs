@@ -87,7 +87,7 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Core.Models.Xml.A9.Cfg
 
             // Frequency is filled in only for these two types; for any other type it stays null
             // and is not written. A frequency of zero is shown as "-", and 100 becomes "100 Hz".
-            if (channelRate.FrequencyType == FrequencyType.None || channelRate.FrequencyType == FrequencyType.UnknownLogType)
+            if (channelRate.FrequencyType == FrequencyType.Frequency || channelRate.FrequencyType == FrequencyType.UnknownLogType)
             {
                 retVal.Frequency = channelRate.Frequency == 0 ? "-" : $"{channelRate.Frequency} Hz";
             }

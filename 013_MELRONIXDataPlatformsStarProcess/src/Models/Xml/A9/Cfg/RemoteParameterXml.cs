@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Enumerations;
-using MELRONIX.DataPlatforms.StarProcessor.Core.Enumerations.Common;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Models.Cfg;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Models.Xml.A9.Common;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Utils.Xml;
@@ -44,23 +43,6 @@ public class RemoteParameterXml
         remoteParameterXml.RationalConv = remoteParam.Conv.RationalConv == null ? null : new RationalConvXml(remoteParam.Conv.RationalConv);
         remoteParameterXml.TableConv = remoteParam.Conv.TableConv == null ? null : new TableConvXml(remoteParam.Conv.TableConv);
         remoteParameterXml.TextConv = remoteParam.Conv.TextConversions == null ? null : new TextConvXml(remoteParam.Conv);
-        // A word-boolean without a rational conversion has its byte order, bit mask and read-only
-        // flags removed from the output.
-        if (remoteParam.MeasParam.Type == MeasDataType.TypeWordboolean && remoteParameterXml.RationalConv == null)
-        {
-            remoteParameterXml.Parameter.Properties.ByteOrder = null;
-            remoteParameterXml.Parameter.Properties.BitMask = null;
-            remoteParameterXml.Parameter.Properties.ReadOnlyFlags = null;
-        }
-
-        // A word-boolean with no conversion of any kind is reported with the Boolean data type.
-        if (remoteParam.MeasParam.Type == MeasDataType.TypeWordboolean && remoteParam.Conv.TextConversions == null &&
-            remoteParam.Conv.RationalConv == null &&
-            remoteParam.Conv.TableConv == null)
-        {
-            remoteParameterXml.Parameter.DataTypeEnum = EnumUtils.ConvertToString(DataType.Boolean);
-        }
-
         return remoteParameterXml;
     }
 }
