@@ -1,0 +1,11 @@
+using MELRONIX.DataPlatforms.Examples;
+
+// The first argument picks the library's example; the rest are handed to it.
+switch (args.FirstOrDefault())
+{
+    case "star-processor":
+        return StarProcessorExample.Run(args[1..]);
+    default:
+        Console.Error.WriteLine("usage: <example> [arguments]; examples: star-processor <folder> [output folder]");
+        return 1;
+}
