@@ -8,6 +8,7 @@ using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Server.Kestrel.Core;
 using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Hosting;
 
 namespace MELRONIX.DataPlatforms.Bridge.Broadcast.Component.Listening;
 
@@ -40,6 +41,8 @@ public sealed class BroadcastListenerServer : IBroadcastListenerServer
         builder.WebHost.ConfigureKestrel(options =>
             options.Listen(ListenAddress, port, listen => listen.Protocols = HttpProtocols.Http2));
         builder.Services.AddGrpc();
+        // The program's own host reports start and stop; this inner one stays quiet about them.
+        builder.Services.Configure<ConsoleLifetimeOptions>(options => options.SuppressStatusMessages = true);
         builder.Services.AddSingleton(service);
         app = builder.Build();
         app.MapGrpcService<RemoteDataFeedRelayService>();

@@ -1,4 +1,5 @@
 using MELRONIX.DataPlatforms.Bridge.Broadcast.Component.Caching;
+using MELRONIX.DataPlatforms.Bridge.Broadcast.Component.Routing;
 using MELRONIX.DataPlatforms.Bridge.Broadcast.Component.Sequencing;
 using MELRONIX.DataPlatforms.Bridge.Broadcast.Component.Targets;
 using MELRONIX.DataPlatforms.Bridge.Broadcast.Component.Wal;
@@ -46,7 +47,7 @@ public sealed class WriteAheadLogTests : IDisposable
         using var controlWal = new ControlWriteAheadLog(new SegmentedWriteAheadLog(Path.Combine(directory, "control"), false, 1, logger));
         var cache = new ControlCache();
         var targets = new[] { new FixedCursorTarget(6), new FixedCursorTarget(3) };
-        var sequencer = new Sequencer(wal, cache, new Routing.BroadcastRouter(targets), controlWal, null);
+        var sequencer = new Sequencer(wal, cache, new BroadcastRouter(targets), controlWal, null);
         sequencer.Sequence(FeedMessageType.InitialiseSession, "closed", false, []);
         sequencer.Sequence(FeedMessageType.InitialiseSession, "open", false, []);
         sequencer.Sequence(FeedMessageType.CloseSession, "closed", false, []);
