@@ -25,13 +25,13 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Converters
 
             var rawData = bitMasker.ConvertToDouble(input.DataType, RowSamplesByteExtractor.GetBytes(input.Data), 0);
             // Infinity and NaN skip conversion and offset and are passed through as they are. The
-            // result is still marked Good.
+            // result is still marked Valid.
             if (!(double.IsInfinity(rawData) || double.IsNaN(rawData)))
             {
                 rawData = valueConverter.Convert(rawData) + input.Offset;
             }
 
-            return new DoubleSample(rawData, DataStatus.Good, false);
+            return new DoubleSample(rawData, DataStatus.Valid, false);
         }
     }
 }

@@ -16,8 +16,8 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Converters
         {
             switch (sampleWords.DataType)
             {
-                case DataType.Int8:
-                case DataType.UInt8:
+                case DataType.Signed8Bit:
+                case DataType.Unsigned8Bit:
                     {
                         byte[] bytes = new byte[1];
                         byte[] data = ReadShortValue(sampleWords);
@@ -33,15 +33,15 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Converters
                         }
                         return bytes;
                     }
-                case DataType.Int16:
-                case DataType.UInt16:
+                case DataType.Signed16Bit:
+                case DataType.Unsigned16Bit:
                     return ReadShortValue(sampleWords);
-                case DataType.Int32:
-                case DataType.UInt32:
+                case DataType.Signed32Bit:
+                case DataType.Unsigned32Bit:
                 case DataType.FloatingPoint32Bit:
                     return BitConverter.GetBytes(ReadUintValue(sampleWords));
                 // 64-bit floats are not extracted from row words and throw like an unknown type.
-                case DataType.FloatingPoint64Bit:
+                case DataType.Double64Bit:
                 default:
                     throw new BusinessException("Unknown data type");
             }

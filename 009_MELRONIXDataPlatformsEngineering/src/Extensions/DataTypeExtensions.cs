@@ -12,16 +12,13 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Extensions
         {
             return dataType switch
             {
-                DataType.unsignedInteger => 1,
-                DataType.signedInteger => 1,
-                DataType.unsignedShort => 1,
-                DataType.signedShort => 1,
-                DataType.unsignedDouble => 2,
-                DataType.signedDouble => 2,
-                DataType.floatingPoint => 2,
-                DataType.normalizeFixedPoint => throw new BusinessException("Unsupported data type"),
-                DataType.SignedDoubleWordWithErrorFlagFixedPointShiftConversion => throw new BusinessException(
-                    "Unsupported data type"),
+                DataType.Unsigned8Bit => 1,
+                DataType.Signed8Bit => 1,
+                DataType.Unsigned16Bit => 1,
+                DataType.Signed16Bit => 1,
+                DataType.Unsigned32Bit => 2,
+                DataType.Signed32Bit => 2,
+                DataType.FloatingPoint32Bit => 2,
                 _ => throw new BusinessException("Unsupported data type"),
             };
         }

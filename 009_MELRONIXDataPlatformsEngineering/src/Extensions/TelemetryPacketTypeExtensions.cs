@@ -12,9 +12,9 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Extensions
         {
             return telemetryPacketType switch
             {
-                TelemetryPacketType.Transient => true,
-                TelemetryPacketType.TransientWithUniqueEventId => true,
-                TelemetryPacketType.Synchro => true,
+                TelemetryPacketType.TwelveWordWideBandNotFull => true,
+                TelemetryPacketType.FourWordWideBandNotFull => true,
+                TelemetryPacketType.SixtyWordWideBandNotFull => true,
                 _ => false,
             };
         }
@@ -23,8 +23,8 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Extensions
         {
             return telemetryPacketType switch
             {
-                TelemetryPacketType.TransientCompressed => true,
-                TelemetryPacketType.TransientCompressedWithUniqueEventId => true,
+                TelemetryPacketType.TwelveWordCompressedWideBand => true,
+                TelemetryPacketType.SixtyWordCompressedWideBand => true,
                 _ => false,
             };
         }

@@ -92,31 +92,29 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Extractors
         {
             switch (dataType)
             {
-                case DataType.unsignedInteger:
+                case DataType.Unsigned8Bit:
                     samples.Add(new BinarySample(new[] { (byte)currentValue }));
                     break;
-                case DataType.signedInteger:
+                case DataType.Signed8Bit:
                     samples.Add(new BinarySample(new[] { (byte)currentValue }));
                     break;
-                case DataType.unsignedShort:
+                case DataType.Unsigned16Bit:
                     var data = BitConverter.GetBytes((ushort)currentValue);
                     samples.Add(new BinarySample(data));
                     break;
-                case DataType.signedShort:
+                case DataType.Signed16Bit:
                     var data3 = BitConverter.GetBytes((ushort)currentValue);
                     samples.Add(new BinarySample(data3));
                     break;
-                case DataType.unsignedDouble:
+                case DataType.Unsigned32Bit:
                     samples.Add(new BinarySample(BitConverter.GetBytes(currentValue)));
                     break;
-                case DataType.signedDouble:
+                case DataType.Signed32Bit:
                     samples.Add(new BinarySample(BitConverter.GetBytes(currentValue)));
                     break;
-                case DataType.floatingPoint:
+                case DataType.FloatingPoint32Bit:
                     samples.Add(new BinarySample(BitConverter.GetBytes(currentValue)));
                     break;
-                case DataType.normalizeFixedPoint:
-                    throw new ArgumentOutOfRangeException(nameof(dataType), dataType, null);
                 default:
                     throw new ArgumentOutOfRangeException(nameof(dataType), dataType, null);
             }

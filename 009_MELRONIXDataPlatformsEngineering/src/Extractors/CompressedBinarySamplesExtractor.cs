@@ -209,35 +209,34 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Extractors
         {
             switch (dataType)
             {
-                case DataType.unsignedInteger:
+                case DataType.Unsigned8Bit:
                     samples.Add(new BinarySample(new[] { (byte)currentValue }));
                     break;
 
-                case DataType.signedInteger:
+                case DataType.Signed8Bit:
                     samples.Add(new BinarySample(new[] { (byte)currentValue }));
                     break;
 
-                case DataType.unsignedShort:
+                case DataType.Unsigned16Bit:
                     samples.Add(new BinarySample(BitConverter.GetBytes((ushort)currentValue)));
                     break;
 
-                case DataType.signedShort:
+                case DataType.Signed16Bit:
                     samples.Add(new BinarySample(BitConverter.GetBytes((ushort)currentValue)));
                     break;
 
-                case DataType.unsignedDouble:
+                case DataType.Unsigned32Bit:
                     samples.Add(new BinarySample(BitConverter.GetBytes(currentValue)));
                     break;
 
-                case DataType.signedDouble:
+                case DataType.Signed32Bit:
                     samples.Add(new BinarySample(BitConverter.GetBytes(currentValue)));
                     break;
 
-                case DataType.floatingPoint:
+                case DataType.FloatingPoint32Bit:
                     samples.Add(new BinarySample(BitConverter.GetBytes(currentValue)));
                     break;
 
-                case DataType.normalizeFixedPoint:
                 default:
                     throw new BusinessException($"Unknown data type {dataType}");
             }

@@ -41,9 +41,9 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Factories
             // Row parsing can produce error packets too, so this handler gets both the row data
             // handler and the error packet handler.
             var rowPacketInfoHandler = new RowPacketInfoHandler(
-                parser: rowPacketInfoParser,
-                rowPacketInfoHandler: option.RowDataPacketHandler,
-                errorPacketInfoHandler: option.ErrorPacketHandler
+                rowPacketInfoParser: rowPacketInfoParser,
+                rowDtoHandler: option.RowDataPacketHandler,
+                errorDtoHandler: option.ErrorPacketHandler
             );
 
             var binaryPeriodicPacketInfoParser = new PeriodicPacketInfoParser(
@@ -65,12 +65,12 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Factories
             // Both periodic handlers forward to the same downstream DTO handler. Compressed and
             // uncompressed output therefore merge into one stream.
             var binaryPeriodicPacketInfoHandler = new PeriodicPacketInfoHandler(
-                parser: binaryPeriodicPacketInfoParser,
+                periodicPacketInfoParser: binaryPeriodicPacketInfoParser,
                 periodicDataPacketDtoHandler: option.PeriodicDataPacketDtoHandler
             );
 
             var compressedPeriodicPacketInfoHandler = new PeriodicPacketInfoHandler(
-                parser: compressedPeriodicPacketInfoParser,
+                periodicPacketInfoParser: compressedPeriodicPacketInfoParser,
                 periodicDataPacketDtoHandler: option.PeriodicDataPacketDtoHandler
             );
 

@@ -75,13 +75,13 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Handlers
                     switch (block)
                     {
                         case ValidatedStartOfSessionInfo startOfSessionInfo:
-                            resultPackets.AddRange(new[] { new SessionStartDto(startOfSessionInfo.DataSource, startOfSessionInfo.SessionKey, startOfSessionInfo.MessageId, startOfSessionInfo.DataBufferId) });
+                            resultPackets.AddRange(new[] { new SessionStartDto(startOfSessionInfo.DataSource, startOfSessionInfo.SessionKey, startOfSessionInfo.MessageId, startOfSessionInfo.DataBufferId, startOfSessionInfo.OffloadData) });
                             break;
                         case ValidatedEndOfSessionInfo endOfSessionInfo:
-                            resultPackets.AddRange(new[] { new SessionEndDto(endOfSessionInfo.DataSource, endOfSessionInfo.SessionKey, endOfSessionInfo.MessageId, endOfSessionInfo.DataBufferId) });
+                            resultPackets.AddRange(new[] { new SessionEndDto(endOfSessionInfo.DataSource, endOfSessionInfo.SessionKey, endOfSessionInfo.MessageId, endOfSessionInfo.DataBufferId, endOfSessionInfo.OffloadData) });
                             break;
                         case ValidatedCoverageCursorInfo coverageCursorInfo:
-                            resultPackets.AddRange(new[] { new CoverageCursorUpdateDto(coverageCursorInfo.DataSource, coverageCursorInfo.SessionKey, coverageCursorInfo.MessageId, coverageCursorInfo.DataBufferId, coverageCursorInfo.CoverageCursorBlockInfo.CoverageCursorTime) });
+                            resultPackets.AddRange(new[] { new CoverageCursorUpdateDto(coverageCursorInfo.DataSource, coverageCursorInfo.SessionKey, coverageCursorInfo.MessageId, coverageCursorInfo.DataBufferId, coverageCursorInfo.CoverageCursorBlockInfo.CoverageCursorTime, coverageCursorInfo.OffloadData) });
                             break;
                         case ValidatedCanPacketInfo canPacketInfo:
                             resultPackets.AddRange(this.canPacketInfoParser.Parse(canPacketInfo));

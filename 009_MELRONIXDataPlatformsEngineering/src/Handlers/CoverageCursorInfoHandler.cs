@@ -21,7 +21,7 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Handlers
         {
             // Session, source, message and buffer ids are copied through unchanged so the update
             // can be matched to its origin.
-            this.coverageCursorUpdateDtoHandler.Handle(new CoverageCursorUpdateDto(obj.DataSource, obj.SessionKey, obj.MessageId, obj.DataBufferId, obj.CoverageCursorBlockInfo.CoverageCursorTime));
+            this.coverageCursorUpdateDtoHandler.Handle(new CoverageCursorUpdateDto(obj.DataSource, obj.SessionKey, obj.MessageId, obj.DataBufferId, obj.CoverageCursorBlockInfo.CoverageCursorTime, obj.OffloadData));
         }
     }
 }

@@ -19,7 +19,7 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Handlers
 
         public void Handle(ValidatedEndOfSessionInfo obj)
         {
-            this.sessionEndDtoHandler.Handle(new SessionEndDto(obj.DataSource, obj.SessionKey, obj.MessageId, obj.DataBufferId));
+            this.sessionEndDtoHandler.Handle(new SessionEndDto(obj.DataSource, obj.SessionKey, obj.MessageId, obj.DataBufferId, obj.OffloadData));
         }
     }
 }

@@ -113,7 +113,8 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Handlers
                         items.Key,
                         obj.DataBufferId,
                         obj.MessageId,
-                        parameterIds);
+                        parameterIds,
+                        obj.OffloadData);
 
                     this.rowDataPacketDtoHandler.Handle(rowDataPacket);
 

@@ -20,7 +20,7 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Handlers
         {
             // Identifiers are copied through unchanged so downstream can link the start to later
             // packets of the session.
-            this.sessionStartDtoHandler.Handle(new SessionStartDto(obj.DataSource, obj.SessionKey, obj.MessageId, obj.DataBufferId));
+            this.sessionStartDtoHandler.Handle(new SessionStartDto(obj.DataSource, obj.SessionKey, obj.MessageId, obj.DataBufferId, obj.OffloadData));
         }
     }
 }

@@ -44,7 +44,7 @@ public class CanPacketInfoParser : ICanPacketInfoParser
                 var c1Message  = c1.ReadMessage(CanPacketIndex.Primary);
                 var pktOne     = new CanPacketDto(c1.CanBus, c1Id, c1Message, c1.TxRx1, 
                     timestampUtilities.AdjustLocalTimestampToUnixEpochNs(canPacketInfo.AuxDataInfo.TimestampBaseEpoch, basesSeq), canPacketInfo.DataSource, canPacketInfo.SessionKey, 
-                    string.Empty, canPacketInfo.DataBufferId, canPacketInfo.MessageId);
+                    string.Empty, canPacketInfo.DataBufferId, canPacketInfo.MessageId, obj.OffloadData);
                 result.Add(pktOne);
 
                 var c2Id      = c1.GetCanId(CanPacketIndex.Secondary);
@@ -61,7 +61,7 @@ public class CanPacketInfoParser : ICanPacketInfoParser
                 var offset2  = basesSeq + c1.GetOffset();
                 var pktTwo   = new CanPacketDto(c1.CanBus, c2Id, c2Message, c1.TxRx2, 
                                     timestampUtilities.AdjustLocalTimestampToUnixEpochNs(canPacketInfo.AuxDataInfo.TimestampBaseEpoch, offset2), canPacketInfo.DataSource, 
-                                    canPacketInfo.SessionKey, string.Empty, canPacketInfo.DataBufferId, canPacketInfo.MessageId);
+                                    canPacketInfo.SessionKey, string.Empty, canPacketInfo.DataBufferId, canPacketInfo.MessageId, obj.OffloadData);
                 result.Add(pktTwo);
                 return result;
             }
@@ -72,7 +72,7 @@ public class CanPacketInfoParser : ICanPacketInfoParser
             var message   = can2.ReadMessage();
             var packet    = new CanPacketDto(can2.CanBus, id, message, can2.TxRx, 
                                         timestampUtilities.AdjustLocalTimestampToUnixEpochNs(canPacketInfo.AuxDataInfo.TimestampBaseEpoch, basesSeq), canPacketInfo.DataSource, 
-                                        canPacketInfo.SessionKey, string.Empty, canPacketInfo.DataBufferId, canPacketInfo.MessageId);
+                                        canPacketInfo.SessionKey, string.Empty, canPacketInfo.DataBufferId, canPacketInfo.MessageId, obj.OffloadData);
             result.Add(packet);
             return result;
         }

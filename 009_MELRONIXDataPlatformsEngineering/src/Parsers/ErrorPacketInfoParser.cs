@@ -90,12 +90,13 @@ internal sealed class ErrorPacketInfoParser : IErrorPacketInfoParser
             errorDefinitionsInfo.Name,
             errorDefinitionsInfo.GroupName,
             errorDefinitionsInfo.Description,
-            errorDefinitionsInfo.CurrentParameter == rowSampleWord.ParameterCalcInfo.Identifier ? ErrorType.HealthMonitor : ErrorType.UnitMonitor,
+            errorDefinitionsInfo.CurrentParameter == rowSampleWord.ParameterCalcInfo.Identifier ? ErrorType.Current : ErrorType.Logged,
             status,
             obj.TimeStamp,
             obj.DataSource,
             obj.SessionKey,
             errorDefinitionsInfo.AppName,
             rowSampleWordsInfo.DataBufferId,
-            rowSampleWordsInfo.MessageId);
+            rowSampleWordsInfo.MessageId,
+            rowSampleWordsInfo.OffloadData);
 }

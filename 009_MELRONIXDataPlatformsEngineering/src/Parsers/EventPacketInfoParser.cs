@@ -70,7 +70,8 @@ internal sealed class EventPacketInfoParser : IEventPacketInfoParser
                 descriptionInfo.AppName, 
                 obj.DataBufferId, 
                 obj.MessageId,
-                descriptionInfo.Key));
+                descriptionInfo.Key,
+                obj.OffloadData));
             return result;
         }
         catch (Exception e)

@@ -17,7 +17,7 @@ internal sealed class LapPacketInfoParser : ILapPacketInfoParser
 
     private ulong previousLapTime;
     private ushort previousAddedLapNumber;
-    private LapTriggerSourceType previousLapTriggerSourceType = LapTriggerSourceType.NoSource;
+    private LapTriggerSourceType previousLapTriggerSourceType = LapTriggerSourceType.Default;
     private string? previousSessionKey = "";
 
     public LapPacketInfoParser(ILogger logger, ITimestampUtilities timestampUtilities)
@@ -62,7 +62,8 @@ internal sealed class LapPacketInfoParser : ILapPacketInfoParser
                 obj.DataSource, 
                 obj.SessionKey,
                 obj.DataBufferId,
-                obj.MessageId));
+                obj.MessageId,
+                obj.OffloadData));
             return result;
         }
         catch (Exception e)

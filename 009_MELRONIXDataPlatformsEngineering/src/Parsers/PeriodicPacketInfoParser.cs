@@ -22,11 +22,11 @@ internal sealed class PeriodicPacketInfoParser : IPeriodicPacketInfoParser
     private readonly ITimestampUtilities timestampUtilities;
     private readonly IPeriodicProcessingCache periodicProcessingCache;
         
-    public PeriodicPacketInfoParser(ILogger logger, IBinarySamplesExtractor binarySamplesExtractor, IValueConverterFactory valueConvertorFactory, ITimestampUtilities timestampUtilities, IPeriodicProcessingCache periodicProcessingCache)
+    public PeriodicPacketInfoParser(ILogger logger, IBinarySamplesExtractor binarySamplesExtractor, IValueConverterFactory valueConverterFactory, ITimestampUtilities timestampUtilities, IPeriodicProcessingCache periodicProcessingCache)
     {
         this.logger = logger;
         this.binarySamplesExtractor = binarySamplesExtractor;
-        this.valueConvertorFactory = valueConvertorFactory;
+        this.valueConvertorFactory = valueConverterFactory;
         this.timestampUtilities = timestampUtilities;
         this.periodicProcessingCache = periodicProcessingCache;
     }
@@ -70,7 +70,7 @@ internal sealed class PeriodicPacketInfoParser : IPeriodicPacketInfoParser
                             var info1  = item.ParameterCalcInfo[j];
                             // Every row is read least-significant byte first here, after the
                             // extractor has already applied the group's own byte order.
-                            var masker = new BitMasker(info1.DataBitMask, Contracts.Specification.Entities.ByteOrder.LeastSignificantByteFirst, info1.BitShift);
+                            var masker = new BitMasker(info1.DataBitMask, Contracts.Specification.Entities.ByteOrder.LittleEndian, info1.BitShift);
                             var value = masker.ConvertToDouble(info1.DataType, sampleWithTime.Data, 0);
                             var converted = valueConvertorFactory.Create(info1.Conversion).Convert(value);
                             // The group's offset is added after conversion, so it is in
@@ -83,7 +83,7 @@ internal sealed class PeriodicPacketInfoParser : IPeriodicPacketInfoParser
                     }
 
                     result.Add(new PeriodicDataPacketDto(item.DataFormatId,
-                        timestampUtilities.AdjustLocalTimestampToUnixEpochNs(obj.MessageBlockInfo.AuxDataInfo.TimestampBaseEpoch, ts), ni, columns, obj.DataSource, obj.SessionKey, item.AppName, obj.DataBufferId, obj.MessageId, item.ParameterIdentifiers));
+                        timestampUtilities.AdjustLocalTimestampToUnixEpochNs(obj.MessageBlockInfo.AuxDataInfo.TimestampBaseEpoch, ts), ni, columns, obj.DataSource, obj.SessionKey, item.AppName, obj.DataBufferId, obj.MessageId, item.ParameterIdentifiers, obj.OffloadData));
                 }
                 catch (Exception e)
                 {

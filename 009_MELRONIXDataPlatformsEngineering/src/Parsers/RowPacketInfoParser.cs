@@ -93,7 +93,8 @@ internal sealed class RowPacketInfoParser : IRowPacketInfoParser
           packetInfo.SessionKey,
           packetInfo.AuxDataInfo.TimestampBaseEpoch,
           packetInfo.DataBufferId,
-          packetInfo.MessageId
+          packetInfo.MessageId,
+          obj.OffloadData
         );
 
         return sampleWordsInfoParser.Parse(rowSampleWordsInfo);

@@ -111,15 +111,16 @@ internal sealed class RowSampleWordsParser : IRowSampleWordsInfoParser
             }
 
             var result = new RowDataPacketDto(
-              dataFormatId: dataFormatId,
+              dataFormat: dataFormatId,
               timestampUtilities.AdjustLocalTimestampToUnixEpochNs(obj.TimestampBaseEpoch, obj.TimeStamp),
-              sample: newSampleRowDto,
+              sampleRow: newSampleRowDto,
               dataSource: obj.DataSource,
               sessionKey: obj.SessionKey,
               parameterSampleGroup.Key,
               obj.DataBufferId,
               obj.MessageId,
-              parameterNames);
+              parameterNames,
+              obj.OffloadData);
 
             if (!parseSuccess)
             {

@@ -63,7 +63,7 @@ internal class SynchroPacketInfoParser : ISynchroPacketInfoParser
         // Each sample takes its value size plus one Int16 word; e.g. 9 words with a 2-word type
         // give 3. The leading skip word is not subtracted, so the integer division relies on it
         // dropping out.
-        var count = packetInfo.DataWords.Words.Length / (parameterInfo.DataType.GetSampleSizeInWords() + DataType.Int16.GetSampleSizeInWords());
+        var count = packetInfo.DataWords.Words.Length / (parameterInfo.DataType.GetSampleSizeInWords() + DataType.Signed16Bit.GetSampleSizeInWords());
 
         var samples = binarySamplesExtractor.Extract(values, parameterInfo.ByteOrder, parameterInfo.DataType, parameterInfo.DataType.GetSampleSizeInWords(), true);
 
@@ -82,7 +82,7 @@ internal class SynchroPacketInfoParser : ISynchroPacketInfoParser
           // Offset is added after conversion, unlike the row path where it goes to the converter.
           var value = converter.Convert(data) + parameterInfo.Offset;
 
-          sampleColumnDto.Values[i] = new DoubleSample(value, DataStatus.Good, false);
+          sampleColumnDto.Values[i] = new DoubleSample(value, DataStatus.Valid, false);
         }
 
         var parameterIdentifiers = new List<string>
@@ -100,16 +100,17 @@ internal class SynchroPacketInfoParser : ISynchroPacketInfoParser
         }
 
         synchroDataPackets.Add(new SynchroDataPacketDto(
-          dataFormatId: dataFormatId,
+          dataFormat: dataFormatId,
           timestampUtilities.AdjustLocalTimestampToUnixEpochNs(obj.MessageBlockInfo.AuxDataInfo.TimestampBaseEpoch, packetInfo.PacketBaseSequence),
-          timeIntervals: intervals,
+          intervals: intervals,
           sampleColumn: sampleColumnDto,
           dataSource: obj.DataSource,
           sessionKey: obj.SessionKey,
-          dataItemGroup: parameterInfo.AppName,
+          appName: parameterInfo.AppName,
           dataBufferId: packetInfo.DataBufferId,
           messageId: packetInfo.MessageId,
-          parameterIdentifiers: parameterIdentifiers));
+          parameterIdentifiers: parameterIdentifiers,
+          offloadData: obj.OffloadData));
 
         return synchroDataPackets;
       }
@@ -154,11 +155,11 @@ internal class SynchroPacketInfoParser : ISynchroPacketInfoParser
     var valuesIndex = 0;
 
     // Array size uses the same layout arithmetic as the sample count.
-    var values = new Word[words.Words.Length * valueSize / (valueSize + DataType.Int16.GetSampleSizeInWords())];
+    var values = new Word[words.Words.Length * valueSize / (valueSize + DataType.Signed16Bit.GetSampleSizeInWords())];
 
     while (index < words.Words.Length)
     {
-      if (valueSize == DataType.Int16.GetSampleSizeInWords())
+      if (valueSize == DataType.Signed16Bit.GetSampleSizeInWords())
       {
         values[ valuesIndex++ ] = words.Words[ index ];
       }

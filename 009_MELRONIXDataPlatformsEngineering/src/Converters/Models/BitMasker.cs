@@ -49,14 +49,14 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Converters.Models
             // changes which bits the mask selects.
             switch (dataType)
             {
-                case DataType.UInt16:
+                case DataType.Unsigned16Bit:
                     {
                         uint maskedRawData = ConvertToUInt32(rawData, dataOffset, 2);
                         maskedRawData = ShiftBits(maskedRawData);
                         maskedRawData = maskedRawData & this.mask;
                         return (double)maskedRawData;
                     }
-                case DataType.Int16:
+                case DataType.Signed16Bit:
                     {
                         uint maskedRawData = ConvertToUInt32(rawData, dataOffset, 2);
                         maskedRawData = ShiftBits(maskedRawData);
@@ -65,21 +65,21 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Converters.Models
                         // sign. Example: 0xFFFF gives -1.
                         return (double)(short)maskedRawData;
                     }
-                case DataType.Int32:
+                case DataType.Signed32Bit:
                     {
                         uint maskedRawData = ConvertToUInt32(rawData, dataOffset, 4);
                         maskedRawData = ShiftBits(maskedRawData);
                         maskedRawData = maskedRawData & this.mask;
                         return (double)(int)maskedRawData;
                     }
-                case DataType.UInt32:
+                case DataType.Unsigned32Bit:
                     {
                         uint maskedRawData = ConvertToUInt32(rawData, dataOffset, 4);
                         maskedRawData = ShiftBits(maskedRawData);
                         maskedRawData = maskedRawData & this.mask;
                         return (double)maskedRawData;
                     }
-                case DataType.Int8:
+                case DataType.Signed8Bit:
                     {
                         uint maskedRawData = rawData[dataOffset];
                         maskedRawData = ShiftBits(maskedRawData);
@@ -87,7 +87,7 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Converters.Models
                         // Only the low 8 bits survive the sbyte cast. Example: 0x80 gives -128.
                         return (double)(sbyte)maskedRawData;
                     }
-                case DataType.UInt8:
+                case DataType.Unsigned8Bit:
                     {
                         uint maskedRawData = rawData[dataOffset];
                         maskedRawData = ShiftBits(maskedRawData);
@@ -96,7 +96,7 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Converters.Models
                     }
                 // Float types ignore mask, shift and byteOrder and use the platform's BitConverter
                 // byte order.
-                case DataType.FloatingPoint64Bit:
+                case DataType.Double64Bit:
                     return (double)BitConverter.ToDouble(rawData, dataOffset);
                 case DataType.FloatingPoint32Bit:
                     return (double)BitConverter.ToSingle(rawData, dataOffset);

@@ -44,6 +44,11 @@ public class RowSampleWordsInfo : IDisposable
     public readonly DateTimeOffset TimestampBaseEpoch;
 
     /// <summary>
+    /// Whether the block these rows came from is offloaded data; handed on to the packets made from them.
+    /// </summary>
+    public readonly bool OffloadData;
+
+    /// <summary>
     /// Initializes a new instance of the <see cref="RowSampleWordsInfo"/> class.
     /// </summary>
     /// <param name="rowSampleWords">collection of row samples with words referencing the buffer.</param>
@@ -53,7 +58,7 @@ public class RowSampleWordsInfo : IDisposable
     /// <param name="timestampBaseEpoch">base epoch for the time - of - day timestamp.</param>
     /// <param name="dataBufferId">buffer id if this data came from a static data loading source.</param>
     /// <param name="messageId">if of the message this packet came in.</param>
-    public RowSampleWordsInfo(IReadOnlyList<RowSampleWords> rowSampleWords, ulong timeStamp, string dataSource, string sessionKey, DateTimeOffset timestampBaseEpoch, ulong dataBufferId, ulong messageId)
+    public RowSampleWordsInfo(IReadOnlyList<RowSampleWords> rowSampleWords, ulong timeStamp, string dataSource, string sessionKey, DateTimeOffset timestampBaseEpoch, ulong dataBufferId, ulong messageId, bool offloadData)
     {
         // Values are stored as given, with no checks. The row list is held by reference, and its
         // rows are disposed with this object.
@@ -66,6 +71,7 @@ public class RowSampleWordsInfo : IDisposable
         // Nanoseconds past TimestampBaseEpoch. For example, 1,500,000,000 falls 1.5 s after that
         // epoch.
         TimeStamp = timeStamp;
+        OffloadData = offloadData;
     }
 
     /// <summary>

@@ -1,0 +1,9 @@
+using MELRONIX.DataPlatforms.Contracts.EngineeringConversion;
+using MELRONIX.DataPlatforms.Contracts.MessageValidator.Entities;
+
+namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Parsers;
+
+internal interface IPeriodicPacketInfoParser
+{
+    IReadOnlyList<PeriodicDataPacketDto> Parse(ValidatedPeriodicPacketInfo obj);
+}

@@ -1,0 +1,9 @@
+using MELRONIX.DataPlatforms.Contracts.EngineeringConversion;
+using MELRONIX.DataPlatforms.Contracts.MessageValidator.Entities;
+
+namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Parsers;
+
+internal interface IRowSampleWordsInfoParser
+{
+    IReadOnlyList<(RowDataPacketDto, IReadOnlyList<ErrorPacketDto>)> Parse(RowSampleWordsInfo obj);
+}
