@@ -1,0 +1,8 @@
+namespace MELRONIX.DataPlatforms.Indexing.Contracts;
+
+/// <summary>
+/// Marks every indexing event.
+/// </summary>
+public interface IEvent
+{
+}
