@@ -64,7 +64,7 @@ namespace MELRONIX.DataPlatforms.Specifications.Core
 
         public string SessionKey { get; }
 
-        public void ProcessCfg(uint configId)
+        public void ProcessCfg(uint configId, CancellationToken cancellationToken)
         {
             ProcessingCfg(configId);
         }
@@ -73,7 +73,7 @@ namespace MELRONIX.DataPlatforms.Specifications.Core
         /// Skips loading when any cached header has the same AppId and VersionId, including headers
         /// recorded as associated with an already loaded CFG.
         /// </summary>
-        public void ProcessPgv(PgvFindingOption findingOption)
+        public void ProcessPgv(PgvFindingOption findingOption, CancellationToken cancellationToken)
         {
             if (LookupCachedPgv(findingOption))
             {
@@ -88,7 +88,7 @@ namespace MELRONIX.DataPlatforms.Specifications.Core
                 // handlers run before lookups can see the new data.
                 _ = cachedPgvVersions.Add(loaded.PgvHeaderInfo);
                 // raise event that notify the pgv has been processed
-                PgvProcessed?.Invoke(this, new SessionPgvProcessedEventArgs(SessionKey, loaded.PgvHeaderInfo));
+                PgvProcessed?.Invoke(this, new SessionPgvProcessedEventArgs(SessionKey, loaded));
 
                 foreach ((byte i, List<ParameterCalcInfo> j) in loaded.RowInfo)
                 {

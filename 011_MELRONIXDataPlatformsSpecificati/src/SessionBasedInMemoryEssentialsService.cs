@@ -22,7 +22,7 @@ namespace MELRONIX.DataPlatforms.Specifications.Core
 
         public event EventHandler<SessionPgvProcessingFailedEventArgs>? PgvProcessingFailed;
 
-        public void ProcessCfg(string sessionKey, uint configId)
+        public void ProcessCfg(string sessionKey, uint configId, CancellationToken cancellationToken)
         {
             IEssentialsService? service = essentialServicesRepository.Get(sessionKey);
             if (service == null)
@@ -40,10 +40,10 @@ namespace MELRONIX.DataPlatforms.Specifications.Core
             service.PgvProcessingFailed += EssentialService_PgvProcessingFailed;
             // Only the CFG events and PGV failure are forwarded here; PgvProcessed is attached in
             // ProcessPgv.
-            service.ProcessCfg(configId);
+            service.ProcessCfg(configId, cancellationToken);
         }
 
-        public void ProcessPgv(string sessionKey, PgvFindingOption pgvHeaderVersion)
+        public void ProcessPgv(string sessionKey, PgvFindingOption pgvHeaderVersion, CancellationToken cancellationToken)
         {
             IEssentialsService? service = essentialServicesRepository.Get(sessionKey);
             if (service == null)
@@ -55,7 +55,7 @@ namespace MELRONIX.DataPlatforms.Specifications.Core
             service.PgvProcessed += EssentialService_PgvProcessed;
             service.PgvProcessingFailed -= EssentialService_PgvProcessingFailed;
             service.PgvProcessingFailed += EssentialService_PgvProcessingFailed;
-            service.ProcessPgv(pgvHeaderVersion);
+            service.ProcessPgv(pgvHeaderVersion, cancellationToken);
         }
 
         /// <summary>

@@ -76,8 +76,8 @@ public abstract class BaseParameterInfo
         BitShift = ecuParam.MeasParam.BitShift;
         DisplayValueOffset = ecuParam.MeasParam.DisplayValueOffset;
         ConversionFunctionName = ecuParam.MeasParam.Param.ConvHolder.Identifier;
-        DataType = ecuParam.MeasParam.Param.DataType;
-        ByteOrder = ecuParam.MeasParam.Param.ByteOrder;
+        DataType = Mappers.DataTypeMapper.Map(ecuParam.MeasParam.Param.DataType);
+        ByteOrder = Mappers.ByteOrderMapper.Map(ecuParam.MeasParam.Param.ByteOrder);
 
         ControllerId = ecuParam.MeasParam.IfDataBlobKpTagSm.ControllerId;
         BitMask = (uint)ecuParam.MeasParam.Param.BitMask;

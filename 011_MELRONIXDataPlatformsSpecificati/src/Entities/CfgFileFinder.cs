@@ -101,11 +101,11 @@ public class CfgFileFinder : ICfgFileFinder
             foreach (var kvp in files)
             {
                 AddCache(kvp);
-                // Compared case-insensitively by full path; the path built from the requested name
-                // is the one returned, not the name as found on disk.
-                if (string.Equals(Path.GetFullPath(filePath), Path.GetFullPath(kvp), StringComparison.OrdinalIgnoreCase) && ValidateFile(filePath))
+                // Compared case-insensitively by full path; the name as found on disk is the one
+                // returned, so a case-sensitive file system finds it too.
+                if (string.Equals(Path.GetFullPath(filePath), Path.GetFullPath(kvp), StringComparison.OrdinalIgnoreCase) && ValidateFile(kvp))
                 {
-                    return filePath;
+                    return kvp;
                 }
             }
 

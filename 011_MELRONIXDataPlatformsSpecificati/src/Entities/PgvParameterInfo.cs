@@ -4,13 +4,9 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using MELRONIX.DataPlatforms.Specifications.Core.Ids;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Models.Common;
-using MELRONIX.DataPlatforms.StarProcessor.Core.Models.Mbt;
 using MELRONIX.DataPlatforms.Specifications.Core.Parsers;
-using MELRONIX.DataPlatforms.StarProcessor.Core.Structures;
 using CHI = MELRONIX.DataPlatforms.Contracts.EngineeringConversion.ChannelInfo;
-using CMP = MELRONIX.DataPlatforms.StarProcessor.Core.Models.Cmp;
 using System.Text.Json.Serialization;
 
 namespace MELRONIX.DataPlatforms.Specifications.Core.Entities

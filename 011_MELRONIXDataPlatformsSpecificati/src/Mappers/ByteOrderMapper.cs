@@ -20,7 +20,7 @@ public static class ByteOrderMapper
         {
             StarProcessor.Core.Enumerations.ByteOrder.LittleEndian => ByteOrder.LittleEndian,
             StarProcessor.Core.Enumerations.ByteOrder.BigEndian => ByteOrder.BigEndian,
-            StarProcessor.Core.Enumerations.ByteOrder.MiddleEndian => ByteOrder.MiddleEndian,
+            StarProcessor.Core.Enumerations.ByteOrder.Unknown => ByteOrder.Unknown,
             _ => throw new ArgumentOutOfRangeException(nameof(source), source, null)
         };
 }

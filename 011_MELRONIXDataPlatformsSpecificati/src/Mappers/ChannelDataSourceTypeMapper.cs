@@ -16,20 +16,20 @@ namespace MELRONIX.DataPlatforms.Specifications.Core.Mappers
 			StarProcessor.Core.Enumerations.ChannelDataSourceType source) =>
 			source switch
 			{
-				StarProcessor.Core.Enumerations.ChannelDataSourceType.MeasIODevice => Contracts.EngineeringConversion.
-					Enumerations.ChannelDataSourceType.MeasIODevice,
-				StarProcessor.Core.Enumerations.ChannelDataSourceType.MeasSynInfo => Contracts.EngineeringConversion.
-					Enumerations.ChannelDataSourceType.MeasSynInfo,
-				StarProcessor.Core.Enumerations.ChannelDataSourceType.MeasSynTimeStamp => Contracts.EngineeringConversion.
-					Enumerations.ChannelDataSourceType.MeasSynTimeStamp,
-				StarProcessor.Core.Enumerations.ChannelDataSourceType.MeasSynDataLength => Contracts.EngineeringConversion.
-					Enumerations.ChannelDataSourceType.MeasSynDataLength,
-				StarProcessor.Core.Enumerations.ChannelDataSourceType.MeasSynSigStatus => Contracts.EngineeringConversion.
-					Enumerations.ChannelDataSourceType.MeasSynSigStatus,
-				StarProcessor.Core.Enumerations.ChannelDataSourceType.MeasSynSynMarker => Contracts.EngineeringConversion.
-					Enumerations.ChannelDataSourceType.MeasSynSynMarker,
-				StarProcessor.Core.Enumerations.ChannelDataSourceType.MeasSynICOMarker => Contracts.EngineeringConversion.
-					Enumerations.ChannelDataSourceType.MeasSynICOMarker,
+				StarProcessor.Core.Enumerations.ChannelDataSourceType.Periodic => Contracts.EngineeringConversion.
+					Enumerations.ChannelDataSourceType.Periodic,
+				StarProcessor.Core.Enumerations.ChannelDataSourceType.RowData => Contracts.EngineeringConversion.
+					Enumerations.ChannelDataSourceType.RowData,
+				StarProcessor.Core.Enumerations.ChannelDataSourceType.Synchro => Contracts.EngineeringConversion.
+					Enumerations.ChannelDataSourceType.Synchro,
+				StarProcessor.Core.Enumerations.ChannelDataSourceType.SubSampledPeriodic => Contracts.EngineeringConversion.
+					Enumerations.ChannelDataSourceType.SubSampledPeriodic,
+				StarProcessor.Core.Enumerations.ChannelDataSourceType.EventData => Contracts.EngineeringConversion.
+					Enumerations.ChannelDataSourceType.EventData,
+				StarProcessor.Core.Enumerations.ChannelDataSourceType.ScalarData => Contracts.EngineeringConversion.
+					Enumerations.ChannelDataSourceType.ScalarData,
+				StarProcessor.Core.Enumerations.ChannelDataSourceType.CanData => Contracts.EngineeringConversion.
+					Enumerations.ChannelDataSourceType.CanData,
 				_ => throw new ArgumentOutOfRangeException(nameof(source), source, null)
 			};
 	}

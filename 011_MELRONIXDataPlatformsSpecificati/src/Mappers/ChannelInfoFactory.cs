@@ -31,17 +31,17 @@ namespace MELRONIX.DataPlatforms.Specifications.Core.Mappers
 			// word, e.g. 0x0001 and 0x0002 give 0x00010002.
 			uint ident = (uint)ecuParam.MeasParam.IfDataBlobKpTagSm.IdentHIWORD << 16 | ecuParam.MeasParam.IfDataBlobKpTagSm.IdentLOWORD;
 			byte controllerId = ecuParam.MeasParam.IfDataBlobKpTagSm.ControllerId;
-			Contracts.Specification.Entities.ByteOrder byteOrder = ecuParam.MeasParam.Param.ByteOrder;
-			Contracts.EngineeringConversion.Enumerations.DataType dataType = ecuParam.MeasParam.Param.DataType;
-			// Without processor channel infos a single raw IO-device channel keyed by the decimal
-			// identifier is made, with interval zero.
+			Contracts.Specification.Entities.ByteOrder byteOrder = ByteOrderMapper.Map(ecuParam.MeasParam.Param.ByteOrder);
+			Contracts.EngineeringConversion.Enumerations.DataType dataType = DataTypeMapper.Map(ecuParam.MeasParam.Param.DataType);
+			// Without processor channel infos (a CAN parameter) a single CAN data channel keyed by
+			// the decimal identifier is made, with interval zero.
 			if(pgvChannelInfos == null)
 			{
 				channelInfos.Add(
 					new ChannelInfo(
 						Guid.NewGuid(),
 						ident.ToString(),
-						Contracts.EngineeringConversion.Enumerations.ChannelDataSourceType.MeasIODevice,
+						Contracts.EngineeringConversion.Enumerations.ChannelDataSourceType.CanData,
 						byteOrder,
 						dataType,
 						0L));
@@ -66,25 +66,25 @@ namespace MELRONIX.DataPlatforms.Specifications.Core.Mappers
 			channelInfos.AddRange(cfgParameter.ChannelRates
 				.Where(channelRate =>
 					channelRate != null
-					&& channelRate is { Frequency: > 0, FrequencyType: StarProcessor.Core.Enumerations.FrequencyType.Meas })
+					&& channelRate is { Frequency: > 0, FrequencyType: StarProcessor.Core.Enumerations.FrequencyType.Frequency })
 				.DistinctBy(x => x.Frequency)
 				.Select(channelRate => new ChannelInfo(
 					Guid.NewGuid(),
 					channelInfo.ParameterChannelKey,
-					Contracts.EngineeringConversion.Enumerations.ChannelDataSourceType.MeasSynInfo,
+					Contracts.EngineeringConversion.Enumerations.ChannelDataSourceType.Synchro,
 					byteOrder,
 					dataType,
 					NanosecPerSeconds / channelRate.Frequency)));
-			// Sample-rate entries get no frequency check and always carry interval zero.
+			// On-new (Edge) rate entries get no frequency check and always carry interval zero.
 			channelInfos.AddRange(cfgParameter.ChannelRates
 				.Where(channelRate =>
 					channelRate != null
-					&& channelRate is { FrequencyType: StarProcessor.Core.Enumerations.FrequencyType.Sample })
+					&& channelRate is { FrequencyType: StarProcessor.Core.Enumerations.FrequencyType.Edge })
 				.DistinctBy(x => x.Frequency)
 				.Select(channelRate => new ChannelInfo(
 					Guid.NewGuid(),
 					channelInfo.ParameterChannelKey,
-					Contracts.EngineeringConversion.Enumerations.ChannelDataSourceType.MeasSynSynMarker,
+					Contracts.EngineeringConversion.Enumerations.ChannelDataSourceType.Synchro,
 					byteOrder,
 					dataType,
 					0L)));

@@ -10,7 +10,7 @@ namespace MELRONIX.DataPlatforms.Specifications.Core.Mappers
 			StarProcessor.Core.Models.Common.Conversion source
 		) =>
 			source.IsFree
-				? "Free"
+				? "Formula"
 				: (source.IsTable ? "Table" : (source.IsRational ? "Rational" : (source.IsText ? "Text" : "Unknown")));
 	}
 }

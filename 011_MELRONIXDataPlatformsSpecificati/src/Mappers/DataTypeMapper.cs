@@ -14,15 +14,15 @@ namespace MELRONIX.DataPlatforms.Specifications.Core.Mappers
 			StarProcessor.Core.Enumerations.DataType source) =>
 			source switch
 			{
-				StarProcessor.Core.Enumerations.DataType.Signed => DataType.Signed,
-				StarProcessor.Core.Enumerations.DataType.Unsigned => DataType.Unsigned,
-				StarProcessor.Core.Enumerations.DataType.Float => DataType.Float,
-				StarProcessor.Core.Enumerations.DataType.Double => DataType.Double,
-				StarProcessor.Core.Enumerations.DataType.SignedInt64 => DataType.SignedInt64,
-				StarProcessor.Core.Enumerations.DataType.UnsignedInt64 => DataType.UnsignedInt64,
-				StarProcessor.Core.Enumerations.DataType.TimingDataStructure => DataType.TimingDataStructure,
-				StarProcessor.Core.Enumerations.DataType.TimingMapStructure => DataType.TimingMapStructure,
-				StarProcessor.Core.Enumerations.DataType.SignedInt8 => DataType.SignedInt8,
+				StarProcessor.Core.Enumerations.DataType.Unsigned8Bit => DataType.Unsigned8Bit,
+				StarProcessor.Core.Enumerations.DataType.Signed8Bit => DataType.Signed8Bit,
+				StarProcessor.Core.Enumerations.DataType.Unsigned16Bit => DataType.Unsigned16Bit,
+				StarProcessor.Core.Enumerations.DataType.Signed16Bit => DataType.Signed16Bit,
+				StarProcessor.Core.Enumerations.DataType.Unsigned32Bit => DataType.Unsigned32Bit,
+				StarProcessor.Core.Enumerations.DataType.Signed32Bit => DataType.Signed32Bit,
+				StarProcessor.Core.Enumerations.DataType.FloatingPoint32Bit => DataType.FloatingPoint32Bit,
+				StarProcessor.Core.Enumerations.DataType.TripleFloatingPoint32Bit => DataType.TripleFloatingPoint32Bit,
+				StarProcessor.Core.Enumerations.DataType.Double64Bit => DataType.Double64Bit,
 				_ => throw new ArgumentOutOfRangeException(nameof(source), source, null)
 			};
 	}

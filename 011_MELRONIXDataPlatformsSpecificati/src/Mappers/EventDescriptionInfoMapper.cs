@@ -64,17 +64,16 @@ namespace MELRONIX.DataPlatforms.Specifications.Core.Mappers
 		}
 
 		/// <summary>
-		/// Warning maps to one step above Log, expressed as an offset on the contract enum rather
-		/// than by name.
+		/// Each processor priority maps to the contract member of the same name.
 		/// </summary>
 		private static EventPriority MapPriority(
 			StarProcessor.Core.Enumerations.EventPriority eventPriority) =>
 			eventPriority switch
 			{
-				StarProcessor.Core.Enumerations.EventPriority.Debug => EventPriority.Off,
-				StarProcessor.Core.Enumerations.EventPriority.Info => EventPriority.Log,
-				StarProcessor.Core.Enumerations.EventPriority.Warning => EventPriority.Log + 1,
-				StarProcessor.Core.Enumerations.EventPriority.Error => EventPriority.WarningLow,
+				StarProcessor.Core.Enumerations.EventPriority.High => EventPriority.High,
+				StarProcessor.Core.Enumerations.EventPriority.Medium => EventPriority.Medium,
+				StarProcessor.Core.Enumerations.EventPriority.Low => EventPriority.Low,
+				StarProcessor.Core.Enumerations.EventPriority.Debug => EventPriority.Debug,
 				_ => throw new ArgumentOutOfRangeException(nameof(eventPriority), eventPriority, null)
 			};
 	}

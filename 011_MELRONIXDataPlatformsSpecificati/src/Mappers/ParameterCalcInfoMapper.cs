@@ -20,7 +20,7 @@ namespace MELRONIX.DataPlatforms.Specifications.Core.Mappers
 			// Only PGV parameters carry error definitions; every other kind gets an empty list.
 			if(source.ParameterInfo is PgvParameterInfo measChanInfo)
 			{
-				errorDefinitionsInfos = measChanInfo.ErrorDefinitions;
+				errorDefinitionsInfos = measChanInfo.ErrorDefinitions.ToList();
 			}
 
 			var channelCalcInfo = ChannelCalcInfoFactory.Create(source.ParameterInfo);

@@ -22,7 +22,7 @@ internal class VirtualParameterCalcInfoMapper : IVirtualParameterCalcInfoMapper
         // record, so the two may differ. A parameter in no group gets an empty array.
         var groups = source.ParamsToGroups.TryGetValue(source.Identifier, out var values) ? values.ToArray() : [];
         var unit = source.ParameterInfo.Units;
-        var dataType = source.ParameterInfo.Param.DataType;
+        var dataType = DataTypeMapper.Map(source.ParameterInfo.Param.DataType);
         // An empty override falls back to the conversion's format. A null override is not "" and
         // is passed through as null.
         var formatString = source.ParameterInfo.Param.FormatOverride == "" ? source.BaseConversionInfo.FormatString : source.ParameterInfo.Param.FormatOverride;
@@ -37,8 +37,6 @@ internal class VirtualParameterCalcInfoMapper : IVirtualParameterCalcInfoMapper
         var includesSyncData = false;
         var expression = source.Expression;
 
-        // includesSyncData comes before includesRowData here; the constructor's parameter order
-        // must match.
         return new VirtualParameterCalcInfo(identifier,
                                             name,
                                             appName,
@@ -53,8 +51,8 @@ internal class VirtualParameterCalcInfoMapper : IVirtualParameterCalcInfoMapper
                                             warningMinValue,
                                             warningMaxValue,
                                             frequencies,
-                                            includesSyncData,
                                             includesRowData,
+                                            includesSyncData,
                                             expression);
     }
 }

@@ -32,7 +32,7 @@ public class PgvParameterInfoParser : IPgvParameterInfoParser
     /// </summary>
     public PgvHeaderInfo ParseHeader(string input)
     {
-        var pgvObject = this.configFileReader.ReadHeader(input);
+        var pgvObject = (PgvConfigObject)this.configFileReader.ReadHeader(input);
         return ExtractHeaderInfo(pgvObject, string.Empty);
     }
 
@@ -49,7 +49,7 @@ public class PgvParameterInfoParser : IPgvParameterInfoParser
         string commsPath,
         ParameterInfo[] cfgParameterInfos)
     {
-        var pgvObject = this.configFileReader.Read(input);
+        var pgvObject = (PgvConfigObject)this.configFileReader.Read(input);
 
         // An explicit comms path wins; otherwise the first header entry is used, and a missing or
         // null entry leaves it empty.

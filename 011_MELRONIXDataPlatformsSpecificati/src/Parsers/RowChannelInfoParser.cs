@@ -27,7 +27,7 @@ public class RowChannelInfoParser : IRowChannelInfoParser
             channelAddress,
             pgvParameter.MeasParam.Param.DataType,
             pgvParameter.MeasParam.Param.ByteOrder,
-            StarProcessor.Core.Enumerations.ChannelDataSourceType.Row,
+            StarProcessor.Core.Enumerations.ChannelDataSourceType.RowData,
             0,
             (byte)(pgvParameter.MeasParam.IfDataBlobKpTagSm.Flags & MeasurementHighByte),
             0,

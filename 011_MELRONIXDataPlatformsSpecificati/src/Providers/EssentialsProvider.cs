@@ -89,20 +89,20 @@ public class EssentialsProvider : IEssentialsProvider
     }
 
     /// <summary>
-    /// Returns kUnknown when the controller is not known or when no row covers the buffer.
+    /// Returns Unknown when the controller is not known or when no row covers the buffer.
     /// </summary>
     public ByteOrder ProviderByteOrder(byte controllerId, uint bufferStartAddress, uint bufferEndAddress)
     {
         if (!bufferByteOrderInfo.TryGetValue(controllerId, out var rowDataInfos))
         {
-            return ByteOrder.kUnknown;
+            return ByteOrder.Unknown;
         }
 
         // This picks the first row, in list order, whose start is at or below the buffer start and
         // whose end is at or above the buffer end.
         return rowDataInfos.Find(i => i.StartAddress <= bufferStartAddress && !(i.EndAddress < bufferEndAddress))
                    ?.ByteOrder ??
-               ByteOrder.kUnknown;
+               ByteOrder.Unknown;
     }
 
     public SortedDictionary<uint, List<ParameterCalcInfo>> ProvideRowInfo(byte controllerId)

@@ -3,6 +3,7 @@ using MELRONIX.DataPlatforms.Abstractions.Logging;
 using MELRONIX.DataPlatforms.Contracts.Specification;
 using MELRONIX.DataPlatforms.Contracts.Specification.Entities;
 using MELRONIX.DataPlatforms.Specifications.Core.Abstractions;
+using MELRONIX.DataPlatforms.Specifications.Core.Mappers;
 
 namespace MELRONIX.DataPlatforms.Specifications.Core.Repositories;
 
@@ -43,7 +44,7 @@ internal class PgvLoader : IPgvLoader
 
         // Every parameter is mapped with a value of minus one alongside its parsed definition.
         var calcParameterInfos = pgvParsingResultInfo.PgvParameterInfos.Select(pgvParameterInfo =>
-                parameterCalcInfoMapper.Map(new(decimal.MinusOne, pgvParameterInfo)))
+                parameterCalcInfoMapper.Map(new(decimal.MinusOne, pgvParameterInfo, null, null)))
             .ToList();
 
         // Keys are controller IDs in ascending order, and each controller's parameters are sorted
@@ -64,12 +65,19 @@ internal class PgvLoader : IPgvLoader
         var errorDefinitions = pgvParsingResultInfo.ErrorDefinitionInfos.OrderBy(x => x.Identifier)
             .ThenBy(y => y.BitPosition);
 
+        // The PGV's groups, under one top node named after its application.
+        var groupCalcInfos = new ParameterGroupCalcInfoFactory()
+            .Create(pgvParsingResultInfo.ParameterGroupInfos.ToDictionary(x => x.Key, x => x.Value),
+                new Dictionary<ushort, string> { { pgvParsingResultInfo.PgvHeaderInfo.AppId, pgvParsingResultInfo.AppName } })
+            .ToDictionary(x => x.Identifier);
+
         var pgvResultInfo = new PgvResultInfo(
             pgvParsingResultInfo.PgvHeaderInfo,
             periodicInfo,
             controllerRowInfos,
             errorDefinitions,
-            eventDescriptionInfo);
+            eventDescriptionInfo,
+            groupCalcInfos);
         logger.Info($"PGV: '{pgvResultInfo.PgvHeaderInfo.VersionId:X4}' - AppName: '{pgvResultInfo.PgvHeaderInfo.AppName}' - AppId: '{pgvResultInfo.PgvHeaderInfo.AppId:X4}' - Processed: {stopwatch.ElapsedMilliseconds}ms");
         return pgvResultInfo;
     }

@@ -23,6 +23,9 @@ public static class StarTestFiles
     public const string VirtualExpression = "vCarSpeed*2";
     public const string ConversionName = "CONV_SPEED";
     public const string Units = "km/h";
+    /// <summary>Where the measured parameter sits in the ECU (its KpTagSm data blob).</summary>
+    public const ushort MeasuredAddress = 0x0042;
+    public const byte ControllerId = 3;
     /// <summary>Rational coefficients a..f; with a = d = e = 0 and b = 1, eng = raw * f - c.</summary>
     public static readonly double[] Coefficients = [0, 1, 10, 0, 0, 0.5];
     /// <summary>The placeholder key of encryption id 0 in PgvDecompressorService, used as the test's own key.</summary>
@@ -62,9 +65,10 @@ public static class StarTestFiles
             w.Byte(1); w.U16(1);
             w.NewClass(1, "CTVirtualParam"); w.NewClass(1, "CTVirtualParam");
             w.U32(280); w.U32(276); IdObject(w, VirtualParameter, 0);
-            w.U32(2); w.Sized(o => { o.U32(4 | 16); o.Sized(p => { p.CStr(VirtualParameter); p.Byte(6); }); });
+            w.U32(2); w.Sized(o => { o.U32(4 | 16 | 128); o.Sized(p => { p.CStr(VirtualParameter); p.Byte(6); IdObject(p, ConversionName, 0); }); });
             w.NewClass(1, "CTValueFunc"); w.U16(2); w.CStr(VirtualExpression); w.CStr(Units);
-            w.U16(0); w.U16(0);
+            w.U16(1); RationalConv(w);
+            w.U16(0);
         }));
         var rest = Bytes(w =>
         {
@@ -100,7 +104,7 @@ public static class StarTestFiles
             w.NewClass(1, "CTBinaryBuffer"); w.U16(0);
             w.CStr(PgvFileName);
             w.NewClass(4, "CTSourceDescription"); for (var i = 0; i < 11; i++) w.CStr("");
-            w.U32(6);
+            w.U32(11);
             BodySection(w, b => b.U32(1));
             BodySection(w, b => b.U32(7));
             BodySection(w, b => { b.NewClass(1, "CTControllerList"); b.U16(0); b.U16(0); b.U32(0); b.U16(0); });
@@ -120,6 +124,9 @@ public static class StarTestFiles
                 BodySection(b, s => s.U16(0));
                 BodySection(b, s => { s.NewClass(1, "CTEventDescription"); s.U16(0); s.U32(1); s.U16(0); });
             });
+            for (var i = 7; i <= 10; i++) BodySection(w, _ => { });
+            // Row data: one little-endian row of 0x100 bytes from address 0 on the controller.
+            BodySection(w, b => { b.U16(1); b.U32(0); b.U32(ControllerId); b.U32(1); b.U32(0); b.U32(0x100); b.U32(0); });
         });
         using var output = new MemoryStream();
         using (var gzip = new GZipStream(output, CompressionLevel.Optimal, leaveOpen: true)) gzip.Write(document);
@@ -142,14 +149,16 @@ public static class StarTestFiles
         o.U16(1); o.NewClass(1, "CTProgramVersionID"); o.NewClass(1, "CTProgramVersionID"); o.U32(ProgramVersionId);
         o.U16(1); o.U16(AppId);
         o.U16(1); o.CStr(AppName);
-        o.U16(0);
+        o.U16(1); o.NewClass(1, "CTCodeIdMap"); o.NewClass(1, "CTCodeIdMap"); o.U16(0);
     }, flags: 3);
 
     private static void EcuParam(Writer w)
     {
         w.NewClass(1, "CTEcuParam");
         w.NewClass(3, "CTEcuParam"); w.U32(280); w.U32(276); IdObject(w, MeasuredParameter, (uint)AppId << 16);
-        w.U32(2); w.Sized(o => { o.U32(4 | 16 | 128); o.Sized(p => { p.CStr(MeasuredParameter); p.Byte(2); IdObject(p, ConversionName, (uint)AppId << 16); }); });
+        w.U32(2 | 32); w.Sized(o => { o.U32(4 | 16 | 128); o.Sized(p => { p.CStr(MeasuredParameter); p.Byte(2); IdObject(p, ConversionName, (uint)AppId << 16); }); });
+        w.U16(1); w.NewClass(1, "CTIfDataBlobKpTagSm"); w.U32(256); w.NewClass(259, "CTIfDataBlobKpTagSm");
+        w.Sized(o => { o.U16(MeasuredAddress); o.U16(0); o.Byte(ControllerId); o.U32(0); }, flags: 6);
     }
 
     private static void RationalConv(Writer w)

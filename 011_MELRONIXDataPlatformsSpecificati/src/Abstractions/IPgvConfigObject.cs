@@ -1,0 +1,9 @@
+namespace MELRONIX.DataPlatforms.Specifications.Core.Abstractions
+{
+    /// <summary>
+    /// A configuration object read from a .pgv file.
+    /// </summary>
+    public interface IPgvConfigObject : IConfigObject
+    {
+    }
+}
