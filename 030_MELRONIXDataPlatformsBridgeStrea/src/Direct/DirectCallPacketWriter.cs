@@ -62,7 +62,7 @@ internal sealed class DirectCallPacketWriter : IPacketWriter<WriteDataPacketRequ
         await Task.CompletedTask;
     }
 
-    public event EventHandler<(string DataSource, string Stream, Dictionary<string, string> DataSourceMappings)>? WritingPacketFinished;
+    public event EventHandler<(string dataSource, string sessionKey, Dictionary<string, string> identifiers)>? WritingPacketFinished;
 
     private void WritingBufferConsumer_WritingPacketFinished(object? sender, (string DataSource, string Stream, Dictionary<string, string> DataSourceMappings) e)
     {

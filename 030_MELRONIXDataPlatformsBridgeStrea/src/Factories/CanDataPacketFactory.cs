@@ -33,16 +33,16 @@ namespace MELRONIX.DataPlatforms.Bridge.StreamApi.Connector.Factories
 				                    Bus = packet.CanBus,
 				                    CanId = packet.CanId,
 				                    Payload = ByteString.CopyFrom(packet.Payload),
-				                    Type = packet.TxRx == MELRONIX.DataPlatforms.Contracts.EngineeringConversion.Enumerations.CanTxRx.Rx
-					                    ? CanType.Rx
-					                    : CanType.Tx,
+				                    Type = packet.TxRx == MELRONIX.DataPlatforms.Contracts.EngineeringConversion.Enumerations.CanTxRx.Receive
+					                    ? CanType.Receive
+					                    : CanType.Transmit,
 				                    Timestamp = packet.NanosecondsSinceEpoch
 			                    };
 
 			// The session's earliest and latest timestamps are widened before the packet is built;
 			// tracking happens even if the caller never publishes the result.
 			this._minMaxNanoSecSinceEpochTracker.Track(sessionKey: packet.SessionKey,
-				nanosecondsSinceEpoch: packet.NanosecondsSinceEpoch);
+				timestamp: packet.NanosecondsSinceEpoch);
 
 			return new[]
 			       {

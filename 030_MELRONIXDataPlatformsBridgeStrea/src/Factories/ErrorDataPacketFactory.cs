@@ -25,8 +25,7 @@ namespace MELRONIX.DataPlatforms.Bridge.StreamApi.Connector.Factories
 
         public IReadOnlyList<Streaming.OpenData.Packet> Create(ErrorPacketDto packet)
         {
-            // Any error type other than System maps to Custom, and any status other than
-            // Acknowledged maps to Active.
+            // An unknown error type or status maps to Unspecified.
             ErrorPacket errorPacket = new ErrorPacket
             {
                 ApplicationName = packet.AppName,
@@ -35,8 +34,8 @@ namespace MELRONIX.DataPlatforms.Bridge.StreamApi.Connector.Factories
                 Description = packet.Description,
                 Group = packet.Group,
                 Name = packet.Name,
-                Type = packet.Type == Contracts.EngineeringConversion.Enumerations.ErrorType.System ? Streaming.OpenData.ErrorType.System : Streaming.OpenData.ErrorType.Custom,
-                Status = packet.Status == Contracts.EngineeringConversion.Enumerations.ErrorStatus.Acknowledged ? Streaming.OpenData.ErrorStatus.Acknowledged : Streaming.OpenData.ErrorStatus.Active
+                Type = packet.Type == Contracts.EngineeringConversion.Enumerations.ErrorType.Current ? Streaming.OpenData.ErrorType.Current : packet.Type == Contracts.EngineeringConversion.Enumerations.ErrorType.Logged ? Streaming.OpenData.ErrorType.Logged : Streaming.OpenData.ErrorType.Unspecified,
+                Status = packet.Status == Contracts.EngineeringConversion.Enumerations.ErrorStatus.Set ? Streaming.OpenData.ErrorStatus.Set : packet.Status == Contracts.EngineeringConversion.Enumerations.ErrorStatus.Cleared ? Streaming.OpenData.ErrorStatus.Cleared : Streaming.OpenData.ErrorStatus.Unspecified
             };
             // Tracking happens before serialization, so the session range includes this error even
             // if serialization throws afterwards.

@@ -36,7 +36,7 @@ namespace MELRONIX.DataPlatforms.Bridge.StreamApi.Connector.Factories
                     Contracts.EngineeringConversion.DoubleSample sample = column.Values[j];
                     DoubleSample doubleSample = new DoubleSample
                     {
-                        Status = sample.DataStatus,
+                        Status = (Streaming.OpenData.DataStatus)sample.DataStatus,
                         Value = sample.Value,
                     };
                     doubleSamples[j] = doubleSample;

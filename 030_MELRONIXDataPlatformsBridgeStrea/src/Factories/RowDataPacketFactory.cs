@@ -31,7 +31,7 @@ namespace MELRONIX.DataPlatforms.Bridge.StreamApi.Connector.Factories
                 Contracts.EngineeringConversion.DoubleSample doubleSample = packet.Row.Values[i];
                 doubleSamples[i] = new DoubleSample
                 {
-                    Status = doubleSample.DataStatus,
+                    Status = (Streaming.OpenData.DataStatus)doubleSample.DataStatus,
                     Value = doubleSample.Value,
                 };
             }

@@ -30,7 +30,7 @@ internal sealed class SynchroDataPacketFactory
         var sampleColumnClist = new List<SampleColumnDto>() { packet.SampleColumn };
         var sampleColumns = sampleColumnClist.Select(sampleColumnDto => sampleColumnDto.Values.Select(j => new MELRONIX.Streaming.OpenData.DoubleSample
                                                                                              {
-                                                                                                 Status = j.DataStatus,
+                                                                                                 Status = (MELRONIX.Streaming.OpenData.DataStatus)j.DataStatus,
                                                                                                  Value = j.Value
                                                                                              }))
                                                    .Select(values =>

@@ -42,12 +42,19 @@ public class ConfigurationPacketDtoFactory : IConfigurationDtoFactory
 
         // Session key and data source come from dataSourceInfo as given.
         var packet = new ConfigurationPacketDto(
-            PacketIdentifier: configInfo.Id.ToString(),
-            Definitions: parameters.ToArray(),
-            EventDefinitions: eventDefinitionDtoFactory.CreateEventDefinitions(configInfo).ToArray(),
-            GroupDefinitions: groupDefinitionDtoFactory.CreateGroupDefinitions(configInfo).ToArray(),
-            SessionKey: dataSourceInfo.SessionKey,
-            DataSource: dataSourceInfo.DataSource);
+            configId: configInfo.Id.ToString(),
+            parameterDefinitions: parameters.ToArray(),
+            eventDefinitions: eventDefinitionDtoFactory.CreateEventDefinitions(configInfo).ToArray(),
+            groupDefinitions: groupDefinitionDtoFactory.CreateGroupDefinitions(configInfo).ToArray(),
+            sessionKey: dataSourceInfo.SessionKey,
+            dataSource: dataSourceInfo.DataSource,
+            messageId: 0,
+            appName: string.Empty,
+            dataBufferId: 0,
+            partialPacket: false,
+            packetNumber: 1,
+            totalPacketNumber: 1,
+            offloadData: false);
         return packet;
     }
 }

@@ -21,26 +21,27 @@ public class EventDefinitionDtoFactory : IEventDefinitionDtoFactory
     public IEnumerable<EventDefinitionDto> CreateEventDefinitions(ICfgResultInfo configInfo)
     {
         // Holders W1, W2 and W3 always fill slots 0, 1 and 2 of Conversion, ConversionDefinition
-        // and ValueUnits in that order, keeping the three arrays index-aligned. Flags is always 0.
+        // and Units in that order, keeping the three arrays index-aligned. The event's key is its
+        // identifier, as in its event packets, and its number is the definition id.
         return
             configInfo
                 .EventDescriptionInfo
                 .Values
                 .Select(info => new EventDefinitionDto(
-                  Identifier: info.Identifier.ToString(),
-                  Key: info.Key,
-                  Flags: 0,
-                  AppName: info.AppName,
-                  Description: info.Description,
-                  Priority: info.Priority,
-                  ValueNames: [],
+                  identifier: info.Key,
+                  name: info.Key,
+                  definitionId: info.Identifier,
+                  applicationName: info.AppName,
+                  description: info.Description,
+                  priority: info.Priority,
+                  groups: [],
                   Array.Empty<DataType>(),
-                  Conversion: [info.EventHolderInfoW1.Conversion.FormatString, info.EventHolderInfoW2.Conversion.FormatString, info.EventHolderInfoW3.Conversion.FormatString],
-                  ConversionDefinition: [
+                  formatStrings: [info.EventHolderInfoW1.Conversion.FormatString, info.EventHolderInfoW2.Conversion.FormatString, info.EventHolderInfoW3.Conversion.FormatString],
+                  conversions: [
                       conversionDefinitionDtoFactory.Create(info.EventHolderInfoW1.Conversion),
                       conversionDefinitionDtoFactory.Create(info.EventHolderInfoW2.Conversion),
                       conversionDefinitionDtoFactory.Create(info.EventHolderInfoW3.Conversion)],
-                  ValueUnits: [info.EventHolderInfoW1.Conversion.Units, info.EventHolderInfoW2.Conversion.Units, info.EventHolderInfoW3.Conversion.Units]
+                  units: [info.EventHolderInfoW1.Conversion.Units, info.EventHolderInfoW2.Conversion.Units, info.EventHolderInfoW3.Conversion.Units]
                 ));
     }
 }

@@ -27,10 +27,10 @@ public class GroupDefinitionDtoFactory : IGroupDefinitionDtoFactory
             .ToArray();
 
         return new GroupDefinitionDto(
-            Identifier: groupCalcInfo.Identifier,
-            Name: groupCalcInfo.Name,
-            AppName: groupCalcInfo.AppName,
-            Description: groupCalcInfo.Description,
-            Groups: groups);
+            identifier: groupCalcInfo.Identifier,
+            name: groupCalcInfo.Name,
+            applicationName: groupCalcInfo.AppName,
+            description: groupCalcInfo.Description,
+            groups: groups);
     }
 }

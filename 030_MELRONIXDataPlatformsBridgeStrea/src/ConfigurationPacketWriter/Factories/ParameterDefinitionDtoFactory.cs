@@ -39,8 +39,8 @@ public class ParameterDefinitionDtoFactory : IParameterDefinitionDtoFactory
 
     ParameterDefinitionDto Create(ParameterCalcInfo info)
     {
-        // Ordinary parameters carry no formula: the type is None with an empty expression.
-        var formulaDefinition = new FormulaDefinitionDto(FormulaType.None, string.Empty);
+        // Ordinary parameters carry no formula: the type is Unspecified with an empty expression.
+        var formulaDefinition = new FormulaDefinitionDto(FormulaType.Unspecified, string.Empty);
         var result = new ParameterDefinitionDto(
             info.Identifier,
             info.Name,

@@ -16,7 +16,7 @@ public class VirtualDefinitionDtoFactory : IVirtualDefinitionDtoFactory
     }
         
     /// <summary>
-    /// Same field mapping as ordinary parameters, except the formula is marked Virtual and carries
+    /// Same field mapping as ordinary parameters, except the formula is marked Fdl and carries
     /// the parameter's Function. The null check runs at call time because this is not an iterator
     /// method. The projection itself is lazy, so conversion definitions are rebuilt on each
     /// enumeration.
@@ -45,6 +45,6 @@ public class VirtualDefinitionDtoFactory : IVirtualDefinitionDtoFactory
                 kvp.Value.IncludesRowData,
                 kvp.Value.IncludesSynchroData,
                 conversionDefinitionDtoFactory.Create(kvp.Value.Conversion),
-                new FormulaDefinitionDto(FormulaType.Virtual, kvp.Value.Function)));
+                new FormulaDefinitionDto(FormulaType.Fdl, kvp.Value.Function)));
     }
 }

@@ -14,15 +14,15 @@ public static class DataTypeMapper
     {
         return source switch
                {
-                   DataType.Byte => Mapper.Byte,
-                   DataType.Char => Mapper.Char,
-                   DataType.Int => Mapper.Int,
-                   DataType.UInt => Mapper.Uint,
-                   DataType.Long => Mapper.Long,
-                   DataType.ULong => Mapper.Ulong,
-                   DataType.Double => Mapper.Double,
-                   DataType.Float => Mapper.Double,
-                   DataType.String => Mapper.String,
+                   DataType.Unsigned8Bit => Mapper.Uint8,
+                   DataType.Signed8Bit => Mapper.Sint8,
+                   DataType.Unsigned16Bit => Mapper.Uint16,
+                   DataType.Signed16Bit => Mapper.Sint16,
+                   DataType.Unsigned32Bit => Mapper.Uint32,
+                   DataType.Signed32Bit => Mapper.Sint32,
+                   DataType.Double64Bit => Mapper.Float64,
+                   DataType.FloatingPoint32Bit => Mapper.Float32,
+                   DataType.TripleFloatingPoint32Bit => Mapper.Float32,
                    _ => throw new ArgumentOutOfRangeException(nameof(source), source, null)
                };
     }

@@ -14,12 +14,12 @@ public static class EventPriorityMapper
     {
         return source switch
                {
-                   EventPriority.NoNonsense => Mapper.NoNonsense,
-                   EventPriority.NonTrivial => Mapper.NonTrivial,
-                   EventPriority.Serious => Mapper.Serious,
-                   EventPriority.Urgent => Mapper.Urgent,
-                   EventPriority.Imperative => Mapper.Imperative,
-                   EventPriority.PoliceShouldBeCalled => Mapper.PoliceShouldBeCalled,
+                   EventPriority.Unspecified => Mapper.Unspecified,
+                   EventPriority.Critical => Mapper.Critical,
+                   EventPriority.High => Mapper.High,
+                   EventPriority.Medium => Mapper.Medium,
+                   EventPriority.Low => Mapper.Low,
+                   EventPriority.Debug => Mapper.Debug,
                    _ => throw new ArgumentOutOfRangeException(nameof(source), source, null)
                };
     }

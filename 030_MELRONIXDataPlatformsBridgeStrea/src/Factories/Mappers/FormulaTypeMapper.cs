@@ -14,9 +14,9 @@ public static class FormulaTypeMapper
     {
         return source switch
                {
-                   FormulaType.NoFormula => Mapper.NoFormula,
-                   FormulaType.CSharpFormula => Mapper.CsharpFormula,
-                   FormulaType.SocratesFormula => Mapper.SocratesFormula,
+                   FormulaType.Unspecified => Mapper.Unspecified,
+                   FormulaType.Fdl => Mapper.Fdl,
+                   FormulaType.CSharp => Mapper.Csharp,
                    _ => throw new ArgumentOutOfRangeException(nameof(source), source, null)
                };
     }
