@@ -20,7 +20,7 @@ public class EventDefinitionDtoFactory : IEventDefinitionDtoFactory
     /// </summary>
     public IEnumerable<EventDefinitionDto> CreateEventDefinitions(ICfgResultInfo configInfo)
     {
-        // Holders W1, W2 and W3 always fill slots 0, 1 and 2 of Conversion, ConversionDefinition
+        // Holders W1, W2 and W3 always fill slots 0, 1 and 2 of FormatStrings, Conversions
         // and Units in that order, keeping the three arrays index-aligned. The event's key is its
         // identifier, as in its event packets, and its number is the definition id.
         return
