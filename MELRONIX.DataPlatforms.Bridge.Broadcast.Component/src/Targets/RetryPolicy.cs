@@ -17,4 +17,14 @@ public sealed class RetryPolicy
     public int MaxDelayMs { get; }
 
     public int JitterMs { get; }
+
+    /// <summary>
+    /// The wait before the given retry (0 for the first): the initial delay doubled for each retry
+    /// before it, at most the maximum, plus up to JitterMs at random.
+    /// </summary>
+    public TimeSpan GetDelay(int attempt)
+    {
+        var delayMs = Math.Min(InitialDelayMs * Math.Pow(2, attempt), MaxDelayMs);
+        return TimeSpan.FromMilliseconds(delayMs + Random.Shared.Next(JitterMs + 1));
+    }
 }

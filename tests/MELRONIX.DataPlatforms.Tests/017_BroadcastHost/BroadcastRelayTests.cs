@@ -89,7 +89,7 @@ public class BroadcastRelayTests
         }
     }
 
-    private static RunningRelay StartRelay(BroadcastConfig config)
+    internal static RunningRelay StartRelay(BroadcastConfig config)
     {
         var provider = new ServiceCollection()
             .AddSingleton<ILogger>(new TestLogger())
@@ -101,7 +101,7 @@ public class BroadcastRelayTests
         return new RunningRelay(provider, service);
     }
 
-    private static int FreePort()
+    internal static int FreePort()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
@@ -110,7 +110,7 @@ public class BroadcastRelayTests
         return port;
     }
 
-    private sealed record RunningRelay(ServiceProvider Provider, IBroadcastService Service) : IDisposable
+    internal sealed record RunningRelay(ServiceProvider Provider, IBroadcastService Service) : IDisposable
     {
         public T Get<T>() where T : notnull => Provider.GetRequiredService<T>();
 
