@@ -2,7 +2,7 @@ using System.Collections.Concurrent;
 using MELRONIX.DataPlatforms.Abstractions.Logging;
 using MELRONIX.DataPlatforms.Contracts.Licencing;
 using MELRONIX.DataPlatforms.Licence.Core.Abstractions;
-using NLog;
+using LogLevel = NLog.LogLevel;
 
 namespace MELRONIX.DataPlatforms.Licence.Core.Repositories;
 

@@ -41,9 +41,9 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.Buffers
         /// The stack depth is the number of buffering attempts, which RetryBuffer compares with a
         /// stopped session's run count to decide purging.
         /// </summary>
-        public Stack<(BufferReason bufferReason, DateTime RecordedTime)> BufferingInfo { get; }
+        public Stack<(BufferReason BufferReason, DateTime BufferTime)> BufferingInfo { get; }
 
-        public (BufferReason BufferReason, DateTime RecordedTime) LastBufferInfo { get; private set; }
+        public (BufferReason BufferReason, DateTime BufferTime) LastBufferInfo { get; private set; }
 
         public Guid Id { get; }
 

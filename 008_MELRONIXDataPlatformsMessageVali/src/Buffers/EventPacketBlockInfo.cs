@@ -24,6 +24,7 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.Buffers
             SessionKey = eventPacketInfo.SessionKey;
             DataBufferId = eventPacketInfo.DataBufferId;
             MessageId = eventPacketInfo.MessageId;
+            OffloadData = eventPacketInfo.OffloadData;
         }
 
         public ushort EventId { get; }
@@ -39,6 +40,8 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.Buffers
         public ulong DataBufferId { get; }
 
         public ulong MessageId { get; }
+
+        public bool OffloadData { get; }
 
         public void Dispose()
         {

@@ -123,10 +123,10 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.Buffers
 
         private void SessionStateNotifier_SessionStarted(object? sender, SessionStateChangeInfo e)
         {
-            // Add throws if the session key is already present, for example after a block for it
-            // was held earlier.
-            bufferDictionary.Add(e.SessionKey, new ConcurrentBag<IBufferedMessageBlockInfo>());
-            bufferCapturedIdsInfo.Add(e.SessionKey, new HashSet<Guid>());
+            // A session key already present, for example after a block for it was held earlier,
+            // keeps its held blocks.
+            bufferDictionary.TryAdd(e.SessionKey, new ConcurrentBag<IBufferedMessageBlockInfo>());
+            bufferCapturedIdsInfo.TryAdd(e.SessionKey, new HashSet<Guid>());
         }
 
         private void AddToBlockList(IBufferedMessageBlockInfo bufferedMessageBlockInfo)

@@ -92,8 +92,7 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.LapProcess
         }
         
          /// <summary>
-         /// Adding a second buffer for a session key already present throws, so a session must not
-         /// be created twice.
+         /// A session key that already has a buffer keeps it.
          /// </summary>
          private void CreateBuffer(string sessionKey)
          {
@@ -104,7 +103,7 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.LapProcess
                      new BufferMetricUpdaterCreationOption("lap_buffer")));
 
              buffer.ItemReady += Buffer_ItemReady;
-             buffers.Add(sessionKey, buffer);
+             buffers.TryAdd(sessionKey, buffer);
          }
 
         private void Buffer_ItemReady(object sender, StatsPacketInfo e)
@@ -159,7 +158,7 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.LapProcess
                     statsPacketInfo.AuxDataInfo,
                     statsPacketInfo.DataSource,
                     statsPacketInfo.SessionKey,
-                    statsPacketInfo.DataBufferId, statsPacketInfo.MessageId)));
+                    statsPacketInfo.DataBufferId, statsPacketInfo.MessageId, statsPacketInfo.OffloadData)));
             }
         }
 

@@ -21,7 +21,7 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.LapProcess
 
         #region Public Events
 
-        public event EventHandler<(string SessionKey, ulong PacketTime)> PacketStartTimeSet;
+        public event EventHandler<(string session, ulong timestamp)> PacketStartTimeSet;
 
         #endregion Public Events
         #region Public Methods

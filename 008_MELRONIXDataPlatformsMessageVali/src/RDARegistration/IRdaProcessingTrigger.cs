@@ -2,6 +2,6 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.RDARegistration
 {
     public interface IRdaProcessingTrigger
     {
-        (string SessionKey, uint ValueControllerId) Key { get; }
+        (string sessionKey, uint id) Key { get; }
     }
 }

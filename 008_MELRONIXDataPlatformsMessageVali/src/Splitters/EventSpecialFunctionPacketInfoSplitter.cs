@@ -22,14 +22,16 @@ internal sealed class EventSpecialFunctionPacketInfoSplitter : IMessageBlockInfo
                 messageBlockInfo.DataSource,
                 messageBlockInfo.SessionKey,
                 messageBlockInfo.DataBufferId,
-                messageBlockInfo.MessageId)),
+                messageBlockInfo.MessageId,
+                messageBlockInfo.OffloadData)),
 
             new EventPacketBlockInfo(new Contracts.MessageValidator.Entities.Infos.EventPacketInfo(messageBlockInfo.EventInfo2,
                 messageBlockInfo.AuxDataInfo,
                 messageBlockInfo.DataSource,
                 messageBlockInfo.SessionKey,
                 messageBlockInfo.DataBufferId,
-                messageBlockInfo.MessageId))
+                messageBlockInfo.MessageId,
+                messageBlockInfo.OffloadData))
         };
     }
 }

@@ -23,7 +23,8 @@ internal sealed class LowRateTelemetryPacketInfoSplitter : IMessageBlockInfoSpli
                 messageBlockInfo.DataSource,
                 messageBlockInfo.SessionKey,
                 messageBlockInfo.DataBufferId,
-                messageBlockInfo.MessageId),
+                messageBlockInfo.MessageId,
+                messageBlockInfo.OffloadData),
             new PeriodicTelemetryPacketInfo(messageBlockInfo.HeaderInfo2,
                 messageBlockInfo.DataWords2,
                 messageBlockInfo.AuxDataInfo,
@@ -31,7 +32,8 @@ internal sealed class LowRateTelemetryPacketInfoSplitter : IMessageBlockInfoSpli
                 messageBlockInfo.DataSource,
                 messageBlockInfo.SessionKey,
                 messageBlockInfo.DataBufferId,
-                messageBlockInfo.MessageId)
+                messageBlockInfo.MessageId,
+                messageBlockInfo.OffloadData)
         };
     }
 }

@@ -18,5 +18,20 @@ public enum EventsRestrictionStatus
     /// <summary>
     ///     Indicates that events should  be unrestricted
     /// </summary>
-    AllUnrestricted = 1
+    AllUnrestricted = 1,
+
+    /// <summary>
+    ///     No setting: all events are used
+    /// </summary>
+    Blank = 2,
+
+    /// <summary>
+    ///     Event log only: events with a LOGEVENT="0" attribute are ignored
+    /// </summary>
+    Event = 3,
+
+    /// <summary>
+    ///     Switch off: no events are used
+    /// </summary>
+    Restricted = 4
 }

@@ -12,5 +12,15 @@ public enum ParametersRestrictionStatus
 
     AllUnrestricted = 1,
 
-    SomeRestricted = 2
+    SomeRestricted = 2,
+
+    /// <summary>
+    /// No setting read for the application yet.
+    /// </summary>
+    Blank = 3,
+
+    /// <summary>
+    /// Only the unlocked parameters are unrestricted.
+    /// </summary>
+    Restricted = 4
 }

@@ -13,7 +13,7 @@ public interface ISessionBasedEssentialsService
     event EventHandler<SessionPgvProcessedEventArgs>? PgvProcessed;
     event EventHandler<SessionPgvProcessingFailedEventArgs>? PgvProcessingFailed;
 
-    void ProcessCfg(string sessionKey, uint configId, CancellationToken cancellationToken);
+    void ProcessCfg(string sessionKey, uint configId, CancellationToken cancellationToken = default);
     void ProcessPgv(string sessionKey, PgvFindingOption pgvHeaderVersion, CancellationToken cancellationToken);
 
     IReadOnlyList<ParameterCalcInfo> ProvidePeriodicInfo(string sessionKey, ushort paramId);
