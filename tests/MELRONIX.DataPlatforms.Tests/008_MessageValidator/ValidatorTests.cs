@@ -1,0 +1,147 @@
+using System.Collections.Concurrent;
+using MELRONIX.DataPlatforms.Contracts.Base;
+using MELRONIX.DataPlatforms.Contracts.Licencing;
+using MELRONIX.DataPlatforms.Contracts.MessageValidator;
+using MELRONIX.DataPlatforms.Contracts.MessageValidator.Entities;
+using MELRONIX.DataPlatforms.Contracts.QuadDecoder.Entities;
+using MELRONIX.DataPlatforms.Contracts.QuadDecoder.Entities.Enumerations;
+using MELRONIX.DataPlatforms.Contracts.Specification.Entities;
+using MELRONIX.DataPlatforms.Licence.Core.Abstractions;
+using MELRONIX.DataPlatforms.Licence.Core.Factories;
+using MELRONIX.DataPlatforms.Licence.Core.Repositories;
+using MELRONIX.DataPlatforms.MessageValidator.Component;
+using MELRONIX.DataPlatforms.MessageValidator.PrometheusMetrics;
+using MELRONIX.DataPlatforms.QuadDecoder.Core.Configs;
+using MELRONIX.DataPlatforms.QuadDecoder.Core.Factories;
+using MELRONIX.DataPlatforms.QuadDecoder.Core.Factories.Options;
+using MELRONIX.DataPlatforms.QuadDecoder.PrometheusMetrics;
+using MAT.OCS.RDA.Event;
+using static MELRONIX.DataPlatforms.Tests.MessageValidator.TestEssentialsService;
+using static MELRONIX.DataPlatforms.Tests.QuadDecoder.QuadBuilder;
+
+namespace MELRONIX.DataPlatforms.Tests.MessageValidator;
+
+/// <summary>
+/// Decoded quads of one session go through the validator as the bridge joins them: start of session,
+/// stats with the configuration id and a lap, the PGV-id checksum of application 0x42, periodic
+/// data of a CANP parameter (0x0AA) and of a 0x42 parameter (0x123), two events, end of session.
+/// </summary>
+public class ValidatorTests
+{
+    private const uint ConfigId = 0x00C0FFEE;
+    private const string FallbackChecksum = "FFFFFFFFFFFFFFFFFFFFFFFFFFFFFFFF";
+
+    private sealed class Handler : IValidatedMessageBlockInfoHandler
+    {
+        public ConcurrentQueue<IValidatedMessageBlockInfo> Blocks { get; } = new();
+
+        public void Handle(IReadOnlyList<IValidatedMessageBlockInfo> validatedMessageBlockInfos)
+        {
+            foreach (var block in validatedMessageBlockInfos) Blocks.Enqueue(block);
+        }
+    }
+
+    private sealed class ToValidator(IValidatorService validator) : IMessageBlockInfoHandler
+    {
+        public void Handle(IReadOnlyList<IMessageBlockInfo> messageBlockInfos) => validator.Validate(messageBlockInfos);
+    }
+
+    /// <summary>Unlocks every parameter and event of every application, and records the unlock lists asked for.</summary>
+    private sealed class UnlockingRdaValidatorFactory : IRdaValidatorFactory, IRdaValidator
+    {
+        public ConcurrentQueue<(string Checksum, uint ApplicationId)> UnlockLists { get; } = new();
+
+        public event EventHandler<LogEvent>? LogRdaEvent;
+
+        public IRdaValidator Create(string[] pulFilesSearchPaths) => this;
+
+        public void AddUnlockList(string checksum, uint applicationId, uint ownerId) => UnlockLists.Enqueue((checksum, applicationId));
+
+        public RdaSettings GetRdaSettings(uint applicationId, string applicationName) =>
+            new(applicationId, applicationName, ParametersRestrictionStatus.AllUnrestricted, EventsRestrictionStatus.AllUnrestricted, []);
+
+        public void Dispose()
+        {
+        }
+    }
+
+    private static (MessageValidatorComponent, Handler, ConcurrentQueue<CfgResultInfo>) Run(string session, IRdaValidatorFactory rdaValidatorFactory)
+    {
+        var logger = new TestLogger();
+        var essentials = new TestEssentialsService(ConfigId,
+            [Parameter("CANP", 0x50, 1, 0x0AA, 0x100), Parameter("ENG", 0x42, 7, 0x123, 0x200), Parameter("CHS", 0x43, 1, 0x124, 0x300)],
+            [Event("ENG", 0x42, 7, 0x21)],
+            [new PgvHeaderInfo(0x42, "ENG", 7, 1, false, null!, "", 1), new PgvHeaderInfo(0x43, "CHS", 1, 1, false, null!, "", 1)]);
+        var handler = new Handler();
+        var component = new MessageValidatorComponent(logger, essentials,
+            new PulFilesRdaSettingsLoader(logger, ["", "pul"], rdaValidatorFactory), handler, new MessageValidatorMetricUpdater(), 1);
+        var configs = new ConcurrentQueue<CfgResultInfo>();
+        component.ConfigPacketProcessor.ProcessedConfigWithRda += (_, e) => configs.Enqueue(e.CfgResultInfo);
+
+        var buffers = new[]
+        {
+            StartOfSession(),
+            Wrap(StatsQuad(ConfigId, 3, LapTriggerSourceType.PitLaneLapTrigger, (2UL << 32) + 5),
+                PgvIdQuad(0x42, 7, 0xA, 0xB, 0xC, 0xD, 0x1, 0x2, 0x3, 0x4),
+                PeriodicQuad(0x0AA, FrequencyCode.OneHz, 1, 2, 0x1111),
+                PeriodicQuad(0x123, FrequencyCode.OneHz, 2, 2, 0x2222),
+                EventQuad((7, 0x21, [1, 2, 3]), (8, 0x21, [4, 5, 6]))),
+            EndOfSession()
+        };
+        foreach (var buffer in buffers) buffer.SessionKey = session;
+        new DataBufferHandlerFactory().Create(new DataBufferHandlerFactoryOption(new QuadDecodingConfig(BatchDecodingLevel.None), logger,
+            new ToValidator(component.ValidatorServiceFactory.Create()), new QuadDecoderMetricUpdater())).Handle(buffers);
+        return (component, handler, configs);
+    }
+
+    private static void WaitFor(Func<bool> condition, string what)
+    {
+        var end = DateTime.UtcNow.AddSeconds(15);
+        while (!condition())
+        {
+            Assert.True(DateTime.UtcNow < end, "timed out waiting for " + what);
+            Thread.Sleep(20);
+        }
+    }
+
+    private static IEnumerable<ushort> PeriodicIds(Handler handler) =>
+        handler.Blocks.OfType<ValidatedPeriodicPacketInfo>().Select(p => p.PeriodicTelemetryPacketInfo.PeriodicHeaderInfo.BlockIdInfo.ParamId);
+
+    [Fact]
+    public void With_the_stand_in_CANP_data_and_events_pass_and_other_parameters_wait_and_are_purged_at_stop()
+    {
+        var (component, handler, configs) = Run("refused", new RdaValidatorFactory());
+
+        WaitFor(() => handler.Blocks.OfType<ValidatedEventPacketInfo>().Count() == 2 && handler.Blocks.OfType<ValidatedLapPacketInfo>().Any()
+            && handler.Blocks.OfType<ValidatedEndOfSessionInfo>().Any(), "events, lap and end of session");
+        Assert.IsType<ValidatedStartOfSessionInfo>(handler.Blocks.First());
+        Assert.Equal([(ushort)0x0AA], PeriodicIds(handler));
+        Assert.Equal(3, Assert.Single(handler.Blocks.OfType<ValidatedLapPacketInfo>()).LapPacketInfo.LapInfo.LastLapNumber);
+
+        // After the 1 s wait the configuration is published with the locked parameters removed.
+        WaitFor(() => !configs.IsEmpty, "the configuration with RDA");
+        var config = configs.Last();
+        Assert.Equal(["PAA:CANP"], config.RowInfo.Values.SelectMany(r => r.Values).SelectMany(p => p).Select(p => p.Identifier));
+        Assert.Equal([(ushort)0x21], config.EventDescriptionInfo.Keys);
+
+        component.SessionStateNotifier.OnStop(DataSource, "refused");
+        WaitFor(() => MetricsProvider.PurgedMessageCounter.GetAllLabelValues().Any(l => l[0] == "refused" && l[2] == "PeriodicTelemetryPacketInfo"),
+            "the purge of the locked periodic data");
+        Assert.Equal([(ushort)0x0AA], PeriodicIds(handler));
+    }
+
+    [Fact]
+    public void With_an_unlocking_RDA_validator_all_data_passes_and_an_application_without_checksum_gets_the_default_one()
+    {
+        var unlocking = new UnlockingRdaValidatorFactory();
+        var (_, handler, configs) = Run("unlocked", unlocking);
+
+        WaitFor(() => PeriodicIds(handler).Count() == 2 && handler.Blocks.OfType<ValidatedEventPacketInfo>().Count() == 2, "periodic data and events");
+        Assert.Equal([(ushort)0x0AA, (ushort)0x123], PeriodicIds(handler).Order());
+        Assert.Contains(("ABCD1234", 0x42u), unlocking.UnlockLists);
+
+        WaitFor(() => unlocking.UnlockLists.Contains((FallbackChecksum, 0x43u)) && !configs.IsEmpty, "the default checksum of 0x43");
+        Assert.Equal(new[] { "P123:ENG", "P124:CHS", "PAA:CANP" },
+            configs.Last().RowInfo.Values.SelectMany(r => r.Values).SelectMany(p => p).Select(p => p.Identifier).Order());
+    }
+}
