@@ -15,6 +15,9 @@ using MELRONIX.DataPlatforms.QuadDecoder.Core.Configs;
 using MELRONIX.DataPlatforms.QuadDecoder.Core.Factories;
 using MELRONIX.DataPlatforms.QuadDecoder.Core.Factories.Options;
 using MELRONIX.DataPlatforms.QuadDecoder.PrometheusMetrics;
+using MELRONIX.DataPlatforms.Specifications.Core;
+using MELRONIX.DataPlatforms.Tests.StarProcessor;
+using MELRONIX.DataPlatforms.Contracts.Specification;
 using MAT.OCS.RDA.Event;
 using static MELRONIX.DataPlatforms.Tests.MessageValidator.TestEssentialsService;
 using static MELRONIX.DataPlatforms.Tests.QuadDecoder.QuadBuilder;
@@ -22,9 +25,7 @@ using static MELRONIX.DataPlatforms.Tests.QuadDecoder.QuadBuilder;
 namespace MELRONIX.DataPlatforms.Tests.MessageValidator;
 
 /// <summary>
-/// Decoded quads of one session go through the validator as the bridge joins them: start of session,
-/// stats with the configuration id and a lap, the PGV-id checksum of application 0x42, periodic
-/// data of a CANP parameter (0x0AA) and of a 0x42 parameter (0x123), two events, end of session.
+/// Decoded quads of one session go through the validator as the bridge joins them.
 /// </summary>
 public class ValidatorTests
 {
@@ -65,33 +66,28 @@ public class ValidatorTests
         }
     }
 
-    private static (MessageValidatorComponent, Handler, ConcurrentQueue<CfgResultInfo>) Run(string session, IRdaValidatorFactory rdaValidatorFactory)
+    private static readonly TestEssentialsService TestEssentials = new(ConfigId,
+        [Parameter("CANP", 0x50, 1, 0x0AA, 0x100), Parameter("ENG", 0x42, 7, 0x123, 0x200)],
+        [Event("ENG", 0x42, 7, 0x21)],
+        [new PgvHeaderInfo(0x42, "ENG", 7, 1, false, null!, "", 1)]);
+
+    /// <summary>Builds the validator as a host does and returns a way to send data buffers of the session through the decoder.</summary>
+    private static (MessageValidatorComponent, Handler, ConcurrentQueue<CfgResultInfo>, Action<DataBuffer[]>) Build(
+        string session, IRdaValidatorFactory rdaValidatorFactory, ISessionBasedEssentialsService essentials)
     {
         var logger = new TestLogger();
-        var essentials = new TestEssentialsService(ConfigId,
-            [Parameter("CANP", 0x50, 1, 0x0AA, 0x100), Parameter("ENG", 0x42, 7, 0x123, 0x200), Parameter("CHS", 0x43, 1, 0x124, 0x300)],
-            [Event("ENG", 0x42, 7, 0x21)],
-            [new PgvHeaderInfo(0x42, "ENG", 7, 1, false, null!, "", 1), new PgvHeaderInfo(0x43, "CHS", 1, 1, false, null!, "", 1)]);
         var handler = new Handler();
         var component = new MessageValidatorComponent(logger, essentials,
             new PulFilesRdaSettingsLoader(logger, ["", "pul"], rdaValidatorFactory), handler, new MessageValidatorMetricUpdater(), 1);
         var configs = new ConcurrentQueue<CfgResultInfo>();
         component.ConfigPacketProcessor.ProcessedConfigWithRda += (_, e) => configs.Enqueue(e.CfgResultInfo);
-
-        var buffers = new[]
+        var decoder = new DataBufferHandlerFactory().Create(new DataBufferHandlerFactoryOption(new QuadDecodingConfig(BatchDecodingLevel.None), logger,
+            new ToValidator(component.ValidatorServiceFactory.Create()), new QuadDecoderMetricUpdater()));
+        return (component, handler, configs, buffers =>
         {
-            StartOfSession(),
-            Wrap(StatsQuad(ConfigId, 3, LapTriggerSourceType.PitLaneLapTrigger, (2UL << 32) + 5),
-                PgvIdQuad(0x42, 7, 0xA, 0xB, 0xC, 0xD, 0x1, 0x2, 0x3, 0x4),
-                PeriodicQuad(0x0AA, FrequencyCode.OneHz, 1, 2, 0x1111),
-                PeriodicQuad(0x123, FrequencyCode.OneHz, 2, 2, 0x2222),
-                EventQuad((7, 0x21, [1, 2, 3]), (8, 0x21, [4, 5, 6]))),
-            EndOfSession()
-        };
-        foreach (var buffer in buffers) buffer.SessionKey = session;
-        new DataBufferHandlerFactory().Create(new DataBufferHandlerFactoryOption(new QuadDecodingConfig(BatchDecodingLevel.None), logger,
-            new ToValidator(component.ValidatorServiceFactory.Create()), new QuadDecoderMetricUpdater())).Handle(buffers);
-        return (component, handler, configs);
+            foreach (var buffer in buffers) buffer.SessionKey = session;
+            decoder.Handle(buffers);
+        });
     }
 
     private static void WaitFor(Func<bool> condition, string what)
@@ -110,7 +106,14 @@ public class ValidatorTests
     [Fact]
     public void With_the_stand_in_CANP_data_and_events_pass_and_other_parameters_wait_and_are_purged_at_stop()
     {
-        var (component, handler, configs) = Run("refused", new RdaValidatorFactory());
+        var (component, handler, configs, send) = Build("refused", new RdaValidatorFactory(), TestEssentials);
+        send([StartOfSession(),
+            Wrap(StatsQuad(ConfigId, 3, LapTriggerSourceType.PitLaneLapTrigger, (2UL << 32) + 5),
+                PgvIdQuad(0x42, 7, 0xA, 0xB, 0xC, 0xD, 0x1, 0x2, 0x3, 0x4),
+                PeriodicQuad(0x0AA, FrequencyCode.OneHz, 1, 2, 0x1111),
+                PeriodicQuad(0x123, FrequencyCode.OneHz, 2, 2, 0x2222),
+                EventQuad((7, 0x21, [1, 2, 3]), (8, 0x21, [4, 5, 6]))),
+            EndOfSession()]);
 
         WaitFor(() => handler.Blocks.OfType<ValidatedEventPacketInfo>().Count() == 2 && handler.Blocks.OfType<ValidatedLapPacketInfo>().Any()
             && handler.Blocks.OfType<ValidatedEndOfSessionInfo>().Any(), "events, lap and end of session");
@@ -131,17 +134,29 @@ public class ValidatorTests
     }
 
     [Fact]
-    public void With_an_unlocking_RDA_validator_all_data_passes_and_an_application_without_checksum_gets_the_default_one()
+    public void With_the_specifications_service_and_an_unlocking_RDA_validator_a_version_without_checksum_gets_the_default_one()
     {
+        var folder = Path.Combine(Path.GetTempPath(), "validator-" + Guid.NewGuid().ToString("N"));
+        StarTestFiles.Write(folder);
+        ISessionBasedEssentialsService essentials = new SessionBasedInMemoryEssentialsService(new EssentialServiceFactory(new TestLogger(), [folder], [folder]));
+        essentials.ProcessCfg("probe", StarTestFiles.ConfigId);
+        var paramId = essentials.ProvideRowInfo("probe", StarTestFiles.ControllerId).Single().Value.Single().TableId!.Value;
         var unlocking = new UnlockingRdaValidatorFactory();
-        var (_, handler, configs) = Run("unlocked", unlocking);
+        var (_, handler, configs, send) = Build("unlocked", unlocking, essentials);
 
-        WaitFor(() => PeriodicIds(handler).Count() == 2 && handler.Blocks.OfType<ValidatedEventPacketInfo>().Count() == 2, "periodic data and events");
-        Assert.Equal([(ushort)0x0AA, (ushort)0x123], PeriodicIds(handler).Order());
-        Assert.Contains(("ABCD1234", 0x42u), unlocking.UnlockLists);
+        send([StartOfSession(), Wrap(StatsQuad(StarTestFiles.ConfigId))]);
+        WaitFor(() => !configs.IsEmpty, "the configuration with RDA");
+        Directory.Delete(folder, true);
 
-        WaitFor(() => unlocking.UnlockLists.Contains((FallbackChecksum, 0x43u)) && !configs.IsEmpty, "the default checksum of 0x43");
-        Assert.Equal(new[] { "P123:ENG", "P124:CHS", "PAA:CANP" },
-            configs.Last().RowInfo.Values.SelectMany(r => r.Values).SelectMany(p => p).Select(p => p.Identifier).Order());
+        Assert.Equal([(FallbackChecksum, (uint)StarTestFiles.AppId)], unlocking.UnlockLists);
+        var config = configs.Last();
+        Assert.Equal($"{StarTestFiles.MeasuredParameter}:{StarTestFiles.AppName}",
+            config.RowInfo.Values.SelectMany(r => r.Values).SelectMany(p => p).Single().Identifier);
+        Assert.Equal([StarTestFiles.VirtualParameter], config.VirtualParameterInfo.Keys);
+
+        send([Wrap(PeriodicQuad(paramId, FrequencyCode.OneHz, 1, 2, 0x1111))]);
+        WaitFor(() => PeriodicIds(handler).Any(), "the periodic data");
+        Assert.Equal(StarTestFiles.MeasuredParameter,
+            handler.Blocks.OfType<ValidatedPeriodicPacketInfo>().Single().ProcessingContext.ParameterCalcInfos.Single().Name);
     }
 }
