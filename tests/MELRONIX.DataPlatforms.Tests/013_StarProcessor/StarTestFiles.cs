@@ -9,7 +9,7 @@ namespace MELRONIX.DataPlatforms.Tests.StarProcessor;
 /// Writes a small CFG and its PGV in the layout the 013 serialisers read. The CFG holds one
 /// measured parameter (vCarSpeed, rational conversion CONV_SPEED: eng = raw * 0.5 - 10) in its
 /// parameter details and one virtual parameter (vDoubleSpeed = vCarSpeed * 2) in its virtual
-/// parameter section; the PGV holds the same measured parameter and conversion in its body.
+/// parameter section; the PGV holds the same measured parameter and conversion, and one event, in its body.
 /// </summary>
 public static class StarTestFiles
 {
@@ -22,6 +22,10 @@ public static class StarTestFiles
     public const string VirtualParameter = "vDoubleSpeed";
     public const string VirtualExpression = "vCarSpeed*2";
     public const string ConversionName = "CONV_SPEED";
+    /// <summary>The PGV's one event (high priority, default conversions) and the RDA owner in its header.</summary>
+    public const ushort EventId = 0x21;
+    public const string EventName = "PitIn";
+    public const ushort OwnerId = 7;
     public const string Units = "km/h";
     /// <summary>Where the measured parameter sits in the ECU (its KpTagSm data blob).</summary>
     public const ushort MeasuredAddress = 0x0042;
@@ -98,8 +102,8 @@ public static class StarTestFiles
     {
         var document = Bytes(w =>
         {
-            w.NewClass(8, "CTEmbeddedProgram"); w.U32(3); w.U32(1); w.CStr("tests"); w.U32(0); w.F64(45000); w.CStr("test pgv"); w.CStr("");
-            w.NewClass(2, "CTAppSet"); AppSet(w);
+            w.NewClass(12, "CTEmbeddedProgram"); w.U32(3); w.U32(1); w.CStr("tests"); w.U32(0); w.F64(45000); w.CStr("test pgv"); w.CStr("");
+            w.NewClass(2, "CTAppSet"); AppSet(w); w.U16(OwnerId);
             w.CStr("ECU1");
             w.NewClass(1, "CTBinaryBuffer"); w.U16(0);
             w.CStr(PgvFileName);
@@ -122,7 +126,13 @@ public static class StarTestFiles
                 });
                 BodySection(b, s => { for (var i = 0; i < 8; i++) s.U16(0); });
                 BodySection(b, s => s.U16(0));
-                BodySection(b, s => { s.NewClass(1, "CTEventDescription"); s.U16(0); s.U32(1); s.U16(0); });
+                BodySection(b, s =>
+                {
+                    s.NewClass(1, "CTEventDescription"); s.U16(1);
+                    s.CStr(EventName); s.NewClass(1, "CTEcuEvent"); s.NewClass(4, "CTEcuEvent"); IdObject(s, $"{EventId:X}", (uint)AppId << 16);
+                    s.CStr(EventName); s.U32(0); s.F64(45000); s.U32(0); s.CStr(""); IdObject(s, "", 0); IdObject(s, "", 0); IdObject(s, "", 0);
+                    s.U32(1); s.U16(0);
+                });
             });
             for (var i = 7; i <= 10; i++) BodySection(w, _ => { });
             // Row data: one little-endian row of 0x100 bytes from address 0 on the controller.
