@@ -8,7 +8,7 @@ namespace MELRONIX.DataPlatforms.Bridge.Host;
 /// The bridge service's settings, bound from Configs/AppConfig.json (or CONFIG_FILE_PATH). Relative folders
 /// resolve against the working directory.
 /// </summary>
-public sealed class BridgeConfig
+internal sealed class BridgeConfig
 {
     /// <summary>The port of the RemoteDataFeed (gRPC) service.</summary>
     public RemoteDataFeedConfig RemoteDataFeed { get; set; } = new();
@@ -39,7 +39,7 @@ public sealed class BridgeConfig
 /// <summary>
 /// Where and how the packets are written: the Stream API client stand-in keeps them under OutputFolder.
 /// </summary>
-public sealed class StreamApiConfig
+internal sealed class StreamApiConfig
 {
     public string OutputFolder { get; set; } = "data/packets";
 
@@ -59,7 +59,7 @@ public sealed class StreamApiConfig
     public TimeSpan UtcOffset { get; set; }
 }
 
-public sealed class MetricCollectorConfig
+internal sealed class MetricCollectorConfig
 {
     public string Host { get; set; } = "127.0.0.1";
 

@@ -11,7 +11,7 @@ namespace MELRONIX.DataPlatforms.Bridge.Host;
 /// Starts the metric updates, the services host (the metric collector's publisher, when configured) and the
 /// RemoteDataFeed service on the configured port; a client's shutdown request stops the program.
 /// </summary>
-public sealed class BridgeHostedService : IHostedService
+internal sealed class BridgeHostedService : IHostedService
 {
     private readonly IRemoteDataFeedService remoteDataFeedService;
     private readonly IRemoteDatafeedServerListener listener;

@@ -37,7 +37,7 @@ namespace MELRONIX.DataPlatforms.Bridge.Host;
 /// Registers the bridge service's parts: the RemoteDataFeed service with its listener, the specifications
 /// service, the validator with its RDA loader, the conversion, the Stream API writing and the metric updaters.
 /// </summary>
-public static class BridgeServiceCollectionExtensions
+internal static class BridgeServiceCollectionExtensions
 {
     /// <summary>
     /// The RDA settings come from the licence library's own RDA validator.
