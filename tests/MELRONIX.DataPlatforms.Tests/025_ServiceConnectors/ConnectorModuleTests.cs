@@ -34,7 +34,7 @@ internal static class Nats
 
     public static ConcurrentQueue<byte[]> Subscribe(string subject)
     {
-        var connection = new ConnectionFactory().CreateConnection(Url);
+        var connection = Connect();
         var received = new ConcurrentQueue<byte[]>();
         connection.SubscribeAsync(subject, (_, args) => received.Enqueue(args.Message.Data));
         connection.Flush();
@@ -43,9 +43,18 @@ internal static class Nats
 
     public static void Publish(string subject, byte[] data)
     {
-        using var connection = new ConnectionFactory().CreateConnection(Url);
+        using var connection = Connect();
         connection.Publish(subject, data);
         connection.Flush();
+    }
+
+    private static IConnection Connect()
+    {
+        var options = ConnectionFactory.GetDefaultOptions();
+        options.Url = Url;
+        // A loaded machine (the whole suite runs in parallel) can take longer than the 2 s default.
+        options.Timeout = 10000;
+        return new ConnectionFactory().CreateConnection(options);
     }
 
     public static async Task WaitUntil(Func<bool> condition, Action? each = null)
