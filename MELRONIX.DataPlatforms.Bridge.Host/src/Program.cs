@@ -1,3 +1,4 @@
+using MELRONIX.DataPlatforms.Bridge.Broadcast.Host;
 using MELRONIX.DataPlatforms.Bridge.Host;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
