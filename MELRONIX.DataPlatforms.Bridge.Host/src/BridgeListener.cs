@@ -18,9 +18,10 @@ using ContractsRecordDataType = MELRONIX.DataPlatforms.Contracts.EngineeringConv
 namespace MELRONIX.DataPlatforms.Bridge.Host;
 
 /// <summary>
-/// Receives the RemoteDataFeed server's events. Each session gets its own quad decoder (005) and validator
-/// (008): telemetry becomes DataBuffers, decoded blocks go to the validator, whose validated blocks the
-/// shared handler converts (009) and writes (030). A licence goes to 001, refused or saved.
+/// Receives the RemoteDataFeed server's events. Each session gets its own quad decoder (005); all sessions share
+/// one validator (008), which keys its state by session: telemetry becomes DataBuffers, decoded blocks go to the
+/// validator, whose validated blocks the shared handler converts (009) and writes (030). A licence goes to 001,
+/// refused or saved.
 /// </summary>
 internal sealed class BridgeListener : IRemoteDatafeedServerListener
 {
@@ -28,7 +29,7 @@ internal sealed class BridgeListener : IRemoteDatafeedServerListener
     private readonly IDataBufferHandlerFactory dataBufferHandlerFactory;
     private readonly QuadDecodingConfig quadDecodingConfig;
     private readonly IQuadDecoderMetricsUpdater quadDecoderMetricsUpdater;
-    private readonly IValidatorServiceFactory validatorServiceFactory;
+    private readonly IValidatorService validator;
     private readonly ISessionStateNotifier sessionStateNotifier;
     private readonly ISessionContext sessionContext;
     private readonly ILicenceFactory licenceFactory;
@@ -52,7 +53,7 @@ internal sealed class BridgeListener : IRemoteDatafeedServerListener
         this.dataBufferHandlerFactory = dataBufferHandlerFactory;
         this.quadDecodingConfig = quadDecodingConfig;
         this.quadDecoderMetricsUpdater = quadDecoderMetricsUpdater;
-        this.validatorServiceFactory = validatorServiceFactory;
+        this.validator = validatorServiceFactory.Create();
         this.sessionStateNotifier = sessionStateNotifier;
         this.sessionContext = sessionContext;
         this.licenceFactory = licenceFactory;
@@ -91,7 +92,6 @@ internal sealed class BridgeListener : IRemoteDatafeedServerListener
 
     public void OnSessionStarted(SessionStartedEventArgs eventData)
     {
-        var validator = validatorServiceFactory.Create();
         var decoder = dataBufferHandlerFactory.Create(new DataBufferHandlerFactoryOption(quadDecodingConfig, logger,
             new ValidatingHandler(validator), quadDecoderMetricsUpdater));
         var session = new Session(eventData.DataSource, decoder);

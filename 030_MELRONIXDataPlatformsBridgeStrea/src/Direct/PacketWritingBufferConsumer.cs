@@ -136,8 +136,8 @@ namespace MELRONIX.DataPlatforms.Bridge.StreamApi.Connector.Direct
 
             foreach (var key in completedSession)
             {
-                CreateAndSendStreamEndPackets(key.Item1, key.Item2);
                 stopRequestCounter.Remove(key);
+                CreateAndSendStreamEndPackets(key.Item1, key.Item2);
             }
         }
 
@@ -162,6 +162,7 @@ namespace MELRONIX.DataPlatforms.Bridge.StreamApi.Connector.Direct
             }
 
             brokerWriterService.WriteDataPacket(lstSend);
+            this.streamRepository.Clear(sessionKey);
 
             var dic = new Dictionary<string, string>();
             var minPerSessionKey = minMaxNanoSecSinceEpochTracker.GetMin(sessionKey);
@@ -179,11 +180,9 @@ namespace MELRONIX.DataPlatforms.Bridge.StreamApi.Connector.Direct
                 dic.Add("MaxNanoSecSinceEpoch", maxPerSessionKey.Value.ToString());
             }
 
-            // Stream records are cleared before subscribers are notified, while the min and max
-            // timestamps are cleared only afterwards, since the dictionary has already been built
-            // from them.
-            this.streamRepository.Clear(sessionKey);
-
+            // Stream records are cleared once the end packets are sent, before the tracker is asked (it refuses an
+            // empty session key), while the min and max timestamps are cleared only after subscribers are
+            // notified, since the dictionary has already been built from them.
             WritingPacketFinished?.Invoke(this, (dataSource, sessionKey, dic));
 
             this.minMaxNanoSecSinceEpochTracker.Clear(sessionKey);

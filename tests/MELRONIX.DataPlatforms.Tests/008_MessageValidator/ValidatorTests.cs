@@ -18,9 +18,9 @@ using MELRONIX.DataPlatforms.QuadDecoder.PrometheusMetrics;
 using MELRONIX.DataPlatforms.Specifications.Core;
 using MELRONIX.DataPlatforms.Tests.StarProcessor;
 using MELRONIX.DataPlatforms.Contracts.Specification;
-using MAT.OCS.RDA.Event;
 using static MELRONIX.DataPlatforms.Tests.MessageValidator.TestEssentialsService;
 using static MELRONIX.DataPlatforms.Tests.QuadDecoder.QuadBuilder;
+using static MELRONIX.DataPlatforms.Tests.TestHelpers;
 
 namespace MELRONIX.DataPlatforms.Tests.MessageValidator;
 
@@ -47,25 +47,6 @@ public class ValidatorTests
         public void Handle(IReadOnlyList<IMessageBlockInfo> messageBlockInfos) => validator.Validate(messageBlockInfos);
     }
 
-    /// <summary>Unlocks every parameter and event of every application, and records the unlock lists asked for.</summary>
-    private sealed class UnlockingRdaValidatorFactory : IRdaValidatorFactory, IRdaValidator
-    {
-        public ConcurrentQueue<(string Checksum, uint ApplicationId)> UnlockLists { get; } = new();
-
-        public event EventHandler<LogEvent>? LogRdaEvent;
-
-        public IRdaValidator Create(string[] pulFilesSearchPaths) => this;
-
-        public void AddUnlockList(string checksum, uint applicationId, uint ownerId) => UnlockLists.Enqueue((checksum, applicationId));
-
-        public RdaSettings GetRdaSettings(uint applicationId, string applicationName) =>
-            new(applicationId, applicationName, ParametersRestrictionStatus.AllUnrestricted, EventsRestrictionStatus.AllUnrestricted, []);
-
-        public void Dispose()
-        {
-        }
-    }
-
     private static readonly TestEssentialsService TestEssentials = new(ConfigId,
         [Parameter("CANP", 0x50, 1, 0x0AA, 0x100), Parameter("ENG", 0x42, 7, 0x123, 0x200)],
         [Event("ENG", 0x42, 7, 0x21)],
@@ -88,16 +69,6 @@ public class ValidatorTests
             foreach (var buffer in buffers) buffer.SessionKey = session;
             decoder.Handle(buffers);
         });
-    }
-
-    private static void WaitFor(Func<bool> condition, string what)
-    {
-        var end = DateTime.UtcNow.AddSeconds(15);
-        while (!condition())
-        {
-            Assert.True(DateTime.UtcNow < end, "timed out waiting for " + what);
-            Thread.Sleep(20);
-        }
     }
 
     private static IEnumerable<ushort> PeriodicIds(Handler handler) =>

@@ -5,6 +5,7 @@ using MELRONIX.DataPlatforms.MetricCollector.Client;
 using MELRONIX.Streaming.Abstraction;
 using MELRONIX.Streaming.OpenData;
 using static MELRONIX.DataPlatforms.Tests.StreamApiConnector.PacketFactoryTests;
+using static MELRONIX.DataPlatforms.Tests.TestHelpers;
 
 namespace MELRONIX.DataPlatforms.Tests.StreamApiConnector;
 
@@ -17,15 +18,6 @@ public class DirectPacketWritingTests
         public void Add(ulong messageId, ulong correlationId, int stepNumber) => MessageIds.Add(messageId);
 
         public void Add(ulong messageId, ulong correlationId, int stepNumber, long timestampTick) => MessageIds.Add(messageId);
-    }
-
-    private static List<Packet> Read(string file)
-    {
-        var packets = new List<Packet>();
-        if (!File.Exists(file)) return packets;
-        using var stream = new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
-        while (stream.Position < stream.Length) packets.Add(Packet.Parser.ParseDelimitedFrom(stream));
-        return packets;
     }
 
     [Fact]
