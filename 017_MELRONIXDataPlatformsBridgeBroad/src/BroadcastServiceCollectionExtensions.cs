@@ -74,7 +74,8 @@ internal static class BroadcastServiceCollectionExtensions
         services.AddSingleton<IControlCacheRehydrator>(serviceProvider => new ControlCacheRehydrator(
             serviceProvider.GetRequiredService<IControlWriteAheadLog>(),
             serviceProvider.GetRequiredService<IControlCache>(),
-            serviceProvider.GetRequiredService<ILogger>()));
+            serviceProvider.GetRequiredService<ILogger>(),
+            serviceProvider.GetService<IBroadcastMetrics>()));
         services.AddSingleton<ILicenceCoordinator>(serviceProvider => new LicenceCoordinator(
             serviceProvider.GetRequiredService<ILogger>()));
         // Targets are built once, in configuration order, and the same list instance is shared by

@@ -44,13 +44,13 @@ public sealed class ControlCache : IControlCache
                     break;
                 case FeedMessageType.UpdateSessionIdentifier:
                     // Only the latest identifier counts.
-                    var session = SessionOf(record.SessionKey);
-                    session.RemoveAll(held => held.Type == FeedMessageType.UpdateSessionIdentifier);
-                    session.Add(record);
+                    var session = sessions.GetValueOrDefault(record.SessionKey);
+                    session?.RemoveAll(held => held.Type == FeedMessageType.UpdateSessionIdentifier);
+                    session?.Add(record);
                     break;
                 case FeedMessageType.UpdateSessionDetails:
                 case FeedMessageType.AssociateSessions:
-                    SessionOf(record.SessionKey).Add(record);
+                    sessions.GetValueOrDefault(record.SessionKey)?.Add(record);
                     break;
             }
         }
@@ -66,15 +66,5 @@ public sealed class ControlCache : IControlCache
                 .OrderBy(record => record.Gsn)
                 .ToList();
         }
-    }
-
-    private List<WalRecord> SessionOf(string sessionKey)
-    {
-        if (!sessions.TryGetValue(sessionKey, out var records))
-        {
-            sessions[sessionKey] = records = new List<WalRecord>();
-        }
-
-        return records;
     }
 }

@@ -1,4 +1,5 @@
 using MELRONIX.DataPlatforms.Abstractions.Logging;
+using MELRONIX.DataPlatforms.Bridge.Broadcast.Component.Metrics;
 using MELRONIX.DataPlatforms.Bridge.Broadcast.Component.Wal;
 
 namespace MELRONIX.DataPlatforms.Bridge.Broadcast.Component.Caching;
@@ -8,12 +9,14 @@ public sealed class ControlCacheRehydrator : IControlCacheRehydrator
     private readonly IControlWriteAheadLog controlWal;
     private readonly IControlCache cache;
     private readonly ILogger logger;
+    private readonly IBroadcastMetrics metrics;
 
-    public ControlCacheRehydrator(IControlWriteAheadLog controlWal, IControlCache cache, ILogger logger)
+    public ControlCacheRehydrator(IControlWriteAheadLog controlWal, IControlCache cache, ILogger logger, IBroadcastMetrics? metrics)
     {
         this.controlWal = controlWal;
         this.cache = cache;
         this.logger = logger;
+        this.metrics = metrics ?? NullBroadcastMetrics.Instance;
     }
 
     public int Rehydrate()
@@ -25,6 +28,7 @@ public sealed class ControlCacheRehydrator : IControlCacheRehydrator
             count++;
         }
 
+        metrics.ActiveSessionsChanged(cache.ActiveSessionCount);
         logger.Info($"Control cache rehydrated from {count} control record(s): {cache.ActiveSessionCount} open session(s).");
         return count;
     }

@@ -28,6 +28,7 @@ public sealed class Sequencer : ISequencer
         this.controlWal = controlWal;
         this.metrics = metrics ?? NullBroadcastMetrics.Instance;
         lastGsn = Math.Max(wal.HeadGsn, controlWal.HeadGsn);
+        this.metrics.WalHeadAdvanced(lastGsn);
     }
 
     public long LastGsn

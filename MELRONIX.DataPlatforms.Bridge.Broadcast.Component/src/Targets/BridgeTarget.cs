@@ -25,13 +25,18 @@ public sealed class BridgeTarget : DownstreamTarget
         await options.Client.ConnectAsync(token);
         var cursor = CursorGsn;
         var tail = Wal.TailGsn;
-        var first = new[] { options.LicenceCoordinator.Initialise, options.LicenceCoordinator.Licence }
+        var cached = options.ControlCache.Snapshot();
+        var first = new[]
+            {
+                options.LicenceCoordinator.Initialise ?? cached.FirstOrDefault(record => record.Type == FeedMessageType.Initialise),
+                options.LicenceCoordinator.Licence ?? cached.FirstOrDefault(record => record.Type == FeedMessageType.InitialiseLicence),
+            }
             .OfType<WalRecord>()
             .Where(record => record.Gsn <= cursor)
             .ToList();
         if (cursor + 1 < tail)
         {
-            first.AddRange(options.ControlCache.Snapshot().Where(record => record.Gsn < tail && first.All(held => held.Gsn != record.Gsn)));
+            first.AddRange(cached.Where(record => record.Gsn < tail && first.All(held => held.Gsn != record.Gsn)));
             options.Logger.Info($"Target {Name} is late (cursor {cursor}, log tail {tail}): the open sessions' control state goes first.");
         }
 

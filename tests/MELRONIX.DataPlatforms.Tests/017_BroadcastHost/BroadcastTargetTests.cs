@@ -1,5 +1,6 @@
 using System.Collections.Concurrent;
 using Grpc.Net.Client;
+using MELRONIX.DataPlatforms.Bridge.Broadcast.Component.Caching;
 using MELRONIX.DataPlatforms.Bridge.Broadcast.Component.Configs;
 using MELRONIX.DataPlatforms.Bridge.Broadcast.Component.Targets;
 using MELRONIX.DataPlatforms.Bridge.Broadcast.Component.Wal;
@@ -89,6 +90,44 @@ public class BroadcastTargetTests : IDisposable
 
         bridge.Stop();
         Assert.Equal(new[] { "Initialise", "Licence licence", "Start s1", "Identifier s1 run 1", "Telemetry s1 2" }, events);
+    }
+
+    [Fact]
+    public async Task A_restarted_relays_bridge_target_first_sends_the_held_initialise_and_licence()
+    {
+        var config = Config();
+        var events = new ConcurrentQueue<string>();
+        var bridge = StartBridge(AddBridge(config), events);
+        using (var relay = StartRelay(config))
+        {
+            var feed = Feed(config);
+            await feed.InitialiseAsync(new InitialiseRequest());
+            await feed.InitialiseLicenceAsync(new InitialiseLicenceRequest { Licence = "licence" });
+            await Until(() => relay.Get<IReadOnlyList<IDownstreamTarget>>()[0].CursorGsn == 2);
+        }
+
+        events.Clear();
+        using (var relay = StartRelay(config))
+        {
+            await Feed(config).InitialiseSessionAsync(new InitialiseSessionRequest { SessionKey = "s1" });
+            await Until(() => relay.Get<IReadOnlyList<IDownstreamTarget>>()[0].CursorGsn == 3);
+        }
+
+        bridge.Stop();
+        Assert.Equal(new[] { "Initialise", "Licence licence", "Start s1" }, events);
+    }
+
+    [Fact]
+    public async Task An_identifier_or_details_record_for_a_session_not_open_is_logged_but_opens_no_session()
+    {
+        var config = Config();
+        using var relay = StartRelay(config);
+        var feed = Feed(config);
+        await feed.UpdateSessionIdentifierAsync(new UpdateSessionIdentifierRequest { SessionKey = "s1", SessionIdentifier = "run 1" });
+        await feed.UpdateSessionDetailsAsync(new UpdateSessionDetailsRequest { SessionKey = "s1" });
+
+        Assert.Equal(2, relay.Get<IWriteAheadLog>().HeadGsn);
+        Assert.Equal(0, relay.Get<IControlCache>().ActiveSessionCount);
     }
 
     [Fact]
