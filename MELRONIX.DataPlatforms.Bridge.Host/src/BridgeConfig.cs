@@ -61,7 +61,8 @@ internal sealed class StreamApiConfig
 
 internal sealed class MetricCollectorConfig
 {
-    public string Host { get; set; } = "127.0.0.1";
+    /// <summary>The collector's address, given by the MetricCollector section.</summary>
+    public string Host { get; set; } = "";
 
     public int Port { get; set; }
 

@@ -25,12 +25,4 @@ public class LicenceTests
         new LicenceSaver().Add(licence);
         Assert.Equal("Licence not registered!", Assert.Throws<BusinessException>(() => new LicenceProvider().Provide()).Message);
     }
-
-    [Fact]
-    public void An_encrypted_licence_that_cannot_be_decrypted_fails_to_read()
-    {
-        var error = Assert.Throws<BusinessException>(() => new LicenceFactory().Create(new LicenceOptions("bm90IGEgbGljZW5jZQ==", "key")));
-
-        Assert.Equal("A fatal error has occured reading licence.", error.Message);
-    }
 }

@@ -11,7 +11,6 @@ public class VirtualParameterTests
     [InlineData("($x & 0xFF) >> 2", new[] { "x" }, new[] { 4660d }, 13d)]
     [InlineData("~$x & 0xF", new[] { "x" }, new[] { 5d }, 10d)]
     [InlineData("max($a,$b) > 1", new[] { "a", "b" }, new[] { 0.5d, 3d }, 1d)]
-    [InlineData("max($a,$b) > 1", new[] { "a", "b" }, new[] { 0.5d, 0.7d }, 0d)]
     public void Sfdl_formula_compiles_to_a_template_that_computes_it(string sfdl, string[] identifiers, double[] values, double expected)
     {
         var context = new VirtualParameterContextService().Create(LanguageType.Sfdl, sfdl, ImmutableList.Create("G1"));

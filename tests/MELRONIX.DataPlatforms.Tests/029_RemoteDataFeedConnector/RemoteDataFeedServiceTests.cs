@@ -128,5 +128,7 @@ public class RemoteDataFeedServiceTests
             "associate p c n g 3",
             "shutdown done",
         ], listener.Lines);
+        // each generated class reaches the descriptor at its own index, the one the first-commit list binds it to
+        Assert.All(RemoteDataFeedReflection.Descriptor.MessageTypes, type => Assert.Same(type, ((IMessage)Activator.CreateInstance(type.ClrType)!).Descriptor));
     }
 }
