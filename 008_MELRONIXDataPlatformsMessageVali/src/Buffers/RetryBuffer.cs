@@ -36,10 +36,11 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.Buffers
         /// </summary>
         private readonly Dictionary<string, int> runningTimesInfo = new Dictionary<string, int>();
         /// <summary>
-        /// Allows only one replay at a time across all sessions; a replay requested meanwhile is
-        /// skipped.
+        /// True while any replay drains; only one replay at a time per session, and a replay
+        /// requested meanwhile for that session is skipped.
         /// </summary>
         private bool sendingOldData;
+        private readonly HashSet<string> sendingSessionKeys = new HashSet<string>();
 
         public RetryBuffer(
             ILogger logger,
@@ -174,11 +175,12 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.Buffers
             HashSet<Guid> capturedIds;
             lock (runLock)
             {
-                if (sendingOldData)
+                if (sendingSessionKeys.Contains(sessionKey))
                 {
                     return;
                 }
 
+                sendingSessionKeys.Add(sessionKey);
                 sendingOldData = true;
                 bufferDictionary.TryGetValue(sessionKey, out readyToSendBuffer);
                 bufferCapturedIdsInfo.TryGetValue(sessionKey, out capturedIds);
@@ -203,7 +205,8 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.Buffers
                 // Nothing was held for this session, so there is nothing to replay.
                 if (readyToSendBuffer == null || capturedIds == null)
                 {
-                    sendingOldData = false;
+                    sendingSessionKeys.Remove(sessionKey);
+                    sendingOldData = sendingSessionKeys.Count > 0;
                     return;
                 }
             }
@@ -222,9 +225,13 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.Buffers
                 }
 
                 logger.Info("Finished processing readyToSendBuffer");
-                // Cleared only after draining, so a replay requested meanwhile for any session is
+                // Cleared only after draining, so a replay requested meanwhile for this session is
                 // skipped.
-                sendingOldData = false;
+                lock (runLock)
+                {
+                    sendingSessionKeys.Remove(sessionKey);
+                    sendingOldData = sendingSessionKeys.Count > 0;
+                }
                 isRunning = false;
                 // Clears the old set that was swapped out, not the session's current one.
                 capturedIds.Clear();
