@@ -161,11 +161,14 @@ public class RdaProcessingTaskGroup : IRdaProcessingTaskGroup
 
         // Keys that are already essential are skipped, which keeps Add on the dictionary from
         // throwing on a duplicate.
-        foreach (var newKey in processInfos.Where(processInfo => !this.essentialInfo.ContainsKey(processInfo.Key)))
+        lock (this.registrationLock)
         {
-            returnValue.Add(newKey);
-            this.essentialInfo.Add(newKey.Key, new Tuple<ProcessInfo, bool>(newKey, false));
-            this.Add(newKey.Key);
+            foreach (var newKey in processInfos.Where(processInfo => !this.essentialInfo.ContainsKey(processInfo.Key)))
+            {
+                returnValue.Add(newKey);
+                this.essentialInfo.Add(newKey.Key, new Tuple<ProcessInfo, bool>(newKey, false));
+                this.Add(newKey.Key);
+            }
         }
 
         return returnValue;
