@@ -24,10 +24,9 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.Validation
             ParameterCalcInfos = new ParameterCalcInfo[] {};
         }
         /// <summary>
-        /// Set only in the constructor; the version passed to Validate, Discard or Retry is not
-        /// stored.
+        /// Set in the constructor and updated with the version passed to Validate, Discard or Retry.
         /// </summary>
-        public long Version { get; }
+        public long Version { get; private set; }
         public ValidationResult ValidationResult { get; private set; }
         public IReadOnlyList<ParameterCalcInfo> ParameterCalcInfos { get; private set; }
         public BufferReason BufferReason { get; private set; }
@@ -39,6 +38,7 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.Validation
         {
             ValidationResult = ValidationResult.Validated;
             ParameterCalcInfos = parameterCalcInfos;
+            Version = version;
         }
 
         /// <summary>
@@ -49,6 +49,7 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.Validation
         {
             ValidationResult = ValidationResult.Discard;
             ParameterCalcInfos = new ParameterCalcInfo[] { };
+            Version = version;
         }
 
         public void Retry(BufferReason reason, long version)
@@ -56,6 +57,7 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.Validation
             ParameterCalcInfos = new ParameterCalcInfo[] { };
             ValidationResult = ValidationResult.Retry;
             BufferReason = reason;
+            Version = version;
         }
     }
 }
