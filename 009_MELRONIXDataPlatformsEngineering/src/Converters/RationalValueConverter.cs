@@ -59,7 +59,7 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Converters
                 {
                     // Adding the root with the same sign as bx avoids subtracting nearly equal
                     // numbers. The other root is then c / delta.
-                    var delta = -0.5 * (bx + Math.Sign(bx) * (Math.Sqrt(bx * bx - 4 * ax2 * c)));
+                    var delta = -0.5 * (bx + (bx < 0 ? -1 : 1) * (Math.Sqrt(bx * bx - 4 * ax2 * c)));
                     var result = delta / ax2;
                     // Only the exact extreme values fall back to the second root form.
                     if (result == double.MaxValue || result == double.MinValue)
