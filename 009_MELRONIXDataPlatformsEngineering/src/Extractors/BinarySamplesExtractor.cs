@@ -61,7 +61,7 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Extractors
             ref uint dataIndex, ref List<BinarySample> samples)
         {
             var currentSamplesInPacket = 0;
-            var acquireNextValue = true;
+            var acquireNextValue = currentSamplesInPacket < samplesInPacket;
             while (acquireNextValue)
             {
                 // Stops at the end of the buffer even if fewer than samplesInPacket samples were
