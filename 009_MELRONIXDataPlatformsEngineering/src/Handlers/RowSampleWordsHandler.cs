@@ -101,7 +101,7 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Handlers
                         // value.
                         @containsError |= parameterCalcInfo.ErrorDefinitionInfos != null
                                           && parameterCalcInfo.ErrorDefinitionInfos.Any()
-                                          && Convert.ToUInt32(doubleSample.Value) != parameterCalcInfo.LastErrorValue;
+                                          && Math.Round(doubleSample.Value) != parameterCalcInfo.LastErrorValue;
                     }
 
                     var rowDataPacket = new RowDataPacketDto(
