@@ -13,6 +13,7 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Loaders
     {
         private readonly IRowSampleBufferByteOrderLoader bufferByteOrderLoader;
         private readonly Dictionary<Tuple<byte, uint, uint>, ByteOrder> cachedInfo = new Dictionary<Tuple<byte, uint, uint>, ByteOrder>();
+        private string cachedSessionKey;
 
         public CachedRowSampleBufferByteOrderLoader(IRowSampleBufferByteOrderLoader bufferByteOrderLoader)
         {
@@ -21,8 +22,14 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Loaders
 
         public ByteOrder GetSampleBufferByteOrder(string sessionKey, byte controllerId, uint bufferStartAddress, uint bufferEndAddress)
         {
-            // The session key is not part of the cache key, so the first result for a controller
-            // and range is returned for every later session.
+            // The cache holds results of one session at a time and is cleared when the session
+            // key changes.
+            if (!string.Equals(sessionKey, this.cachedSessionKey, StringComparison.Ordinal))
+            {
+                this.cachedInfo.Clear();
+                this.cachedSessionKey = sessionKey;
+            }
+
             var tuple = Tuple.Create(controllerId, bufferStartAddress, bufferEndAddress);
 
             if (this.cachedInfo.TryGetValue(tuple, out var value))
