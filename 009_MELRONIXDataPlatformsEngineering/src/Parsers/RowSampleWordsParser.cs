@@ -100,9 +100,10 @@ internal sealed class RowSampleWordsParser : IRowSampleWordsInfoParser
               newSampleRowDto.Values[i] = doubleSample;
 
               // A sample counts as an error only when error definitions exist and its value, as
-              // UInt32, differs from LastErrorValue. Convert.ToUInt32 throws on a negative or
-              // too-large value, which skips the whole group.
-              if (parameterCalcInfo.ErrorDefinitionInfos == null || !parameterCalcInfo.ErrorDefinitionInfos.Any() || Convert.ToUInt32(doubleSample.Value) == parameterCalcInfo.LastErrorValue)
+              // UInt32, differs from LastErrorValue. A value outside the UInt32 range counts as
+              // differing.
+              var roundedValue = Math.Round(doubleSample.Value);
+              if (parameterCalcInfo.ErrorDefinitionInfos == null || !parameterCalcInfo.ErrorDefinitionInfos.Any() || (roundedValue >= uint.MinValue && roundedValue <= uint.MaxValue && Convert.ToUInt32(doubleSample.Value) == parameterCalcInfo.LastErrorValue))
               {
                 continue;
               }
