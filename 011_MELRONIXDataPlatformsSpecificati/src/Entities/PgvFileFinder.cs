@@ -259,7 +259,16 @@ namespace MELRONIX.DataPlatforms.Specifications.Core.Entities
 				return false;
 			}
 
-			var pgvHeaderInfo = this.pgvParameterInfoParser.ParseHeader(file);
+			PgvHeaderInfo pgvHeaderInfo;
+			try
+			{
+				pgvHeaderInfo = this.pgvParameterInfoParser.ParseHeader(file);
+			}
+			catch (Exception e)
+			{
+				logger.Error($"PGV {file} header could not be read {e}");
+				return false;
+			}
 			bool valid = this.pgvFindValidator.Validate(pgvHeaderInfo, findingOption);
 
 			if (!valid)
