@@ -458,7 +458,16 @@ namespace MELRONIX.DataPlatforms.Specifications.Core.Parsers
                                                         return;
                                                     }
 
-                                                    var info = pgvParameterInfoParser.ParseWithCommsPath(pgvPath,option.Value.CommsPath, cfgParameterInfos);
+                                                    PgvParsingResultInfo info;
+                                                    try
+                                                    {
+                                                        info = pgvParameterInfoParser.ParseWithCommsPath(pgvPath,option.Value.CommsPath, cfgParameterInfos);
+                                                    }
+                                                    catch(Exception ex)
+                                                    {
+                                                        logger.Error($"Essentials service: Error parsing PGV '{option.Value.VersionId:X4}'\n "+ex.Message);
+                                                        return;
+                                                    }
 
                                                     lock (infos)
                                                     {
