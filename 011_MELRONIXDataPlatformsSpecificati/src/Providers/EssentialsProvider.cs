@@ -30,7 +30,7 @@ public class EssentialsProvider : IEssentialsProvider
             JsonSerializer.Deserialize<Dictionary<ushort, List<ParameterCalcInfo>>>(periodicInfoJson, options) ??
             new Dictionary<ushort, List<ParameterCalcInfo>>();
 
-        var maxControllerId = tempPeriodicInfo.Max(i => i.Key);
+        var maxControllerId = tempPeriodicInfo.Count == 0 ? -1 : tempPeriodicInfo.Max(i => i.Key);
 
         // The array is indexed directly by controller ID, so its length is the highest key plus
         // one. For example, keys 0, 3 and 7 give eight slots.
