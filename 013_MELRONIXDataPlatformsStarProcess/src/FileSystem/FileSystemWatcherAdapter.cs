@@ -129,7 +129,8 @@ internal class FileSystemWatcherAdapter : IFileSystemWatcherAdapter
                 // Handlers are detached from the old watcher before it is replaced, so it no
                 // longer forwards events.
                 UnsubscribeFromEvents();
-                // The old watcher is replaced here without being disposed.
+                // The old watcher is disposed before it is replaced.
+                fsw.Dispose();
                 fsw = new System.IO.FileSystemWatcher
                 {
                     Path = path,
