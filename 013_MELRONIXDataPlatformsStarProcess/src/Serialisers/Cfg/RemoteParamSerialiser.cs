@@ -24,11 +24,6 @@ internal class RemoteParamSerialiser : IRemoteParamSerialiser
     private const ushort ElcbSharedParamsSchema1 = 1;
     private const ushort ElcbSharedParamsSchema2 = 2;
     private const ushort ElcbSharedParamsSchema3 = 3;
-    /// <summary>
-    /// Static, so the last populated conversion is kept across calls and instances and may be
-    /// reused by a later list; concurrent parsing shares this value.
-    /// </summary>
-    private static Conv lastConversionDeserialised;
     private readonly IConvSerialiser convSerialiser;
     private readonly IEcuParamSerialiser ecuParamSerialiser;
     private readonly IVirtualParamSerialiser virtualParamSerialiser;
@@ -49,6 +44,8 @@ internal class RemoteParamSerialiser : IRemoteParamSerialiser
     public List<RemoteParam> DeserialiseList(StarBinaryReader reader, MfcClassReader classReader)
     {
         var remoteParams = new List<RemoteParam>();
+        // The last populated conversion is kept only within this list.
+        Conv lastConversionDeserialised = null;
         // Header: 16-bit version, then a 16-bit item count, so at most 65535 entries.
         var version = reader.ReadUInt16();
         var numberOfItems = reader.ReadUInt16();
