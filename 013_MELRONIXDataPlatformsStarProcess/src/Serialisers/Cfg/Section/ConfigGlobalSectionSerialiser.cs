@@ -95,13 +95,13 @@ internal class ConfigGlobalSectionSerialiser : IConfigGlobalSectionSerialiser
     }
 
     /// <summary>
-    /// Sums the remaining words from the current position up to configSize, then restores the
+    /// Sums the remaining words from the current position up to configSize or the end of the stream, then restores the
     /// position so later sections can still be read; an odd trailing byte is left out.
     /// </summary>
     private static ushort CalculateGlobalChecksum(StarBinaryReader reader, long configSize)
     {
         var systemIdOffset = reader.BaseStream.Position;
-        var globalConfigSizeMinusSystemId = configSize - systemIdOffset;
+        var globalConfigSizeMinusSystemId = Math.Min(configSize, reader.BaseStream.Length) - systemIdOffset;
 
         ushort checkSum = 0;
 
