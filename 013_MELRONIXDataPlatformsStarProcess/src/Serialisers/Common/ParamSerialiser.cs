@@ -136,7 +136,7 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Core.Serialisers.Common
 
         /// <summary>
         /// When the properties bit is set, the MeasParam from measParamSerialiser replaces the one
-        /// holding ReadOnlyFlags, so that value is dropped.
+        /// holding ReadOnlyFlags, so that value is carried over onto the replacement.
         /// </summary>
         private MeasParam DeserialiseOption(StarBinaryReader reader, uint dwOptionFlag)
         {
@@ -147,7 +147,12 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Core.Serialisers.Common
             }
             if ((dwOptionFlag & ParamOptProperties) == ParamOptProperties)
             {
+                var readOnlyFlags = param.ReadOnlyFlags;
                 param = measParamSerialiser.DeserializeProperties(reader);
+                if ((dwOptionFlag & ParamOptOriginalMaster) == ParamOptOriginalMaster)
+                {
+                    param.ReadOnlyFlags = readOnlyFlags;
+                }
             }
             param.OptionsFlags = dwOptionFlag;
             return param;
