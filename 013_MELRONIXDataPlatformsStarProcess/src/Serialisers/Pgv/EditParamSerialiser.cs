@@ -86,9 +86,11 @@ internal class EditParamSerialiser : IEditParamSerialiser
 
             if (binSize > 0)
             {
-                // The expected position is the current position plus binSize, so the comparison
-                // below is equal only when binSize is zero.
+                // The expected position is the current position plus binSize; the option bytes are
+                // skipped and the comparison below checks that exactly binSize bytes were consumed.
                 var expectedPosition = reader.Position + binSize;
+
+                reader.ReadBytes((int)binSize);
 
                 if (reader.Position != expectedPosition)
                 {
