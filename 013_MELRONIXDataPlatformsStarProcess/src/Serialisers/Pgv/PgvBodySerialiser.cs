@@ -86,8 +86,10 @@ internal class PgvBodySerialiser : IPgvBodySerialiser
                     pgvBody.ControllerRowData = ecuParameterDescriptionSerialiser.DeserialiseRowDataArray(reader, classReader);
                     break; 
                 case 12:
-                    // Section 12 reads nothing and is not skipped, so the next section size is
-                    // read from where this one began.
+                default:
+                    // Section 12 and any later section are not parsed and are jumped over using
+                    // their stored size.
+                    success = false;
                     break;
             }
 
