@@ -111,7 +111,7 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Ecu.Models
             var now = Environment.TickCount;
             // Subtracting the tick values keeps the check correct when Environment.TickCount wraps
             // past int.MaxValue, since the difference still comes out as the elapsed time.
-            if (force || now - lastSweep >= CollectInterval)
+            if (force || unchecked(now - (int)lastSweep) >= CollectInterval)
             {
                 lastSweep = now;
 
