@@ -73,7 +73,7 @@ public sealed class RationalConversion : ConversionBase
         // Note that VIFF allows for positive and negative values for calculation. FDS does not need this permission and so we constrain the calculation to a positive value.
         // result = (-b + sqrt(b² - 4ac)) / 2a
         // But alternative calculation gives the same answer and prevents a divide by zero, i.e.:-
-        double result = -0.5 * (b + Math.Sign(b) * Math.Sqrt(b * b - 4 * a * c));
+        double result = -0.5 * (b + (b < 0 ? -1 : 1) * Math.Sqrt(b * b - 4 * a * c));
         // When result is zero the division yields an infinity rather than MaxValue, so the
         // fallback below is not reached in that case.
         double calc_result = result / a;
