@@ -13,8 +13,8 @@ internal class Utilities
         double timeSpan = time1 - time0;
         if (Math.Abs(timeSpan - 0) < double.Epsilon)
         {
-            // This compares the requested x against value0, not time0.
-            return timeRequired <= value0 ? value0 : value1;
+            // This compares the requested x against time0.
+            return timeRequired <= time0 ? value0 : value1;
         }
 
         return value0 + (timeRequired - time0) * (value1 - value0) / timeSpan;
