@@ -305,9 +305,17 @@ public partial class FilePgvRepository : FileRepositoryBase, IFilePgvRepository
       CopyLocal(pgvPath);
 
       var sw = Stopwatch.StartNew();
-      // Reads the file a second time and deserialises it in full. This can still throw, and unlike
-      // the first pass it is not caught here.
-      deserialisedPgv = pgvSerialiser.Deserialise(GetFileBytes(pgvPath), fileName, false);
+      // Reads the file a second time and deserialises it in full. This can still throw, and like
+      // the first pass a failure marks the file as unusable.
+      try
+      {
+         deserialisedPgv = pgvSerialiser.Deserialise(GetFileBytes(pgvPath), fileName, false);
+      }
+      catch (Exception)
+      {
+         logger.Error($"Found PGV {programId:X4} at '{pgvPath}', but failed to deserialise it.");
+         return false;
+      }
       sw.Stop();
 
       logger.Debug($"PGV {programId:X4} deserialised in {sw.Elapsed.TotalMilliseconds}ms");
