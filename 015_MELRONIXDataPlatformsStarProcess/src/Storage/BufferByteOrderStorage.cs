@@ -55,7 +55,7 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Ecu.Storage
 
             var bufferKeys = bufferDic.Keys;
 
-            var inedx = bufferKeys.BinarySearchIndexOf<uint>(bufferEndAddress);
+            var inedx = bufferKeys.BinarySearchIndexOf<uint>(bufferStartAddress);
 
             // TakeWhile ends the scan at the first start address above bufferEndAddress, which the
             // sorted keys make safe. The Where then also drops entries whose range ends past it.
