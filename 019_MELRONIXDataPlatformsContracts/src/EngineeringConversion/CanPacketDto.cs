@@ -36,7 +36,7 @@ public class CanPacketDto(uint canBus,
     [Key(2)]
     public readonly byte[] Payload = payload;
 
-    [Key(4)]
+    [Key(3)]
     public readonly CanTxRx TxRx = txRx;
 
     /// <summary>
@@ -45,22 +45,22 @@ public class CanPacketDto(uint canBus,
     [Key(4)]
     public readonly ulong NanosecondsSinceEpoch = nanosecondsSinceEpoch;
 
-    [Key(4)] 
+    [Key(5)] 
     public string DataSource { get; } = dataSource;
 
-    [Key(5)]
+    [Key(6)]
     public string SessionKey { get; } = sessionKey;
 
-    [Key(6)]
+    [Key(7)]
     public string AppName { get; } = appName;
 
-    [Key(7)] 
+    [Key(9)] 
     public ulong MessageId { get; } = messageId;
 
     [Key(8)]
     public ulong DataBufferId { get; } = dataBufferId;
 
-    [Key(9)] 
+    [Key(10)] 
     public bool OffloadData { get; } = offloadData;
 
     public void Dispose()
