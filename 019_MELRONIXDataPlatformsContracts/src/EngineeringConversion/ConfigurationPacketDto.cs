@@ -29,6 +29,38 @@ public class ConfigurationPacketDto(
 {
     private bool disposed;
 
+    [SerializationConstructor]
+    public ConfigurationPacketDto(
+        string configId,
+        ParameterDefinitionDto[] parameterDefinitions,
+        EventDefinitionDto[] eventDefinitions,
+        GroupDefinitionDto[] groupDefinitions,
+        string dataSource,
+        string sessionKey,
+        string appName,
+        ulong messageId,
+        ulong dataBufferId,
+        bool partialPacket,
+        uint packetNumber,
+        uint totalPacketNumber,
+        bool offloadData)
+        : this(
+            configId,
+            parameterDefinitions,
+            eventDefinitions,
+            groupDefinitions,
+            sessionKey,
+            dataSource,
+            messageId,
+            appName,
+            dataBufferId,
+            partialPacket,
+            packetNumber,
+            totalPacketNumber,
+            offloadData)
+    {
+    }
+
     [Key(0)]
     public readonly string ConfigId = configId;
 

@@ -42,19 +42,19 @@ public class ConfigurationPacketDtoFactory : IConfigurationDtoFactory
 
         // Session key and data source come from dataSourceInfo as given.
         var packet = new ConfigurationPacketDto(
-            configId: configInfo.Id.ToString(),
-            parameterDefinitions: parameters.ToArray(),
-            eventDefinitions: eventDefinitionDtoFactory.CreateEventDefinitions(configInfo).ToArray(),
-            groupDefinitions: groupDefinitionDtoFactory.CreateGroupDefinitions(configInfo).ToArray(),
-            sessionKey: dataSourceInfo.SessionKey,
-            dataSource: dataSourceInfo.DataSource,
-            messageId: 0,
-            appName: string.Empty,
-            dataBufferId: 0,
-            partialPacket: false,
-            packetNumber: 1,
-            totalPacketNumber: 1,
-            offloadData: false);
+            configInfo.Id.ToString(),
+            parameters.ToArray(),
+            eventDefinitionDtoFactory.CreateEventDefinitions(configInfo).ToArray(),
+            groupDefinitionDtoFactory.CreateGroupDefinitions(configInfo).ToArray(),
+            dataSourceInfo.SessionKey,
+            dataSourceInfo.DataSource,
+            0,
+            string.Empty,
+            0,
+            false,
+            1,
+            1,
+            false);
         return packet;
     }
 }
