@@ -5,8 +5,10 @@ namespace MELRONIX.DataPlatforms.Contracts.EngineeringConversion
     using MessagePack;
     using System.Diagnostics.CodeAnalysis;
 
+    [MessagePackObject]
     public class SampleRowDto : IDisposable
     {
+        [Key(0)]
         public readonly DoubleSample[] Values;
 
         private bool disposed;
@@ -17,6 +19,12 @@ namespace MELRONIX.DataPlatforms.Contracts.EngineeringConversion
             // valueCount fixes the length: zero yields an empty row, and a negative value throws
             // OverflowException.
             Values = new DoubleSample[valueCount];
+        }
+
+        [SerializationConstructor]
+        public SampleRowDto(DoubleSample[] values)
+        {
+            Values = values;
         }
 
         public void Dispose()
