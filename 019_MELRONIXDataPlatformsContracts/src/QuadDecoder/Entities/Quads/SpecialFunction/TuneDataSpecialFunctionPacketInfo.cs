@@ -34,6 +34,7 @@ namespace MELRONIX.DataPlatforms.Contracts.QuadDecoder.Entities.Quads.SpecialFun
         [Key(10)]
         public ulong DataBufferId { get; }
 
+        [Key(11)]
         public ulong MessageId { get; }
 
         [Key(1)]
