@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text.RegularExpressions;
 using Irony.Parsing;
 using MELRONIX.DataPlatforms.Functions.Services.Virtuals;
@@ -32,7 +33,7 @@ internal static class ParseTreeNodeExtensions
                 // written as "7.0".
                 if (convertToDouble && childTerm == "Number" && child.Token.Text.IndexOf(".", StringComparison.Ordinal) == -1)
                 {
-                    childToken = $"{Convert.ToDouble(child.Token.Text):0.0}";
+                    childToken = Convert.ToDouble(child.Token.Text, CultureInfo.InvariantCulture).ToString("0.0", CultureInfo.InvariantCulture);
                 }
 
                 // Every token is written with a leading space, so the output is space-separated
@@ -166,7 +167,7 @@ internal static class ParseTreeNodeExtensions
 
                             if (rightOperand != null && rightOperand.Token.Text.StartsWith("$", StringComparison.Ordinal))
                             {
-                                textWriter.Write(" Convert.ToInt64(");
+                                textWriter.Write(binOperator.StartsWith(">>", StringComparison.Ordinal) || binOperator.StartsWith("<<", StringComparison.Ordinal) ? " Convert.ToInt32(" : " Convert.ToInt64(");
                                 convertToDouble = true;
 
                                 foreach (var node in DepthFirstTraversal(rightOperandNode, context, textWriter, convertToDouble))
@@ -213,7 +214,7 @@ internal static class ParseTreeNodeExtensions
                                     yield return node;
                                 }
 
-                                // Only this branch writes "<>" as "!=".
+                                // "<>" is written as "!=".
                                 if (binOperator.Equals(NotEqualToOperator))
                                 {
                                     textWriter.Write(" " + CNotEqualToOperator);
@@ -247,7 +248,7 @@ internal static class ParseTreeNodeExtensions
                                 yield return node;
                             }
 
-                            textWriter.Write(" " + binOperator);
+                            textWriter.Write(" " + (binOperator.Equals(NotEqualToOperator) ? CNotEqualToOperator : binOperator));
 
                             yield return binaryOperatorNode;
 
