@@ -89,6 +89,6 @@ internal sealed class BitwiseTokenTransformer : IBitwiseTokenTransformer
 
         // String.Replace changes every occurrence, including occurrences inside longer text that
         // contains the same sequence.
-        return tokensToReplace.Aggregate(token, (current, tokenToReplace) => current.Replace(tokenToReplace.Key, tokenToReplace.Value));
+        return tokensToReplace.OrderByDescending(x => x.Key.Length).Aggregate(token, (current, tokenToReplace) => current.Replace(tokenToReplace.Key, tokenToReplace.Value));
     }
 }
