@@ -11,7 +11,7 @@ namespace MELRONIX.DataPlatforms.Functions.Internal.Virtuals.Fdl.PostProcessing
         private const string PowerOfTokenFormatString = "pow({0},{1})";
         private const string PowerOf = "^";
         private const string OperatorsPattern = @"\^";
-        private const string TrigPattern = @"(\bacos\b|\basin\b|\batan2\b|\batan\b|\bcos\b|\bcosh\b|\bsinh\b|\bsin\b|\btanh\b|\btan\b|\babs\b|\bdiv\b|\bexp\b|\bfloor\b|\bln\b|\blog\b|\bfmod\b|\bmax\b|\bmin\b|\bmod\b|\bpow\b|\bsqrt\b|\bNoLog\b|\bBitOfWord\b|\bnot\b|\beps\b)(?=\(| )|(\bpi\b)";
+        private const string TrigPattern = @"(?<!\$[a-zA-Z0-9:_]*)(?:(\bacos\b|\basin\b|\batan2\b|\batan\b|\bcos\b|\bcosh\b|\bsinh\b|\bsin\b|\btanh\b|\btan\b|\babs\b|\bdiv\b|\bexp\b|\bfloor\b|\bln\b|\blog\b|\bfmod\b|\bmax\b|\bmin\b|\bmod\b|\bpow\b|\bsqrt\b|\bNoLog\b|\bBitOfWord\b|\bnot\b|\beps\b)(?=\(| )|(\bpi\b))";
         private const string TrigReplacementPattern = "SfdlProcessors.$&";
 
         private readonly IFindTokens tokenFinder;
@@ -88,7 +88,7 @@ namespace MELRONIX.DataPlatforms.Functions.Internal.Virtuals.Fdl.PostProcessing
                         // is at position 0 and therefore needs to therefore be excluded from the outcome.
                         i += reverse ? -1 : 1;
 
-                        while (i > 0 && i < chars.Length && parenthesisHealth > 0)
+                        while (i >= 0 && i < chars.Length && parenthesisHealth > 0)
                         {
                             c = chars[i];
                             switch (c)
@@ -237,7 +237,7 @@ namespace MELRONIX.DataPlatforms.Functions.Internal.Virtuals.Fdl.PostProcessing
                 }
             }
 
-            foreach (KeyValuePair<string, string> replacementKeyValue in replacements)
+            foreach (KeyValuePair<string, string> replacementKeyValue in replacements.OrderByDescending(x => x.Key.Length))
             {
                 if (tokenString.Contains(replacementKeyValue.Key))
                 {
