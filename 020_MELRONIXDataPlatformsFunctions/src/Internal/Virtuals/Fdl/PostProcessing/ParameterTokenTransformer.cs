@@ -29,12 +29,12 @@ namespace MELRONIX.DataPlatforms.Functions.Internal.Virtuals.Fdl.PostProcessing
                 return code;
             }
 
-            // Distinct avoids transforming the same token twice. Replace is a plain substring
-            // replace, so it also hits tokens that begin with this one.
+            // Distinct avoids transforming the same token twice. Replace only hits whole tokens,
+            // so tokens that begin with this one are left alone.
             foreach (var match in matches.Select(x => x.Value).Distinct())
             {
                 var sfdl = this.sfdlTokenTransformer.Process(match, appGroups);
-                code = code.Replace(match, sfdl);
+                code = Regex.Replace(code, Regex.Escape(match) + "(?![a-zA-Z0-9:_])", _ => sfdl);
             }
 
             return code;
