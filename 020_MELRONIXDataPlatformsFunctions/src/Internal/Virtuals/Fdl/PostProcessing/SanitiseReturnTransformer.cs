@@ -1,3 +1,5 @@
+using System.Text.RegularExpressions;
+
 namespace MELRONIX.DataPlatforms.Functions.Internal.Virtuals.Fdl.PostProcessing
 {
     internal class SanitiseReturnTransformer : ISanitiseReturnTransformer
@@ -5,12 +7,12 @@ namespace MELRONIX.DataPlatforms.Functions.Internal.Virtuals.Fdl.PostProcessing
         private const string Return = "return";
 
         /// <summary>
-        /// Strips every "return" substring anywhere in the code, including inside names, then puts
+        /// Strips every standalone "return" word in the code, leaving tokens and names that contain it intact, then puts
         /// a single one at the front.
         /// </summary>
         public string Process(string code)
         {
-            code = code.Replace(Return, string.Empty);
+            code = Regex.Replace(code, @"(?<![\w$:])" + Return + @"(?![\w:])", string.Empty);
             code = code.TrimStart();
 
             return Return + " " + code;
