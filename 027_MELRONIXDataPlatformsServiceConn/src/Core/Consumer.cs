@@ -64,9 +64,8 @@ namespace MELRONIX.DataPlatforms.ServiceConnectors.NetMqComponent.Core
                 if (receivedTopic != topic)
                 {
                     logger.Warning("invalid topic received expected topic:" + topic +" received topic:" + receivedTopic);
-                    // A topic mismatch ends the receive loop altogether instead of skipping the
-                    // message.
-                    return;
+                    // A topic mismatch skips the message and the receive loop goes on.
+                    continue;
                 }
                 // The first frame is the topic and is dropped; an empty remainder still stores an
                 // empty batch.
