@@ -28,7 +28,8 @@ namespace MELRONIX.DataPlatforms.ServiceConnectors.NetMqComponent.Core
 
         public static void Register(IClockReceiver clockReceiver)
         {
-            Receivers.Add(clockReceiver);
+            lock (Receivers)
+                Receivers.Add(clockReceiver);
         }
 
         private static void Timer_Elapsed(object sender, ElapsedEventArgs e)
@@ -36,7 +37,10 @@ namespace MELRONIX.DataPlatforms.ServiceConnectors.NetMqComponent.Core
             // Stopping the timer while receivers run keeps ticks from overlapping when a receiver
             // takes longer than the interval.
             Timer.Enabled = false;
-            foreach (var item in Receivers)
+            IClockReceiver[] snapshot;
+            lock (Receivers)
+                snapshot = Receivers.ToArray();
+            foreach (var item in snapshot)
                 item.OnClockReceive();
             Timer.Enabled = true;
         }
