@@ -55,10 +55,13 @@ namespace MELRONIX.DataPlatforms.ServiceConnectors.NetMqComponent.Core
 
         public void Publish(byte[] data)
         {
-            batch.Add(data);
-            currentBatchSize += data.Length;
-            if (currentBatchSize >= batchSizeKb)
-                SendBatch();
+            lock (sendLocker)
+            {
+                batch.Add(data);
+                currentBatchSize += data.Length;
+                if (currentBatchSize >= batchSizeKb)
+                    SendBatch();
+            }
         }
 
         private void SendBatch()
