@@ -21,6 +21,7 @@ namespace MELRONIX.DataPlatforms.Bridge.StreamApi.Connector.ConfigurationPacketW
         private readonly RunnableBuffer<(ICfgResultInfo info, IDataSourceInfo dataSource)> buffer;
 
         private readonly ConcurrentDictionary<string, IDataSourceInfo> sessionInfos = new();
+        private readonly object sessionLock = new();
         /// <summary>
         /// Configurations for sessions that have not started are queued per session key and sent in
         /// arrival order once the session starts.
@@ -51,24 +52,26 @@ namespace MELRONIX.DataPlatforms.Bridge.StreamApi.Connector.ConfigurationPacketW
             // When a session key starts again, the first stored info is kept and the error is
             // logged; queued configs are then written with the newly built info, not the stored
             // one.
-            if (!sessionInfos.TryAdd(e.SessionKey, info))
+            lock (sessionLock)
             {
-                logger.Error($"Failed to store session info for Data Source '{e.DataSource}' SessionKey '{e.SessionKey}'");
-            }
+                if (!sessionInfos.TryAdd(e.SessionKey, info))
+                {
+                    logger.Error($"Failed to store session info for Data Source '{e.DataSource}' SessionKey '{e.SessionKey}'");
+                }
 
-            // There is a small window where a config could be queued after the drain begins. If
-            // the queue is emptied before that config arrives, the config stays queued until the
-            // same session starts again.
-            if (!cachedProcessedConfigInfos.TryGetValue(e.SessionKey, out var queue))
-            {
-                // No cached config.
-                return;
-            }
+                // Configs processed before the session info was stored are queued here and are
+                // written under the same lock, so a later config from OnCfgProcessed follows them.
+                if (!cachedProcessedConfigInfos.TryGetValue(e.SessionKey, out var queue))
+                {
+                    // No cached config.
+                    return;
+                }
 
-            // The emptied queue stays in the dictionary, so its entry is never removed.
-            while (queue.TryDequeue(out var result))
-            {
-                buffer.Write((result.CfgResultInfo, info));
+                // The emptied queue stays in the dictionary, so its entry is never removed.
+                while (queue.TryDequeue(out var result))
+                {
+                    buffer.Write((result.CfgResultInfo, info));
+                }
             }
         }
 
@@ -76,16 +79,19 @@ namespace MELRONIX.DataPlatforms.Bridge.StreamApi.Connector.ConfigurationPacketW
         {
             // A session that has already started sends its config at once; otherwise the config is
             // cached for OnSessionStarted to flush.
-            if (sessionInfos.TryGetValue(e.SessionKey, out var info))
+            lock (sessionLock)
             {
-                buffer.Write((e.CfgResultInfo, info));
-            }
-            else
-            {
-                var queue = cachedProcessedConfigInfos.GetOrAdd(e.SessionKey, _ => new ConcurrentQueue<SessionCfgProcessedEventArgs>());
-                queue.Enqueue(e);
+                if (sessionInfos.TryGetValue(e.SessionKey, out var info))
+                {
+                    buffer.Write((e.CfgResultInfo, info));
+                }
+                else
+                {
+                    var queue = cachedProcessedConfigInfos.GetOrAdd(e.SessionKey, _ => new ConcurrentQueue<SessionCfgProcessedEventArgs>());
+                    queue.Enqueue(e);
 
-                logger.Warning($"Config processed without an active session, SessionKey '{e.SessionKey}' Config Id '{e.CfgResultInfo.Id}' has been cached.");
+                    logger.Warning($"Config processed without an active session, SessionKey '{e.SessionKey}' Config Id '{e.CfgResultInfo.Id}' has been cached.");
+                }
             }
         }
 
