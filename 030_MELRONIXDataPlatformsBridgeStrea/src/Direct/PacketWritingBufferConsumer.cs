@@ -80,6 +80,7 @@ namespace MELRONIX.DataPlatforms.Bridge.StreamApi.Connector.Direct
             List<WriteDataPacketRequestDto> lstSend)
         {
             var packetsToSend = flowGate.Apply(item);
+            var hasStopPacket = false;
 
             foreach (WriteDataPacketRequestDto dto in packetsToSend)
             {
@@ -114,13 +115,12 @@ namespace MELRONIX.DataPlatforms.Bridge.StreamApi.Connector.Direct
                     stopRequestCounter.TryAdd(key, 0);
                     stopRequestCounter[key]++;
 
-                    // Returns on the first end-of-session request, so any requests after it in the
-                    // same batch are neither counted nor sent.
-                    return true;
+                    // Requests after it in the same batch are still counted and sent.
+                    hasStopPacket = true;
                 }
             }
 
-            return false;
+            return hasStopPacket;
         }
 
         /// <summary>
