@@ -77,6 +77,10 @@ namespace MELRONIX.DataPlatforms.Core
             foreach (var fileName in files)
             {
                 var header = ExtractHeader(fileName);
+                if (long.TryParse(Path.GetFileNameWithoutExtension(fileName), out long fileSeq) && fileSeq > fileSequence)
+                {
+                    fileSequence = fileSeq;
+                }
                 // Items on disk count towards Count until the reader takes them back.
                 Interlocked.Add(ref writingItemCount, header.ItemCount);
                 fileQueue.Writer.TryWrite((fileName, header.ItemCount));
@@ -260,6 +264,7 @@ namespace MELRONIX.DataPlatforms.Core
             writer.Write((ulong)headerBytes.Length);
             writer.Write(headerBytes);
             writer.Write(serialiser.Serialize(batch));
+            writer.Dispose();
 
             // Important: only save the filePath to file queue if the write above is succesful. 
             // backpressure locally, wait when the fileQueue is full
@@ -318,6 +323,27 @@ namespace MELRONIX.DataPlatforms.Core
                 {
                     // A file that fails stays on disk and is read again at the next start.
                     logger.Error($"Error processing disk file '{filePathInfo}': {e.Message}");
+                }
+
+                // Disk mode ends once no batch is queued or waiting in the batch buffer.
+                while (fileQueue.Reader.Count == 0 && !token.IsCancellationRequested)
+                {
+                    if (Monitor.TryEnter(batchLock))
+                    {
+                        try
+                        {
+                            if (batchBuffer.Count == 0 && fileQueue.Reader.Count == 0)
+                            {
+                                diskMode = false;
+                            }
+                        }
+                        finally
+                        {
+                            Monitor.Exit(batchLock);
+                        }
+                        break;
+                    }
+                    await Task.Delay(10, token);
                 }
                
             }
