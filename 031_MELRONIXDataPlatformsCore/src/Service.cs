@@ -37,6 +37,7 @@ public abstract class Service : IService
         if (State != ServiceState.UnInitiated) return Task.CompletedTask;
         lock (initiationLock)
         {
+            if (State != ServiceState.UnInitiated) return Task.CompletedTask;
             // ServiceHost is not assigned until after this hook, so it is still null on a first
             // initiation. If the hook throws, State stays UnInitiated and no event subscription is
             // made.
