@@ -92,7 +92,7 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Converters
             // A zero-width segment would divide by zero, so one endpoint value is returned
             // instead.
             if (Math.Abs(timeDiff - 0) < Double.Epsilon)
-                return timeRequired <= value0 ? value0 : value1;
+                return timeRequired <= time0 ? value0 : value1;
 
             return value0 + (timeRequired - time0) * (value1 - value0) / timeDiff;
         }
