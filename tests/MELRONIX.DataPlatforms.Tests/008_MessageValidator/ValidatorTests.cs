@@ -5,11 +5,15 @@ using MELRONIX.DataPlatforms.Contracts.MessageValidator;
 using MELRONIX.DataPlatforms.Contracts.MessageValidator.Entities;
 using MELRONIX.DataPlatforms.Contracts.QuadDecoder.Entities;
 using MELRONIX.DataPlatforms.Contracts.QuadDecoder.Entities.Enumerations;
+using MELRONIX.DataPlatforms.Contracts.QuadDecoder.Entities.Quads.Telemetry;
 using MELRONIX.DataPlatforms.Contracts.Specification.Entities;
 using MELRONIX.DataPlatforms.Licence.Core.Abstractions;
 using MELRONIX.DataPlatforms.Licence.Core.Factories;
 using MELRONIX.DataPlatforms.Licence.Core.Repositories;
 using MELRONIX.DataPlatforms.MessageValidator.Component;
+using MELRONIX.DataPlatforms.MessageValidator.Component.Abstraction;
+using MELRONIX.DataPlatforms.MessageValidator.Component.Buffers;
+using MELRONIX.DataPlatforms.MessageValidator.Component.Enums;
 using MELRONIX.DataPlatforms.MessageValidator.PrometheusMetrics;
 using MELRONIX.DataPlatforms.QuadDecoder.Core.Configs;
 using MELRONIX.DataPlatforms.QuadDecoder.Core.Factories;
@@ -129,5 +133,30 @@ public class ValidatorTests
         WaitFor(() => PeriodicIds(handler).Any(), "the periodic data");
         Assert.Equal(StarTestFiles.MeasuredParameter,
             handler.Blocks.OfType<ValidatedPeriodicPacketInfo>().Single().ProcessingContext.ParameterCalcInfos.Single().Name);
+    }
+
+    private sealed class NoPurge : IInvalidDataPurgingStrategy
+    {
+        public void Purge(IBufferedMessageBlockInfo messageBlockInfos, DateTime startProcessingTime)
+        {
+        }
+    }
+
+    private static void Hold(RetryBuffer retry, string session) =>
+        new BufferedMessageBlockInfo(retry, new StartOfSessionBlockInfo(DataSource, session, 1, 1, TimeSpan.Zero, false)).BufferToRetry(BufferReason.RdaNotFound);
+
+    [Fact]
+    public void A_session_stopped_while_another_session_replays_still_releases_its_held_blocks()
+    {
+        var retry = new RetryBuffer(new TestLogger(), new NoPurge(), new SessionStateNotifier(), null, null);
+        var released = new ConcurrentQueue<IBufferedMessageBlockInfo>();
+        retry.ItemReady += (_, e) => released.Enqueue(e);
+        for (var i = 0; i < 100_000; i++) Hold(retry, "replaying");
+        Hold(retry, "stopped");
+
+        retry.Run("replaying");
+        retry.Cancel("stopped");
+
+        WaitFor(() => released.Any(b => b.SessionKey == "stopped"), "the held block of the stopped session");
     }
 }

@@ -175,6 +175,43 @@ public class EngineeringConversionTests
     }
 
     [Fact]
+    public void A_rational_conversion_without_a_linear_term_gives_the_square_root()
+    {
+        // raw = y², so the quadratic in y has no linear term.
+        Assert.Equal(3, new ValueConverterFactory().Create(new RationalConversionInfo("square", "", "", 1, 0, 0, 0, 0, 1)).Convert(9));
+    }
+
+    [Fact]
+    public void A_not_full_periodic_block_takes_its_sample_count_from_its_last_word()
+    {
+        var session = "not-full-" + Guid.NewGuid();
+        var value = Parameter("value:App", DataType.Unsigned16Bit, Rational(1, 0));
+        ValidatedPeriodicPacketInfo Block(params Word[] words) => new(
+            new PeriodicTelemetryPacketInfo(
+                new PeriodicPacketHeaderInfo(new PeriodicBlockIdInfo(0x43, FrequencyCode.OneHz, 1000), new BlockFormatInfo(TelemetryPacketType.FourWordWideBandNotFull, 0, 0), Word.Zero, Word.Zero),
+                new DataWords(words), Aux(1), 500, Source, session, 7, 8, false),
+            new SampleDataProcessingContext([value]));
+
+        var packets = ConvertInBatch(new ValidatedStartOfSessionInfo(new StartOfSessionBlockInfo(Source, session, 7, 1, TimeSpan.Zero, false)),
+            Block(W(7), W(8), W(1)), Block(W(7), W(0)));
+
+        var periodic = packets.OfType<PeriodicDataPacketDto>().ToList();
+        Assert.Equal([7.0], periodic[0].Columns[0].Values.Select(v => v.Value));
+        Assert.Empty(periodic[1].Columns[0].Values);
+    }
+
+    [Fact]
+    public void A_negative_value_of_a_parameter_with_error_definitions_still_gives_its_row()
+    {
+        ErrorDefinitionsInfo[] errors = [new("App", 1, 1, "E1", "overheat", "status", "status-log", "engine", "too hot", 0)];
+        var status = Parameter("status:App", DataType.Signed16Bit, Rational(1, 0), address: 0x100, errors: errors);
+
+        var packets = ConvertOneByOne(RowBlock("negative-errors", [new Word(0xFF, 0xFE)], status));
+
+        Assert.Equal([-2.0], Assert.IsType<RowDataPacketDto>(Assert.Single(packets)).Row.Values.Select(v => v.Value));
+    }
+
+    [Fact]
     public void A_synchro_block_gives_its_values_and_their_intervals()
     {
         var pressure = Parameter("pressure:App", DataType.Unsigned16Bit, Rational(10, 0), offset: 3);

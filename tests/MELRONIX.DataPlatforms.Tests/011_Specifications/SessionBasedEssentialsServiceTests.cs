@@ -93,4 +93,29 @@ public sealed class SessionBasedEssentialsServiceTests : IDisposable
         Assert.Empty(result.AssociatedPgvs);
         Assert.Empty(service.ProvideRowInfo(Session, StarTestFiles.ControllerId));
     }
+
+    [Fact]
+    public void A_corrupt_pgv_named_for_the_version_does_not_hide_the_valid_one()
+    {
+        var cfgFolder = Path.Combine(folder, "cfg");
+        var pgvFolder = Path.Combine(folder, "pgv");
+        Directory.CreateDirectory(cfgFolder);
+        File.WriteAllBytes(Path.Combine(cfgFolder, StarTestFiles.CfgFileName), StarTestFiles.CfgBytes());
+        StarTestFiles.Write(Path.Combine(pgvFolder, "sub"));
+        // Files of the folder are listed before those of its subfolders, so this one is read first.
+        File.WriteAllBytes(Path.Combine(pgvFolder, StarTestFiles.PgvFileName), [1, 2, 3, 4]);
+        var service = Build(cfgFolder, pgvFolder);
+        CfgResultInfo? result = null;
+        var loaded = new List<SessionPgvProcessedEventArgs>();
+        service.CfgProcessed += (_, e) => result = e.CfgResultInfo;
+        service.PgvProcessed += (_, e) => loaded.Add(e);
+
+        service.ProcessCfg(Session, StarTestFiles.ConfigId);
+        Assert.NotNull(result);
+        Assert.Single(result.AssociatedPgvs);
+
+        // The corrupt file stays among the cached paths; a later lookup must pass over it too.
+        service.ProcessPgv("session-2", new PgvFindingOption(StarTestFiles.AppId, StarTestFiles.AppName, StarTestFiles.ProgramId, 1, false, [], ""), CancellationToken.None);
+        Assert.Single(loaded);
+    }
 }

@@ -66,4 +66,35 @@ public class DirectPacketWritingTests
         Assert.Equal([1ul, 2, 3], metricCollector.MessageIds);
         Directory.Delete(folder, true);
     }
+
+    [Fact]
+    public async Task A_session_starting_in_the_batch_that_ends_the_previous_one_still_ends()
+    {
+        string[] sessions = [Guid.NewGuid().ToString(), Guid.NewGuid().ToString()];
+        var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+        var connectorService = new FilePacketWriterConnectorService(folder);
+        var sessionContext = new SessionContext();
+        sessionContext.SetActiveKeyForType("live", sessions[1]);
+        var (buffers, packetWriter) = DirectPacketWriting.Create(new TestLogger(), _ => connectorService, new RecordingMetricCollector(), sessionContext, "DS",
+            autoStreams: false, new Dictionary<string, string> { ["Chassis"] = "chassis" }, useStringIdentifier: true, numberOfBuffers: 1, TimeSpan.Zero);
+        var finished = new System.Collections.Concurrent.ConcurrentQueue<string>();
+        packetWriter.WritingPacketFinished += (_, e) => finished.Enqueue(e.sessionKey);
+
+        buffers[0].Write([
+            new SessionStartDto("DS", sessions[0], 1, 1, false),
+            new PeriodicDataPacketDto(5, 1000, 10, [Column(1)], "DS", sessions[0], "Chassis", 2, 1, ["vCar:Chassis"], false),
+            new SessionEndDto("DS", sessions[0], 3, 1, false),
+            new SessionStartDto("DS", sessions[1], 4, 1, false),
+            new PeriodicDataPacketDto(5, 2000, 10, [Column(2)], "DS", sessions[1], "Chassis", 5, 1, ["vCar:Chassis"], false),
+            new SessionEndDto("DS", sessions[1], 6, 1, false)]);
+
+        for (var i = 0; i < 50 && finished.Count < 2; i++)
+        {
+            await Task.Delay(100);
+        }
+
+        Assert.Equal(sessions, finished);
+        Assert.Contains(Read(connectorService.FileOf("DS", "chassis")), packet => packet.SessionKey == sessions[1] && packet.Type == "PeriodicData");
+        Directory.Delete(folder, true);
+    }
 }
