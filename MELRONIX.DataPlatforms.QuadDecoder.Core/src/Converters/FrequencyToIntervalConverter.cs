@@ -30,10 +30,9 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Converters
         private const uint Hz100K = 10000;
         private const uint Hz200K = 5000;
         /// <summary>
-        /// 1e9 / 500,000 = 2,000 ns, but this constant is 2,500, so it is not the exact quotient
-        /// like the others.
+        /// 1e9 / 400,000 = 2,500 ns.
         /// </summary>
-        private const uint Hz500K = 2500;
+        private const uint Hz400K = 2500;
 
         /// <summary>
         ///     Converts frequency C0-C31 to Interval (in ns).
@@ -114,7 +113,7 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Converters
                 case FrequencyCode.TwoHundredThousandHzSub1:
                     return Hz200K;
                 case FrequencyCode.FourHundredThousandHzSub1:
-                    return Hz500K;
+                    return Hz400K;
                 // Any code not listed here throws, including unknown numeric values cast to the
                 // enum.
                 default:
