@@ -41,9 +41,8 @@ internal sealed class PeriodicPacketInfoParser : IPeriodicPacketInfoParser
             // come from its specification.
             var info                     = periodicProcessingCache.Get(obj);
                 
-            // The negation reverses what IsPacketIncomplete returns, so this flag holds true for
-            // packets that method does not call incomplete.
-            var isIncompletePacket       = !obj.PeriodicTelemetryPacketInfo.PeriodicHeaderInfo.BlockFormatInfo.TelemetryPacketType.IsPacketIncomplete();
+            // True for packets that IsPacketIncomplete does not call incomplete.
+            var isCompletePacket         = !obj.PeriodicTelemetryPacketInfo.PeriodicHeaderInfo.BlockFormatInfo.TelemetryPacketType.IsPacketIncomplete();
             var words                    = obj.PeriodicTelemetryPacketInfo.DataWords.Words;
             var ts                       = obj.PeriodicTelemetryPacketInfo.PacketBaseSequence;
             var ni                       = obj.PeriodicTelemetryPacketInfo.PeriodicHeaderInfo.PeriodicBlockIdInfo.IntervalInNanoseconds;
@@ -53,7 +52,7 @@ internal sealed class PeriodicPacketInfoParser : IPeriodicPacketInfoParser
                 // still make a DTO.
                 try
                 {
-                    var rows = binarySamplesExtractor.Extract(words, item.ByteOrder, item.DataType, item.SampleSizeInWord, isIncompletePacket);
+                    var rows = binarySamplesExtractor.Extract(words, item.ByteOrder, item.DataType, item.SampleSizeInWord, isCompletePacket);
                     var rowCount = rows.Count;
                     var columns = new SampleColumnDto[item.ColumnsCount];
                     for (var j = 0; j < item.ColumnsCount; j++)
