@@ -27,8 +27,8 @@ internal sealed class SynchroDataPacketFactory
     {
         // The DTO holds exactly one column, so it is wrapped in a one-element list to reuse the
         // column projection below.
-        var sampleColumnClist = new List<SampleColumnDto>() { packet.SampleColumn };
-        var sampleColumns = sampleColumnClist.Select(sampleColumnDto => sampleColumnDto.Values.Select(j => new MELRONIX.Streaming.OpenData.DoubleSample
+        var sampleColumnList = new List<SampleColumnDto>() { packet.SampleColumn };
+        var sampleColumns = sampleColumnList.Select(sampleColumnDto => sampleColumnDto.Values.Select(j => new MELRONIX.Streaming.OpenData.DoubleSample
                                                                                              {
                                                                                                  Status = (MELRONIX.Streaming.OpenData.DataStatus)j.DataStatus,
                                                                                                  Value = j.Value

@@ -55,12 +55,12 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Ecu.Storage
 
             var bufferKeys = bufferDic.Keys;
 
-            var inedx = bufferKeys.BinarySearchIndexOf<uint>(bufferStartAddress);
+            var index = bufferKeys.BinarySearchIndexOf<uint>(bufferStartAddress);
 
             // TakeWhile ends the scan at the first start address above bufferEndAddress, which the
             // sorted keys make safe. The Where then also drops entries whose range ends past it.
             // For example, with end 0x200, an entry spanning 0x1F0 to 0x210 is excluded.
-            return bufferDic.Skip(inedx).TakeWhile(x => x.Key <= bufferEndAddress).SelectMany(x => x.Value).Where(x => x.EndAddress <= bufferEndAddress).ToList();
+            return bufferDic.Skip(index).TakeWhile(x => x.Key <= bufferEndAddress).SelectMany(x => x.Value).Where(x => x.EndAddress <= bufferEndAddress).ToList();
         }
     }
 }
