@@ -51,9 +51,9 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Core
 
         public MfcClass ReadClass(StarBinaryReader reader)
         {
-            var oBTag = reader.ReadUInt16();
+            var shortTag = reader.ReadUInt16();
             uint obTag;
-            if (oBTag == BigObjectTag)
+            if (shortTag == BigObjectTag)
             {
                 obTag = reader.ReadUInt32();
             }
@@ -61,7 +61,7 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Core
             {
                 // Moves the 0x8000 class bit of the short tag up to bit 31 and keeps the low 15
                 // bits, e.g. 0x8003 becomes 0x80000003.
-                obTag = (((uint)oBTag) & ClassTag) << 16 | ((uint)oBTag) & ~(uint)ClassTag;
+                obTag = (((uint)shortTag) & ClassTag) << 16 | ((uint)shortTag) & ~(uint)ClassTag;
             }
 
             // Without the class bit the tag refers to an object, not a class; it is remembered and
@@ -75,7 +75,7 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Core
             MfcClass tClass = null;
             // Only the exact 0xFFFF tag introduces a new class record; any other class tag is a
             // back-reference into the table.
-            if (oBTag == NewClassTag)
+            if (shortTag == NewClassTag)
             {
                 tClass = Load(reader);
 
@@ -108,7 +108,7 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Core
                 tClass = schemaMap[uiClassTag];
             }
 
-            tClass.Tag = oBTag;
+            tClass.Tag = shortTag;
             tClass.ObjectTag = obTag;
             pObTag = obTag;
             return tClass;

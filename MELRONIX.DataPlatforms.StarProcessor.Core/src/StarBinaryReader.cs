@@ -160,13 +160,11 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Core
             if (!isWideStr)
             {
                 var strChars = ReadChars((int)tChRead);
-                var sValue = new string(strChars);
-                return sValue;
+                return new string(strChars);
             }
 
             var bytes = ReadBytes((int)tChRead * 2);
-            var s = Encoding.Unicode.GetString(bytes, 0, (int)tChRead * 2);
-            return s;
+            return Encoding.Unicode.GetString(bytes, 0, (int)tChRead * 2);
         }
 
         public string[] ReadCStringArray(ulong size)
@@ -187,9 +185,9 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Core
         /// </summary>
         public uint ReadDWord()
         {
-            var highPart = ReadUInt16();
             var lowPart = ReadUInt16();
-            return highPart + ((uint)lowPart << 16);
+            var highPart = ReadUInt16();
+            return lowPart + ((uint)highPart << 16);
         }
 
         public uint ReadOptionsSize()

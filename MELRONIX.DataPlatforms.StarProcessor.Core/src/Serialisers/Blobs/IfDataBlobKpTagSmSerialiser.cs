@@ -36,8 +36,8 @@ internal class IfDataBlobKpTagSmSerialiser : IIfDataBlobKpTagSmSerialiser
         ushort schema = mfcClassReader.DeserializeClass(reader).Schema;
         switch (schema)
         {
-            case 259:
-            case 260:
+            case IfdatablobkptagsmSchema4:
+            case IfdatablobkptagsmSchema5:
                 result = DeserialiseOptions(reader);
                 break;
             default:
@@ -51,18 +51,18 @@ internal class IfDataBlobKpTagSmSerialiser : IIfDataBlobKpTagSmSerialiser
         IfDataBlobKpTagSm result = new IfDataBlobKpTagSm();
         // Mask 7 covers option bits 1, 2 and 4; with none of them set, no size or option bytes are
         // read.
-        ushort num = 7;
-        ushort num2 = reader.ReadUInt16();
-        if ((num2 & num) > 0)
+        ushort optionMask = 7;
+        ushort optionFlags = reader.ReadUInt16();
+        if ((optionFlags & optionMask) > 0)
         {
-            uint num3 = reader.ReadOptionsSize();
-            if (num3 > 0)
+            uint optionSize = reader.ReadOptionsSize();
+            if (optionSize > 0)
             {
                 // The option size is checked against how far the reader actually moved, so a
                 // mismatch between the flags and the stored size throws.
-                long num4 = reader.Position + num3;
-                result = SerialiseOption(reader, num2);
-                if (reader.Position != num4)
+                long optionEndPosition = reader.Position + optionSize;
+                result = SerialiseOption(reader, optionFlags);
+                if (reader.Position != optionEndPosition)
                 {
                     throw new Exception("Not all Options read!");
                 }

@@ -61,7 +61,7 @@ internal class IfDataBlobSerialiser : IIfDataBlobSerialiser
     /// </summary>
     public void Validate(StarBinaryReader reader)
     {
-        if (reader.ReadUInt32() != 256)
+        if (reader.ReadUInt32() != IfdatablobSchema1)
         {
             throw new Exception("Bad Schema");
         }

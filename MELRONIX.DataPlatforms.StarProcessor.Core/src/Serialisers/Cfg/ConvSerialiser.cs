@@ -156,7 +156,7 @@ internal class ConvSerialiser : IConvSerialiser
         internal Conv DeserializeOption(StarBinaryReader reader, uint dwOptionFlag)
         {
             var conv = new Conv();
-            if (dwOptionFlag == 1)
+            if (dwOptionFlag == ConvOption1)
             {
                 conv.IdObject = idObjectSerialiser.Deserialise(reader);
                 conv.Identifier = conv.IdObject.Identifier;
@@ -332,7 +332,7 @@ internal class ConvSerialiser : IConvSerialiser
             // Mask 2 | 8 | 4 = 14; a block size is only read if one of these bits is set in the
             // base flag word.
             const uint TABLECONV_OPTIONS = TableconvOption1 | TableconvOptionDoubleType | TableconvOptionInterpolated;
-            var tableConvLocalOptions = (uint)(tableConv.NumericConversion.OptionsFlags & TABLECONV_OPTIONS);
+            var tableConvLocalOptions = tableConv.NumericConversion.OptionsFlags & TABLECONV_OPTIONS;
             if (tableConvLocalOptions > 0)
             {
                 var optionSize = reader.ReadOptionsSize();

@@ -180,7 +180,7 @@ internal class AppSetSerialiser : IAppSetSerialiser
     private uint[] ReadProgramVersions(StarBinaryReader reader, MfcClassReader classReader)
     {
         var count        = reader.ReadCount();
-        var verisonisAct = new uint[count];
+        var programVersionIds = new uint[count];
 
         for (var i = 0; i < count; i++)
         {
@@ -188,7 +188,7 @@ internal class AppSetSerialiser : IAppSetSerialiser
 
             if (progVersObject.ClassName == ClassNameProgramVersionId)
             {
-                verisonisAct[i] = programVersionSerialiser.Deserialize(reader, classReader);
+                programVersionIds[i] = programVersionSerialiser.Deserialize(reader, classReader);
             }
             else
             {
@@ -196,7 +196,7 @@ internal class AppSetSerialiser : IAppSetSerialiser
             }
         }
 
-        return verisonisAct;
+        return programVersionIds;
     }
 
     #endregion

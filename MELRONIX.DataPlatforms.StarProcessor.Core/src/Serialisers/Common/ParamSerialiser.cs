@@ -86,7 +86,7 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Core.Serialisers.Common
             // bits are kept in OptionsFlags but read nothing.
             uint mask = ParamOptOriginalMaster | ParamOptProperties;
             uint optionFlag = reader.ReadUInt32();
-            uint flag_byte = (uint)(optionFlag & mask);
+            uint flag_byte = optionFlag & mask;
             if (flag_byte > 0)
             {
                 // The size is read only when a known bit is set; with no known bits, the stream
@@ -117,12 +117,12 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Core.Serialisers.Common
             uint mask = ParamRoName | ParamRoComment | ParamRoDataType | ParamRoByteOrder | ParamRoBitMask | ParamRoConv | ParamRoPhysLimits | ParamRoFormatOver;
             uint optionFlags = reader.ReadUInt32();
             var param = new Param();
-            uint flag_byte = (uint)(optionFlags & mask);
+            uint flag_byte = optionFlags & mask;
             if (flag_byte > 0)
             {
                 uint optionSize = reader.ReadOptionsSize(); if (optionSize > 0)
                 {
-                    long optionEndPosition = reader.Position + (long)optionSize;
+                    long optionEndPosition = reader.Position + optionSize;
                     param = this.DeserialiseProperty(reader, flag_byte);
                     if (reader.Position != optionEndPosition)
                     {

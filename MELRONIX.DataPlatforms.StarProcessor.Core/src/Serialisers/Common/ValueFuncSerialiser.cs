@@ -7,12 +7,12 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Core.Serialisers.Common
     /// </summary>
     internal class ValueFuncSerialiser : IValueFuncSerialiser
     {
-        private readonly IFuncIdentSerialiser funcIndentSerialiser;
+        private readonly IFuncIdentSerialiser funcIdentSerialiser;
         private const ushort ValuefuncSchema1 = 1;
 
-        public ValueFuncSerialiser(IFuncIdentSerialiser funcIndentSerialiser)
+        public ValueFuncSerialiser(IFuncIdentSerialiser funcIdentSerialiser)
         {
-            this.funcIndentSerialiser = funcIndentSerialiser;
+            this.funcIdentSerialiser = funcIdentSerialiser;
         }
 
         public FuncIdent Deserialize(StarBinaryReader reader, MfcClassReader mfcClassReader)
@@ -20,7 +20,7 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Core.Serialisers.Common
             MfcClass packageClass = mfcClassReader.DeserializeClass(reader);
             if (packageClass.Schema == ValuefuncSchema1)
             {
-                return funcIndentSerialiser.Deserialise(reader);
+                return funcIdentSerialiser.Deserialise(reader);
             }
             throw new NotImplementedException($"Handling of type value {nameof(FuncIdent)} version {packageClass.Schema} is not implemented.");
         }

@@ -76,8 +76,8 @@ internal class EditParamSerialiser : IEditParamSerialiser
     /// </summary>
     private static void DeserialiseEditOptions(StarBinaryReader reader, uint pdwOptionsFlags)
     {
-        const uint PDW_Param_Opt_ASAP_ReadOnlyData = 0x200;
-        const uint PDW_Param_Opt_Pot_Adjustable = 0x400;
+        const uint PDW_Param_Opt_ASAP_ReadOnlyData = ParamOptAsapReadOnlyData;
+        const uint PDW_Param_Opt_Pot_Adjustable = ParamOptPotAdjustable;
         const uint readCompareDataFlag = PDW_Param_Opt_ASAP_ReadOnlyData | PDW_Param_Opt_Pot_Adjustable;
 
         if ((pdwOptionsFlags & readCompareDataFlag) > 0)

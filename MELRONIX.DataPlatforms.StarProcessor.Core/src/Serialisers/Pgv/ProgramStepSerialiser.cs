@@ -45,7 +45,7 @@ internal class ProgramStepSerialiser : IProgramStepSerialiser
                 // in a later schema than they were.
                 if (classHeader.Schema >= ProgramStepSchema5)
                 {
-                    programStep.SubCode = (byte) reader.ReadByte();
+                    programStep.SubCode = reader.ReadByte();
                 }
                 else
                 {

@@ -91,7 +91,7 @@ internal class ConfigChannelSectionSerialiser : IConfigChannelSectionSerialiser
         {
             var channelFlags = channelSection.Channels[channelIndex].ChannelFlags;
 
-            var isEnabled = (channelFlags & 0x0001) == ChannelEnabledFlag;
+            var isEnabled = (channelFlags & ChannelEnabledFlag) == ChannelEnabledFlag;
             var isTelemetry = (channelFlags & ChannelFlagsTelemetryMask) == ChannelFlagsTelemetryHigh;
 
 

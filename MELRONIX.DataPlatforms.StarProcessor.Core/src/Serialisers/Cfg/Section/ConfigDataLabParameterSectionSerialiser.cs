@@ -75,7 +75,7 @@ internal class ConfigDataLabParameterSectionSerialiser : IConfigDataLabParameter
         retVal.Parameters = ReadParameters(reader, retVal.MaxParameters, retVal.FreqBaseUnits, channelSection);
 
         // The top bit is a flag; only the low 15 bits form the channel offset, so 0x8000 gives 0.
-        retVal.ChannelOffset = (ushort)(retVal.Offset & 0x7FFF);
+        retVal.ChannelOffset = (ushort)(retVal.Offset & ChannelConstants.ChannelOffsetMask);
         retVal.TimeToProcessInTicks = stopWatch.ElapsedTicks;
 
         return retVal;
@@ -89,8 +89,8 @@ internal class ConfigDataLabParameterSectionSerialiser : IConfigDataLabParameter
     {
         frequencyType = FrequencyType.UnknownLogType;
 
-        ScalingUnit tScale = (ScalingUnit)((wRate & 0xF000) >> 12);
-        ushort wMant = (ushort)(wRate & 0x0FFF);
+        ScalingUnit tScale = (ScalingUnit)((wRate & ChannelConstants.ScalingUnitMask) >> ChannelConstants.ScalingUnitShift);
+        ushort wMant = (ushort)(wRate & ChannelConstants.MantisaMask);
 
         if (wMant != 0 || tScale == ScalingUnit.TSU_ON_NEW)
         {

@@ -15,10 +15,10 @@ internal class ConfigSectionHeaderSerialiser : IConfigSectionHeaderSerialiser
         Stopwatch stopwatch = Stopwatch.StartNew();
         ConfigSectionHeader configSectionHeader = new ConfigSectionHeader();
         configSectionHeader.StartOffset = reader.Position;
-        int num = 8;
+        int headerSize = 8;
         // Requires more than 8 bytes to remain, so a header ending exactly at the end of the
         // stream is rejected as well.
-        if ((long)(reader.Position + num) >= reader.Length)
+        if (reader.Position + headerSize >= reader.Length)
         {
             throw new Exception("Error reading header, not enough data available!");
         }
