@@ -192,15 +192,15 @@ public partial class FilePgvRepository : FileRepositoryBase, IFilePgvRepository
             .Union(availableCachedLocations.Where(x => !x.EndsWith(pathHint))).ToArray();
       }
 
-      foreach (var configPath in availableCachedLocations)
+      foreach (var pgvPath in availableCachedLocations)
       {
-         if (!TryGetValidPgv(programId, appId, configPath, out var pgv))
+         if (!TryGetValidPgv(programId, appId, pgvPath, out var pgv))
          {
             onlyUnusablePgvFound = true;
             continue;
          }
 
-         AddToPathPrediction(configPath, programId);
+         AddToPathPrediction(pgvPath, programId);
 
          return pgv;
       }
@@ -240,7 +240,7 @@ public partial class FilePgvRepository : FileRepositoryBase, IFilePgvRepository
          return true;
       }
 
-      return TryGetPgvgByAllKnownPgvPaths(programId, appId, pathHint, out pgv, ref onlyUnusablePgvFound);
+      return TryGetPgvByAllKnownPgvPaths(programId, appId, pathHint, out pgv, ref onlyUnusablePgvFound);
    }
 
    private bool TryGetPgvByOtherRecentPgvs(ushort programId, ushort appId, string? pathHint, out Pgv? pgv, ref bool onlyUnusablePgvFound)
@@ -263,7 +263,7 @@ public partial class FilePgvRepository : FileRepositoryBase, IFilePgvRepository
       return TryGetPgvByPaths(programId, appId, pathHint, paths, out pgv, ref onlyUnusablePgvFound);
    }
 
-   private bool TryGetPgvgByAllKnownPgvPaths(ushort programId, ushort appId, string? pathHint, out Pgv? pgv, ref bool onlyUnusablePgvFound)
+   private bool TryGetPgvByAllKnownPgvPaths(ushort programId, ushort appId, string? pathHint, out Pgv? pgv, ref bool onlyUnusablePgvFound)
    {
       var paths = foundPgvDirectories.Keys;
       return TryGetPgvByPaths(programId, appId, pathHint, paths, out pgv, ref onlyUnusablePgvFound);
@@ -327,16 +327,16 @@ public partial class FilePgvRepository : FileRepositoryBase, IFilePgvRepository
 
    private static string GetPgvParentDirName(string pgvFilePath, ushort programId)
    {
-      var filePathCasing = Path.GetDirectoryName(pgvFilePath);
+      var parentDirectory = Path.GetDirectoryName(pgvFilePath);
       // Handles a layout where the file sits inside a folder whose name ends in ".pgv". Its parent
       // is then taken as the directory.
-      if (filePathCasing!.EndsWith(".pgv"))
+      if (parentDirectory!.EndsWith(".pgv"))
       {
-         filePathCasing = Path.GetDirectoryName(filePathCasing) ?? filePathCasing;
+         parentDirectory = Path.GetDirectoryName(parentDirectory) ?? parentDirectory;
       }
 
       // Removes a trailing 4-digit id in upper or lower case. For example, ".../progs/1A2B" with
       // id 0x1A2B becomes ".../progs".
-      return Regex.Replace(filePathCasing, $"({programId:X4}|{programId:x4})$", string.Empty).TrimEnd(Path.DirectorySeparatorChar);
+      return Regex.Replace(parentDirectory, $"({programId:X4}|{programId:x4})$", string.Empty).TrimEnd(Path.DirectorySeparatorChar);
    }
 }

@@ -25,12 +25,12 @@ public static class RepositoryExtensions
     public static bool EnableMetrics(this IConfigRepository repository, IRepositoryMetrics metrics)
     {
         // Same pattern for configuration repositories.
-        if (repository is not FileConfigRepository filePgvRepository)
+        if (repository is not FileConfigRepository fileConfigRepository)
         {
             return false;
         }
 
-        filePgvRepository.EnableMetrics(metrics);
+        fileConfigRepository.EnableMetrics(metrics);
         return true;
     }
 }

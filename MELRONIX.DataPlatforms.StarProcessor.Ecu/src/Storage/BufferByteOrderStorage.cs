@@ -13,35 +13,35 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Ecu.Storage
 
         public void AddRange(ICollection<BufferByteOrder> bufferByteOrders)
         {
-            foreach (var byteBufferByteOrderGrouped in bufferByteOrders.GroupBy(x => x.ControllerId))
+            foreach (var controllerGroup in bufferByteOrders.GroupBy(x => x.ControllerId))
             {
-                var byteKey = byteBufferByteOrderGrouped.Key;
-                var bufferByteOrderDoubleGroup = byteBufferByteOrderGrouped.ToList();
+                var controllerId = controllerGroup.Key;
+                var controllerByteOrders = controllerGroup.ToList();
 
-                if (!controllerIdAddress.TryGetValue(byteKey, out var addressBufferByteOrderDic))
+                if (!controllerIdAddress.TryGetValue(controllerId, out var addressBufferByteOrderDic))
                 {
                     addressBufferByteOrderDic = new SortedList<uint, List<BufferByteOrder>>();
-                    controllerIdAddress[byteKey] = addressBufferByteOrderDic;
+                    controllerIdAddress[controllerId] = addressBufferByteOrderDic;
                 }
 
                 // Entries with the same controller and start address share one list, which is
                 // extended in place.
-                foreach (var uIntBufferByteOrderGrouped in bufferByteOrderDoubleGroup.GroupBy(x => x.StartAddress))
+                foreach (var startAddressGroup in controllerByteOrders.GroupBy(x => x.StartAddress))
                 {
-                    var uIntKey = uIntBufferByteOrderGrouped.Key;
-                    var bufferByteOrders2 = uIntBufferByteOrderGrouped.ToList();
+                    var startAddress = startAddressGroup.Key;
+                    var startAddressByteOrders = startAddressGroup.ToList();
 
-                    if (!addressBufferByteOrderDic.TryGetValue(uIntKey, out var bufferByteOrders3))
+                    if (!addressBufferByteOrderDic.TryGetValue(startAddress, out var existingByteOrders))
                     {
-                        bufferByteOrders3 = new List<BufferByteOrder>();
-                        addressBufferByteOrderDic[uIntKey] = bufferByteOrders3;
+                        existingByteOrders = new List<BufferByteOrder>();
+                        addressBufferByteOrderDic[startAddress] = existingByteOrders;
                     }
 
                     // Except yields distinct elements, so repeats within this batch and entries
                     // already stored are both skipped.
-                    var missing = bufferByteOrders2.Except(bufferByteOrders3).ToList();
+                    var missing = startAddressByteOrders.Except(existingByteOrders).ToList();
 
-                    bufferByteOrders3.AddRange(missing);
+                    existingByteOrders.AddRange(missing);
                 }
             }
         }

@@ -58,10 +58,10 @@ internal class ErrorDefinitionStorage : IErrorDefinitionStorage
 
 	public IReadOnlyCollection<ErrorDefinition> Get(string parameterIdentifier)
 	{
-		if (parameterIdentifierToErrorDefinitions.TryGetValue(parameterIdentifier, out var errorIds))
+		if (parameterIdentifierToErrorDefinitions.TryGetValue(parameterIdentifier, out var definitions))
 		{
 			// Returns the live list, which later calls to AddRange keep growing.
-			return errorIds;
+			return definitions;
 		}
 
 		return Array.Empty<ErrorDefinition>();

@@ -25,22 +25,22 @@ internal class EventDefinitionStorage : IEventDefinitionStorage
 			appIdToEvents = new Dictionary<uint, List<EventDefinition>>();
 			eventDefinitions[appName] = appIdToEvents;
 		}
-		if (!appIdToEvents.TryGetValue(fullyQualifiedId, out var existingParameters))
+		if (!appIdToEvents.TryGetValue(fullyQualifiedId, out var existingEvents))
 		{
-			existingParameters = new List<EventDefinition>();
-			appIdToEvents[fullyQualifiedId] = existingParameters;
+			existingEvents = new List<EventDefinition>();
+			appIdToEvents[fullyQualifiedId] = existingEvents;
 		}
 
 		// Except also drops duplicates inside the batch, so an event repeated in one call is
 		// stored once.
-		var newParameters = events.Except(existingParameters).ToList();
-		existingParameters.AddRange(newParameters);
+		var newEvents = events.Except(existingEvents).ToList();
+		existingEvents.AddRange(newEvents);
 
-		foreach (var newParameter in newParameters)
+		foreach (var newEvent in newEvents)
 		{
 			// Event ids are shared across applications: a later event with the same id replaces
 			// the earlier one in this index, while both stay in the per-application lists.
-			idToDefinition[newParameter.EventId] = newParameter;
+			idToDefinition[newEvent.EventId] = newEvent;
 		}
 	}
 
@@ -50,12 +50,12 @@ internal class EventDefinitionStorage : IEventDefinitionStorage
 		{
 			return Array.Empty<EventDefinition>();
 		}
-		if (!appIdToEvents.TryGetValue(fullyQualifiedId, out var parameters))
+		if (!appIdToEvents.TryGetValue(fullyQualifiedId, out var events))
 		{
 			return Array.Empty<EventDefinition>();
 		}
 
-		return parameters;
+		return events;
 	}
 
 	public EventDefinition Get(ushort eventId)

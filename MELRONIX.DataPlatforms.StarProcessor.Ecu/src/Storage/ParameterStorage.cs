@@ -76,10 +76,10 @@ internal class ParameterStorage<T> : IParameterStorage<T> where T : Parameter
 	{
 		// A parameter with a null, empty or blank channel key is filed under controller 0, address
 		// 0, mixed with any parameter whose key really parses to that address.
-		foreach (var loggedParameterGroup in parameters.Select(x => new { channelAddress = string.IsNullOrWhiteSpace(x.ParameterChannelKey) ? new ChannelAddress(0, 0) : new ChannelAddress(x.ParameterChannelKey), parameter = x }).ToList().GroupBy(x => x.channelAddress.ControllerId))
+		foreach (var controllerGroup in parameters.Select(x => new { channelAddress = string.IsNullOrWhiteSpace(x.ParameterChannelKey) ? new ChannelAddress(0, 0) : new ChannelAddress(x.ParameterChannelKey), parameter = x }).ToList().GroupBy(x => x.channelAddress.ControllerId))
 		{
-			var controllerId = loggedParameterGroup.Key;
-			var channelAddressParameterGroups = loggedParameterGroup.ToList();
+			var controllerId = controllerGroup.Key;
+			var channelAddressParameterGroups = controllerGroup.ToList();
 
 			if (!controllerIdAddress.TryGetValue(controllerId, out var addressDictionary))
 			{
@@ -87,10 +87,10 @@ internal class ParameterStorage<T> : IParameterStorage<T> where T : Parameter
 				controllerIdAddress[controllerId] = addressDictionary;
 			}
 
-			foreach (var signalGroups in channelAddressParameterGroups.GroupBy(x => x.channelAddress.Address))
+			foreach (var addressGroup in channelAddressParameterGroups.GroupBy(x => x.channelAddress.Address))
 			{
-				var address = signalGroups.Key;
-				var parametersOnAddressList = signalGroups.Select(x => x.parameter).ToList();
+				var address = addressGroup.Key;
+				var parametersOnAddressList = addressGroup.Select(x => x.parameter).ToList();
 
 				if (!addressDictionary.TryGetValue(address, out var existingParameters))
 				{

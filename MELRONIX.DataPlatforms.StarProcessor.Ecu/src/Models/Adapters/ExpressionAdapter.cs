@@ -33,8 +33,8 @@ public class ExpressionAdapter : IExpressionAdapter
         }
 
         // Parsing happens once here, so each Evaluate call only binds parameters.
-        var expressionString = Expression.Compile(functionExpression, false);
-        expression = new Expression(expressionString);
+        var compiledExpression = Expression.Compile(functionExpression, false);
+        expression = new Expression(compiledExpression);
         expression.EvaluateFunction += HandleExpressionEvaluatingFunction;
     }
 

@@ -21,9 +21,9 @@ public enum TelemetryPacketType
     /// <summary>
     /// Codes 10 and 12 are the CAN packet layouts.
     /// </summary>
-    Can10 = 0b1010, // TF-5914
+    Can10 = 0b1010,
     SixtyWordCompressedWideBand = 0b1011,
-    Can12 = 0b1100, // TF-5914
+    Can12 = 0b1100,
     Unused13 = 0b1101,
     Unused14 = 0b1110,
     Unused15 = 0b1111

@@ -11,7 +11,7 @@ public interface IBlockIdInfo : IDisposable
     ///     Gets the id of the data stored in the packet.
     /// </summary>
     /// <remarks>
-    ///     With HPO-13703 ParamId was replaced with BlockId.
+    ///     ParamId was replaced with BlockId.
     ///     For legacy reasons, this property still uses the name of ParamId.
     /// </remarks>
     ushort ParamId { get; }
