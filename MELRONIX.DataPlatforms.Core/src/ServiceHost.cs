@@ -304,10 +304,10 @@ public class ServiceHost : IServicesHost
     {
         try
         {
-            var pausedServices = AllServices
+            var startableServices = AllServices
                 .Where(i => i.State is ServiceState.Initiated or ServiceState.Stopped).ToList();
 
-            if (pausedServices.Count == 0)
+            if (startableServices.Count == 0)
             {
                 logger.Warning("no service found with valid state for StartAll action. " + Environment.NewLine);
                 return;

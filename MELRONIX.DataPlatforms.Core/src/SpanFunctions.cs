@@ -28,7 +28,7 @@ public class SpanFunctions<T> : ISpanFunctions<T>
     {
         // take must be between 0 and Length, otherwise ArgumentOutOfRangeException is thrown. For
         // example, length 10 with take 3 gives start 7 and items 7 to 9.
-        var length = sourceArr.Length - take;
-        return sourceArr.Slice(length, take);
+        var start = sourceArr.Length - take;
+        return sourceArr.Slice(start, take);
     }
 }

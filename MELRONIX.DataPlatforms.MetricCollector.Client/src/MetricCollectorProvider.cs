@@ -69,9 +69,9 @@ public class MetricCollectorProvider : IMetricCollectorProvider
             servicesRepository.Add(publisherService);
 
             //create collector
-            var metricCollectorBuffer = new MetricCollectorPublisher(logger, servicesHost, PublisherServiceName);
+            var metricCollectorPublisher = new MetricCollectorPublisher(logger, servicesHost, PublisherServiceName);
 
-            var metricCollector = new MetricCollector(metricCollectorBuffer, batchSize, timeWindowSize);
+            var metricCollector = new MetricCollector(metricCollectorPublisher, batchSize, timeWindowSize);
 
             return metricCollector;
         }

@@ -69,11 +69,11 @@ namespace MELRONIX.DataPlatforms.ServiceConnectors.PrometheusMetric
         {
             lock (Lock)
             {
-                foreach (var f in UlongCounters)
-                    f.Save();
+                foreach (var counter in UlongCounters)
+                    counter.Save();
 
-                foreach (var g in DoubleGauges)
-                    g.Save();
+                foreach (var gauge in DoubleGauges)
+                    gauge.Save();
             }
         }
     }

@@ -121,7 +121,7 @@ internal class DropOldestWritingPacketFlowGate : IWritingRequestFlowGate
     private readonly string endOfSessionPacketType = "EndOfSessionPacket".Replace("Packet", "");
     private readonly string streamStartedPacketType = "StreamStartedPacket".Replace("Packet", "");
 
-    private readonly string streamStoopedPacketType = "StreamStoppedPacket".Replace("Packet", "");
+    private readonly string streamStoppedPacketType = "StreamStoppedPacket".Replace("Packet", "");
 
 
     public DropOldestWritingPacketFlowGate(ISessionContext context, string dataSource, PrometheusMetrics.IBridgeServiceMetricsUpdater bridgeServiceMetricsUpdater)
@@ -142,7 +142,7 @@ internal class DropOldestWritingPacketFlowGate : IWritingRequestFlowGate
 
         // Session and stream start or stop packets always pass, so lifecycle messages get through
         // even when the session is not active.
-        if (first.Message.Type == newSessionPacketType || first.Message.Type == endOfSessionPacketType || first.Message.Type == streamStartedPacketType || first.Message.Type == streamStoopedPacketType)
+        if (first.Message.Type == newSessionPacketType || first.Message.Type == endOfSessionPacketType || first.Message.Type == streamStartedPacketType || first.Message.Type == streamStoppedPacketType)
             return dataPacketRequestDto;
 
         var sessionKey = first.SessionKey;

@@ -4,6 +4,7 @@ using MELRONIX.DataPlatforms.Contracts.QuadDecoder.Entities.Quads;
 using MELRONIX.DataPlatforms.Core;
 using MELRONIX.DataPlatforms.QuadDecoder.Core.Abstractions.Builders;
 using MELRONIX.DataPlatforms.QuadDecoder.Core.Abstractions.Converters;
+using MELRONIX.DataPlatforms.QuadDecoder.Core.Constants.Base;
 
 namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Builders
 {
@@ -24,7 +25,7 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Builders
         /// </summary>
         public AuxDataInfo Build(RawQuad rawQuad)
         {
-            var lastSevenWords = arrayFunctions.TakeLast(rawQuad.Words, 7);
+            var lastSevenWords = arrayFunctions.TakeLast(rawQuad.Words, RetranExQuadConstants.SizeOfQuadAuxSectionInWords);
             // The quad base word is stored raw and also converted to the 64-bit base number, so
             // both forms are available downstream.
             var quadBaseWord = lastSevenWords[5];

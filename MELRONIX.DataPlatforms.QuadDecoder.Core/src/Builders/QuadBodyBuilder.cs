@@ -1,6 +1,7 @@
 using MELRONIX.DataPlatforms.Contracts.QuadDecoder.Entities.Quads;
 using MELRONIX.DataPlatforms.Core;
 using MELRONIX.DataPlatforms.QuadDecoder.Core.Abstractions.Builders;
+using MELRONIX.DataPlatforms.QuadDecoder.Core.Constants.Base;
 
 namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Builders
 {
@@ -11,6 +12,6 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Builders
         /// <summary>
         /// The body is the first 64 words of the quad; the aux section comes after it.
         /// </summary>
-        public QuadBodyInfo Build(RawQuad rawQuad) => new(arrayFunctions.Take(rawQuad.Words, 64));
+        public QuadBodyInfo Build(RawQuad rawQuad) => new(arrayFunctions.Take(rawQuad.Words, RetranExQuadConstants.SizeOfQuadBodyInWords));
     }
 }

@@ -2,6 +2,7 @@ using MELRONIX.DataPlatforms.Abstractions;
 using MELRONIX.DataPlatforms.Core;
 using MELRONIX.DataPlatforms.QuadDecoder.Core.Abstractions.Factories;
 using MELRONIX.DataPlatforms.QuadDecoder.Core.Abstractions.Parsers;
+using MELRONIX.DataPlatforms.QuadDecoder.Core.Constants.Base;
 using MELRONIX.DataPlatforms.QuadDecoder.Core.Factories.Options;
 using MELRONIX.DataPlatforms.QuadDecoder.Core.Validators;
 using MELRONIX.DataPlatforms.Contracts.QuadDecoder.Entities.Base;
@@ -33,14 +34,14 @@ internal sealed class MessageBlocksFactory : IMessageBlocksFactory
                 // Half packets are 16 words each. For example, 48 words give 3 blocks. Any count
                 // that is not a multiple of 16 leaves a partial last group that does not fit the
                 // array and throws.
-                var messageBlocks = new MessageBlock[options.QuadBodyInfo.Words.Length / 16];
-                for (int i = 0; i < options.QuadBodyInfo.Words.Length; i += 16)
+                var messageBlocks = new MessageBlock[options.QuadBodyInfo.Words.Length / RetranExQuadConstants.SmallMessageBlockSize];
+                for (int i = 0; i < options.QuadBodyInfo.Words.Length; i += RetranExQuadConstants.SmallMessageBlockSize)
                 {
                     // The packet type is read from the first word of each 16-word group.
-                    var pt = this.packetTypeParser.Parse(arrayFunctions.SkipTake(options.QuadBodyInfo.Words, i, 1)[0]);
-                    Word[] words = arrayFunctions.SkipTake(options.QuadBodyInfo.Words, i, 16);
-                    int mbIndex = i / 16;
-                    messageBlocks[mbIndex] = new MessageBlock(options.PacketSizeType, pt, words);
+                    var packetType = this.packetTypeParser.Parse(arrayFunctions.SkipTake(options.QuadBodyInfo.Words, i, 1)[0]);
+                    Word[] words = arrayFunctions.SkipTake(options.QuadBodyInfo.Words, i, RetranExQuadConstants.SmallMessageBlockSize);
+                    int mbIndex = i / RetranExQuadConstants.SmallMessageBlockSize;
+                    messageBlocks[mbIndex] = new MessageBlock(options.PacketSizeType, packetType, words);
                 }
 
                 return messageBlocks;

@@ -4,6 +4,7 @@ using MELRONIX.DataPlatforms.Contracts.QuadDecoder.Entities.Quads;
 using MELRONIX.DataPlatforms.Core;
 using MELRONIX.DataPlatforms.QuadDecoder.Core.Abstractions.Factories;
 using MELRONIX.DataPlatforms.QuadDecoder.Core.Abstractions.Utility;
+using MELRONIX.DataPlatforms.QuadDecoder.Core.Constants.Base;
 using System;
 
 namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Utilities
@@ -30,7 +31,7 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Utilities
 
             // Each package's data section must hold a whole number of 142-byte records, because
             // the records are cut at fixed 142-byte steps.
-            if (dataBuffer.PackageDataLength % 142 != 0)
+            if (dataBuffer.PackageDataLength % RetranExQuadConstants.SizeOfRetranQuadExInBytes != 0)
             {
                 throw new BusinessException("The package data length is not valid based on the RetranQuadEx size");
             }
@@ -47,21 +48,21 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Utilities
                     "The data buffer length is not valid based on PackageDataLength, PackageLeaderLength and PackageTrailerLength");
             }
 
-            var retranExCount = dataBuffer.PackageDataLength / 142;
+            var retranExCount = dataBuffer.PackageDataLength / RetranExQuadConstants.SizeOfRetranQuadExInBytes;
             var rawQuadsArray = new RawQuad[dataBuffer.Buffer.Length / packageLength * retranExCount];
             // One scratch array is reused for every record, so the factory must not keep a
             // reference to it after Create returns.
-            byte[] retranExPayload = new byte[142];
+            byte[] retranExPayload = new byte[RetranExQuadConstants.SizeOfRetranQuadExInBytes];
 
             for (var packetStart = 0; packetStart < dataBuffer.Buffer.Length; packetStart += packageLength)
             {
                 for (var i = 0; i < retranExCount; i++)
                 {
                     Array.Copy(dataBuffer.Buffer,
-                        packetStart + dataBuffer.PackageLeaderLength + (i * 142),
+                        packetStart + dataBuffer.PackageLeaderLength + (i * RetranExQuadConstants.SizeOfRetranQuadExInBytes),
                         retranExPayload,
                         0,
-                        142);
+                        RetranExQuadConstants.SizeOfRetranQuadExInBytes);
 
                     var rawQuadWords = rawQuadWordFactory.Create(retranExPayload);
                     // The slot is the package index times records per package, plus the record

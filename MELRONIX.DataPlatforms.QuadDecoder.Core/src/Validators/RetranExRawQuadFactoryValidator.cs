@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using MELRONIX.DataPlatforms.QuadDecoder.Core.Abstractions.Validators;
+using MELRONIX.DataPlatforms.QuadDecoder.Core.Constants.Base;
 
 namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Validators
 {
@@ -11,7 +12,7 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Validators
         /// </summary>
         public IReadOnlyList<string> Validate(byte[] validationObj)
         {
-            if (validationObj.Length != 142)
+            if (validationObj.Length != RetranExQuadConstants.SizeOfRetranQuadExInBytes)
             {
                 return new List<string>
                 {

@@ -41,46 +41,46 @@ public class JsonKafkaPublisherConfigurationProvider : IRoutingConfigurationProv
 
     private static RoutingConfiguration Map(KafkaPublisherFileConfig fc, ISecretResolver secrets, KafkaSecurityConfig? securityOverride)
     {
-        var b = fc.KafkaBroker;
-        var d = fc.Design;
+        var kafkaBroker = fc.KafkaBroker;
+        var design = fc.Design;
 
         // Numbers are formatted with the current culture through ToString; the booleans become
         // "true"/"false" through ToLowerInvariant, as Kafka expects.
         var properties = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
         {
-            ["compression.type"]                             = b.CompressionType,
-            ["compression.level"]                            = b.CompressionLevel.ToString(),
-            ["linger.ms"]                                    = b.LingerMs.ToString(),
-            ["queue.buffering.max.messages"]                 = b.QueueBufferingMaxMessages.ToString(),
-            ["queue.buffering.max.kbytes"]                   = b.QueueBufferingMaxKbytes.ToString(),
-            ["batch.size"]                                   = b.BatchSize.ToString(),
-            ["acks"]                                         = b.Acks,
-            ["max.in.flight.requests.per.connection"]        = b.MaxInFlight.ToString(),
-            ["enable.idempotence"]                           = b.EnableIdempotence.ToString().ToLowerInvariant(),
-            ["request.timeout.ms"]                           = b.RequestTimeoutMs.ToString(),
-            ["message.max.bytes"]                            = b.MessageMaxBytes.ToString(),
-            ["message.timeout.ms"]                           = b.MessageTimeoutMs.ToString(),
+            ["compression.type"]                             = kafkaBroker.CompressionType,
+            ["compression.level"]                            = kafkaBroker.CompressionLevel.ToString(),
+            ["linger.ms"]                                    = kafkaBroker.LingerMs.ToString(),
+            ["queue.buffering.max.messages"]                 = kafkaBroker.QueueBufferingMaxMessages.ToString(),
+            ["queue.buffering.max.kbytes"]                   = kafkaBroker.QueueBufferingMaxKbytes.ToString(),
+            ["batch.size"]                                   = kafkaBroker.BatchSize.ToString(),
+            ["acks"]                                         = kafkaBroker.Acks,
+            ["max.in.flight.requests.per.connection"]        = kafkaBroker.MaxInFlight.ToString(),
+            ["enable.idempotence"]                           = kafkaBroker.EnableIdempotence.ToString().ToLowerInvariant(),
+            ["request.timeout.ms"]                           = kafkaBroker.RequestTimeoutMs.ToString(),
+            ["message.max.bytes"]                            = kafkaBroker.MessageMaxBytes.ToString(),
+            ["message.timeout.ms"]                           = kafkaBroker.MessageTimeoutMs.ToString(),
         };
         // client.id is left out entirely when empty, rather than set to an empty string.
-        if (!string.IsNullOrEmpty(b.ClientId))
+        if (!string.IsNullOrEmpty(kafkaBroker.ClientId))
         {
-            properties["client.id"] = b.ClientId;
+            properties["client.id"] = kafkaBroker.ClientId;
         }
 
-        var broker = new KafkaPublishingConfig(b.BootstrapServers, properties);
+        var broker = new KafkaPublishingConfig(kafkaBroker.BootstrapServers, properties);
 
-        var routes = d.Routes
+        var routes = design.Routes
             .Select(r => new KafkaRoute(r.Name, r.Topic, r.Partition))
             .ToList();
 
-        var meta = d.TopicsMetaData
+        var meta = design.TopicsMetaData
             .Select(m => new KafkaTopicMetaData(m.Topic, m.NumberOfPartitions, m.ReplicationFactor))
             .ToList();
 
         // When an override is supplied, the file's security section is not mapped at all, so its
         // placeholders are never resolved and its protocol name is never validated.
-        var security = securityOverride ?? KafkaSecurityConfigMapper.Map(b.Security, secrets);
+        var security = securityOverride ?? KafkaSecurityConfigMapper.Map(kafkaBroker.Security, secrets);
 
-        return new RoutingConfiguration(new KafkaRoutingConfig(broker, routes, meta, d.DeadLetterTopic, security));
+        return new RoutingConfiguration(new KafkaRoutingConfig(broker, routes, meta, design.DeadLetterTopic, security));
     }
 }

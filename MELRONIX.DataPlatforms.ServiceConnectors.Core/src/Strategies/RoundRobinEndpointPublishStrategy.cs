@@ -26,19 +26,19 @@ public class RoundRobinEndpointPublishStrategy<T>(
         // or with no endpoints, the count is 0 and the modulo throws outside the try.
         currentIndex = (currentIndex + 1) % numberOfEndpoints;
 
-        var curentPuplisher = PublishEndpoints[currentIndex];
+        var currentPublisher = PublishEndpoints[currentIndex];
 
         try
         {
-            curentPuplisher.Publish(data);
+            currentPublisher.Publish(data);
 
-            ConnectorPublishMetricUpdater.Update(curentPuplisher.Name, data);
+            ConnectorPublishMetricUpdater.Update(currentPublisher.Name, data);
         }
         catch (Exception ex)
         {
-            UnsuccessfulPublishMetricUpdater.Inc(curentPuplisher.Name);
+            UnsuccessfulPublishMetricUpdater.Inc(currentPublisher.Name);
 
-            Logger.Error($"Error in publishing data to {curentPuplisher.Name} endpoint{Environment.NewLine} {ex}");
+            Logger.Error($"Error in publishing data to {currentPublisher.Name} endpoint{Environment.NewLine} {ex}");
         }
     }
 

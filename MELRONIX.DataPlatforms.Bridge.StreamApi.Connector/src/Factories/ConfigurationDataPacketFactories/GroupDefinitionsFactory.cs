@@ -15,8 +15,8 @@ internal class GroupDefinitionsFactory : IGroupDefinitionsFactory
 
         foreach (var dto in packet.GroupDefinitions)
         {
-            var evDef = Create(dto);
-            groups.Add(evDef);
+            var groupDefinition = Create(dto);
+            groups.Add(groupDefinition);
         }
 
         return groups;
@@ -35,7 +35,7 @@ internal class GroupDefinitionsFactory : IGroupDefinitionsFactory
             internalGroups.Add(subGroupDefinition);
         }
 
-        GroupDefinition evDef = new GroupDefinition
+        GroupDefinition groupDefinition = new GroupDefinition
                                 {
                                     Identifier = dto.Identifier,
                                     ApplicationName = dto.ApplicationName,
@@ -43,8 +43,8 @@ internal class GroupDefinitionsFactory : IGroupDefinitionsFactory
                                     Description = dto.Description
                                 };
 
-        evDef.Groups.Add(internalGroups);
+        groupDefinition.Groups.Add(internalGroups);
 
-        return evDef;
+        return groupDefinition;
     }
 }

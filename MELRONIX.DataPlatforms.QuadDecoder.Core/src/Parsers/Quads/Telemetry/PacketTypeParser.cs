@@ -1,6 +1,7 @@
 using MELRONIX.DataPlatforms.Contracts.QuadDecoder.Entities.Enumerations;
 using MELRONIX.DataPlatforms.Contracts.QuadDecoder.Entities.Base;
 using MELRONIX.DataPlatforms.QuadDecoder.Core.Abstractions.Parsers;
+using MELRONIX.DataPlatforms.QuadDecoder.Core.Constants.Masks.Telemetry;
 
 namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Parsers.Quads.Telemetry
 {
@@ -10,7 +11,7 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Parsers.Quads.Telemetry
         {
             // The top 12 bits are the code. 4094 (0xFFE) marks stats, 4095 (0xFFF) marks special
             // function, and anything else is telemetry.
-            var specialFunctionCode = (ushort)((initialWord.Value & 65520) >> 4);
+            var specialFunctionCode = (ushort)((initialWord.Value & HeaderBlockIdMasks.PacketTypeMask) >> 4);
 
             switch (specialFunctionCode)
             {

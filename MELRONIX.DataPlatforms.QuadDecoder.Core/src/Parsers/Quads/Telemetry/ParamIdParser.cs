@@ -1,5 +1,6 @@
 using MELRONIX.DataPlatforms.Contracts.QuadDecoder.Entities.Base;
 using MELRONIX.DataPlatforms.QuadDecoder.Core.Abstractions.Parsers;
+using MELRONIX.DataPlatforms.QuadDecoder.Core.Constants.Masks.Telemetry;
 
 namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Parsers.Quads.Telemetry
 {
@@ -8,6 +9,6 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Parsers.Quads.Telemetry
         /// <summary>
         /// The parameter ID is the top 12 bits, so the 4-bit low nibble is dropped.
         /// </summary>
-        public ushort Parse(Word blockIdWord) => (ushort)((blockIdWord.Value & 65520) >> 4);
+        public ushort Parse(Word blockIdWord) => (ushort)((blockIdWord.Value & LoggerAndTelemetryHeaderMasks.ParamIdMask) >> 4);
     }
 }

@@ -2,6 +2,7 @@ using MELRONIX.DataPlatforms.Abstractions;
 using MELRONIX.DataPlatforms.Contracts.QuadDecoder.Entities.Base;
 using MELRONIX.DataPlatforms.Contracts.QuadDecoder.Entities.Quads.Telemetry;
 using MELRONIX.DataPlatforms.QuadDecoder.Core.Abstractions.Parsers;
+using MELRONIX.DataPlatforms.QuadDecoder.Core.Constants.Masks.Telemetry;
 
 namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Parsers.Quads.Telemetry
 {
@@ -17,7 +18,7 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Parsers.Quads.Telemetry
         public SynchroBlockIdInfo Parse(Word input)
         {
             // The flag is true when any of the low four bits of the word is set.
-            return new SynchroBlockIdInfo(this.paramIdParser.Parse(input), (input.Value & 15) != 0);
+            return new SynchroBlockIdInfo(this.paramIdParser.Parse(input), (input.Value & LoggerAndTelemetryHeaderMasks.IsSynchroActiveMask) != 0);
         }
     }
 }

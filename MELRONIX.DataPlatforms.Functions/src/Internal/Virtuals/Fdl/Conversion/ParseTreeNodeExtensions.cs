@@ -356,13 +356,13 @@ internal static class ParseTreeNodeExtensions
 
                         if (functionCallFound)
                         {
-                            var x = child.ChildNodes[0].PureTraversal();
+                            var argumentNodes = child.ChildNodes[0].PureTraversal();
 
-                            if (!x.Any(x => x.Term.ToString() == "function_call" || x.Term.ToString() == "argument"))
+                            if (!argumentNodes.Any(x => x.Term.ToString() == "function_call" || x.Term.ToString() == "argument"))
                             {
                                 // Only tokens starting with "$" are recorded, so literal arguments
                                 // leave no entry.
-                                foreach (var argumentNode in x
+                                foreach (var argumentNode in argumentNodes
                                     .Where(tokenNode => tokenNode != null)
                                     .Where(x => x.Token != null && x.Token.Text.StartsWith("$", StringComparison.Ordinal)))
                                 {

@@ -24,8 +24,7 @@ namespace MELRONIX.DataPlatforms.Functions.Internal.Virtuals.Fdl.PostProcessing
             }
 
             var index = reverse ? tokenMatches.Count - 1 : 0;
-            var token = tokenMatches[index];
-            return token.Value;
+            return tokenMatches[index].Value;
         }
     }
 }
