@@ -26,8 +26,7 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Converters
                 // The input is exposed to the formula only as the variable fconv_dummy, and a
                 // result that isn't a double fails the cast and is reported as an evaluation
                 // failure.
-                var result = (double)this.expression.Evaluate(new Dictionary<string, object> { { "fconv_dummy", input } });
-                return result;
+                return (double)this.expression.Evaluate(new Dictionary<string, object> { { "fconv_dummy", input } });
             }
             catch
             {

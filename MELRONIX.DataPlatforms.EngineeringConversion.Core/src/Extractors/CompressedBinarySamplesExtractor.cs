@@ -7,6 +7,7 @@ using MELRONIX.DataPlatforms.Contracts.QuadDecoder.Entities.Base;
 using MELRONIX.DataPlatforms.Contracts.Specification.Entities;
 using MELRONIX.DataPlatforms.Core;
 using MELRONIX.DataPlatforms.EngineeringConversion.Core.Abstractions;
+using MELRONIX.DataPlatforms.EngineeringConversion.Core.Constants;
 using MELRONIX.DataPlatforms.EngineeringConversion.Core.Entities;
 using MELRONIX.DataPlatforms.EngineeringConversion.Core.Enums;
 using MELRONIX.DataPlatforms.EngineeringConversion.Core.Extensions;
@@ -81,7 +82,7 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Extractors
 
         private static ushort GetSampleCount(ushort[] quadData, uint nWordsInSample)
         {
-            var quadDataLength = (ushort)quadData[quadData.Length - 1];
+            var quadDataLength = quadData[quadData.Length - 1];
             if (nWordsInSample == 1)
             {
                 // The count word was swapped along with the data at line 208, so it is swapped
@@ -105,13 +106,13 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Extractors
             var acquirePacket = true;
             // One-word samples use byte-wide codes, with 0xFF meaning delta mode and 0x80 meaning
             // a new reference value; two-word samples use 16-bit codes 0xFFFF and 0x8000.
-            ushort newSampleCode = 0xFF;
-            ushort newReferenceValueCode = 0x80;
+            ushort newSampleCode = PacketCompressionConstants.DeltaCompressionDelimiterByte;
+            ushort newReferenceValueCode = PacketCompressionConstants.NewDeltaCompressionSampleValueByte;
             uint deltaSubtractConstant = 0x100;
             if (valueSize != 2)
             {
-                newSampleCode = 0xFFFF;
-                newReferenceValueCode = 0x8000;
+                newSampleCode = PacketCompressionConstants.DeltaCompressionDelimiterWord;
+                newReferenceValueCode = PacketCompressionConstants.NewDeltaCompressionSampleValueWord;
                 deltaSubtractConstant = 0x10000;
             }
 
@@ -265,7 +266,7 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Extractors
         private static void ReadNextDeltaValue(
             ByteOrder originalByteOrder, ByteOrder bufferByteOrder,
             byte[] quadDataInBytes, ushort valueSize,
-            ushort newSampleCode, uint deltaSubtractConstant,
+            ushort newReferenceValueCode, uint deltaSubtractConstant,
             ref uint dataIndex,
             ref uint currentValue)
         {
@@ -273,7 +274,7 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Extractors
 
             // The reference code is followed by a full absolute value; if too few bytes remain,
             // the value is left unchanged.
-            if (code == newSampleCode)
+            if (code == newReferenceValueCode)
             {
                 var dataAvailable = quadDataInBytes.Length - dataIndex;
                 if (dataAvailable < valueSize)
@@ -284,7 +285,7 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Extractors
                 currentValue = ExtractorHelpers.ReadValue(ref quadDataInBytes, ref dataIndex,
                     valueSize, originalByteOrder, bufferByteOrder);
             }
-            else if (code >= newSampleCode)
+            else if (code >= newReferenceValueCode)
             {
                 // Codes above the reference code are negative deltas in two's complement, e.g.
                 // 0xFE with a constant of 0x100 gives a step of -2.
@@ -302,7 +303,7 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Extractors
         {
             // The code is the run length; a run of 1 emits the value once and stays in
             // AcquireInstruction.
-            multipleSamples.Size = (ushort)code;
+            multipleSamples.Size = code;
 
             var currentValue = ExtractorHelpers.ReadValue(ref quadDataInBytes, ref dataIndex,
                 valueSize, originalByteOrder, bufferByteOrder);

@@ -99,7 +99,7 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Handlers
                         // A sample counts as an error only when error definitions exist and the
                         // converted value, as an unsigned integer, differs from the last error
                         // value.
-                        @containsError |= parameterCalcInfo.ErrorDefinitionInfos != null
+                        containsError |= parameterCalcInfo.ErrorDefinitionInfos != null
                                           && parameterCalcInfo.ErrorDefinitionInfos.Any()
                                           && Math.Round(doubleSample.Value) != parameterCalcInfo.LastErrorValue;
                     }
@@ -118,7 +118,7 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Handlers
 
                     this.rowDataPacketDtoHandler.Handle(rowDataPacket);
 
-                    if (@containsError)
+                    if (containsError)
                     {
                         // The error packet gets the whole sample word list, not just this group's,
                         // along with this group's sample row.

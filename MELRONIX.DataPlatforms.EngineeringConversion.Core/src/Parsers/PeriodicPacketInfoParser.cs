@@ -74,7 +74,7 @@ internal sealed class PeriodicPacketInfoParser : IPeriodicPacketInfoParser
                             var converted = valueConvertorFactory.Create(info1.Conversion).Convert(value);
                             // The group's offset is added after conversion, so it is in
                             // engineering units, not raw counts.
-                            var final = converted + (double)offset;
+                            var final = converted + offset;
                             // Every value is marked valid and not in error; rows that fail to read
                             // throw and drop the whole group instead.
                             columns[j].Values[i] = new DoubleSample(final, DataStatus.Valid, false);

@@ -76,7 +76,7 @@ internal sealed class RowSampleWordsParser : IRowSampleWordsInfoParser
               knownDataFormats[ key ] = dataFormatId;
             }
             
-            var parseSuccess = false;
+            var containsError = false;
 
             var newSampleRowDto = new SampleRowDto(sampleCount);
 
@@ -108,7 +108,7 @@ internal sealed class RowSampleWordsParser : IRowSampleWordsInfoParser
                 continue;
               }
 
-              parseSuccess = true;
+              containsError = true;
             }
 
             var result = new RowDataPacketDto(
@@ -123,7 +123,7 @@ internal sealed class RowSampleWordsParser : IRowSampleWordsInfoParser
               parameterNames,
               obj.OffloadData);
 
-            if (!parseSuccess)
+            if (!containsError)
             {
               list.Add((result, Array.Empty<ErrorPacketDto>()));
             }

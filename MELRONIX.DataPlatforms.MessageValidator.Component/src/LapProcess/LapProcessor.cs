@@ -56,7 +56,7 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.LapProcess
             this.logger = logger;
             sessionStateNotifier.SessionStarted += SessionStateNotifier_SessionStarted;
 
-            packetStartTimeNotifier.PacketStartTimeSet += PackerStartTimeNotifier_PacketStartTimeSet;
+            packetStartTimeNotifier.PacketStartTimeSet += PacketStartTimeNotifier_PacketStartTimeSet;
         }
 
         #endregion Public Constructors
@@ -115,7 +115,7 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.LapProcess
         /// Only the first start time per session is kept, and it starts that session's buffer; a
         /// buffer must already exist for the key or the lookup throws.
         /// </summary>
-        private void PackerStartTimeNotifier_PacketStartTimeSet(object sender, (string SessionKey, ulong StartTime) e)
+        private void PacketStartTimeNotifier_PacketStartTimeSet(object sender, (string SessionKey, ulong StartTime) e)
         {
             if (startTimesDic.ContainsKey(e.SessionKey))
             {

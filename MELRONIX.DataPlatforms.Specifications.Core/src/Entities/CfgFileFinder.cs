@@ -98,14 +98,14 @@ public class CfgFileFinder : ICfgFileFinder
             // the cache without another directory walk.
             var files = Directory.GetFiles(folder, "*.cfg");
 
-            foreach (var kvp in files)
+            foreach (var file in files)
             {
-                AddCache(kvp);
+                AddCache(file);
                 // Compared case-insensitively by full path; the name as found on disk is the one
                 // returned, so a case-sensitive file system finds it too.
-                if (string.Equals(Path.GetFullPath(filePath), Path.GetFullPath(kvp), StringComparison.OrdinalIgnoreCase) && ValidateFile(kvp))
+                if (string.Equals(Path.GetFullPath(filePath), Path.GetFullPath(file), StringComparison.OrdinalIgnoreCase) && ValidateFile(file))
                 {
-                    return kvp;
+                    return file;
                 }
             }
 

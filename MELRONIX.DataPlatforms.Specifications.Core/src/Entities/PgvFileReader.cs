@@ -28,8 +28,7 @@ namespace MELRONIX.DataPlatforms.Specifications.Core.Entities
 
 			var rowChannelInfoParser = new RowChannelInfoParser();
 
-			var result = new PgvConfigObject(pgv, rowChannelInfoParser);
-			return result;
+			return new PgvConfigObject(pgv, rowChannelInfoParser);
 		}
 	}
 }

@@ -33,8 +33,6 @@ internal static class ChannelCalcInfoFactory
             }
         }
 
-        var channelCalcInfo = new ChannelCalcInfo(downSamplingRateList, hasSynchroChannels, hasRowDataChannels);
-
-        return channelCalcInfo;
+        return new ChannelCalcInfo(downSamplingRateList, hasSynchroChannels, hasRowDataChannels);
     }
 }

@@ -144,9 +144,7 @@ namespace MELRONIX.DataPlatforms.Specifications.Core.Parsers
 
             var errorInfos = pgvInfos.SelectMany(x => x.ErrorDefinitionInfos).ToList();
 
-            var info = new CfgParsingResultInfo(controllerRowDataInfos, parameterCalcInfos, eventInfos, errorInfos, pgvInfos.Select(i => i.PgvHeaderInfo).ToList(), virtualParameterCalcInfos, groupCalcInfos);
-
-            return info;
+            return new CfgParsingResultInfo(controllerRowDataInfos, parameterCalcInfos, eventInfos, errorInfos, pgvInfos.Select(i => i.PgvHeaderInfo).ToList(), virtualParameterCalcInfos, groupCalcInfos);
         }
 
         /// <summary>

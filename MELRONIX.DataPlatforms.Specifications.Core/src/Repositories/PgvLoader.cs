@@ -49,7 +49,7 @@ internal class PgvLoader : IPgvLoader
 
         // Keys are controller IDs in ascending order, and each controller's parameters are sorted
         // by address.
-        var periodicInfo = new SortedDictionary<byte, List<ParameterCalcInfo>>(calcParameterInfos
+        var rowInfo = new SortedDictionary<byte, List<ParameterCalcInfo>>(calcParameterInfos
             .GroupBy(x => x.ControllerId)
             .ToDictionary(k => k.Key, i => i.OrderBy(j => j.Address).ToList()));
 
@@ -73,7 +73,7 @@ internal class PgvLoader : IPgvLoader
 
         var pgvResultInfo = new PgvResultInfo(
             pgvParsingResultInfo.PgvHeaderInfo,
-            periodicInfo,
+            rowInfo,
             controllerRowInfos,
             errorDefinitions,
             eventDescriptionInfo,

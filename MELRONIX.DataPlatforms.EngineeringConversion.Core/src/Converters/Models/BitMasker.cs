@@ -97,7 +97,7 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Converters.Models
                 // Float types ignore mask, shift and byteOrder and use the platform's BitConverter
                 // byte order.
                 case DataType.Double64Bit:
-                    return (double)BitConverter.ToDouble(rawData, dataOffset);
+                    return BitConverter.ToDouble(rawData, dataOffset);
                 case DataType.FloatingPoint32Bit:
                     return (double)BitConverter.ToSingle(rawData, dataOffset);
                 default:
