@@ -36,10 +36,9 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.Buffers
         /// </summary>
         private readonly Dictionary<string, int> runningTimesInfo = new Dictionary<string, int>();
         /// <summary>
-        /// True while any replay drains; only one replay at a time per session, and a replay
+        /// Sessions whose replay drains; only one replay at a time per session, and a replay
         /// requested meanwhile for that session is skipped.
         /// </summary>
-        private bool sendingOldData;
         private readonly HashSet<string> sendingSessionKeys = new HashSet<string>();
 
         public RetryBuffer(
@@ -181,7 +180,6 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.Buffers
                 }
 
                 sendingSessionKeys.Add(sessionKey);
-                sendingOldData = true;
                 bufferDictionary.TryGetValue(sessionKey, out readyToSendBuffer);
                 bufferCapturedIdsInfo.TryGetValue(sessionKey, out capturedIds);
                 if (readyToSendBuffer == null)
@@ -206,7 +204,6 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.Buffers
                 if (readyToSendBuffer == null || capturedIds == null)
                 {
                     sendingSessionKeys.Remove(sessionKey);
-                    sendingOldData = sendingSessionKeys.Count > 0;
                     return;
                 }
             }
@@ -230,7 +227,6 @@ namespace MELRONIX.DataPlatforms.MessageValidator.Component.Buffers
                 lock (runLock)
                 {
                     sendingSessionKeys.Remove(sessionKey);
-                    sendingOldData = sendingSessionKeys.Count > 0;
                 }
                 isRunning = false;
                 // Clears the old set that was swapped out, not the session's current one.
