@@ -102,8 +102,7 @@ internal sealed class RowSampleWordsParser : IRowSampleWordsInfoParser
               // A sample counts as an error only when error definitions exist and its value, as
               // UInt32, differs from LastErrorValue. A value outside the UInt32 range counts as
               // differing.
-              var roundedValue = Math.Round(doubleSample.Value);
-              if (parameterCalcInfo.ErrorDefinitionInfos == null || !parameterCalcInfo.ErrorDefinitionInfos.Any() || (roundedValue >= uint.MinValue && roundedValue <= uint.MaxValue && Convert.ToUInt32(doubleSample.Value) == parameterCalcInfo.LastErrorValue))
+              if (parameterCalcInfo.ErrorDefinitionInfos == null || !parameterCalcInfo.ErrorDefinitionInfos.Any() || Math.Round(doubleSample.Value) == parameterCalcInfo.LastErrorValue)
               {
                 continue;
               }
