@@ -76,9 +76,7 @@ internal class EditParamSerialiser : IEditParamSerialiser
     /// </summary>
     private static void DeserialiseEditOptions(StarBinaryReader reader, uint pdwOptionsFlags)
     {
-        const uint PDW_Param_Opt_ASAP_ReadOnlyData = ParamOptAsapReadOnlyData;
-        const uint PDW_Param_Opt_Pot_Adjustable = ParamOptPotAdjustable;
-        const uint readCompareDataFlag = PDW_Param_Opt_ASAP_ReadOnlyData | PDW_Param_Opt_Pot_Adjustable;
+        const uint readCompareDataFlag = ParamOptAsapReadOnlyData | ParamOptPotAdjustable;
 
         if ((pdwOptionsFlags & readCompareDataFlag) > 0)
         {
