@@ -214,7 +214,7 @@ namespace MELRONIX.DataPlatforms.StarProcessor.Ecu.Models
             return byteOrders.Count switch
             {
                 0 => ByteOrder.Unknown,
-                var count when byteOrders.Distinct().Count() > 1 => ByteOrder.Unknown,
+                var count when byteOrders.Select(x => x.ByteOrder).Distinct().Count() > 1 => ByteOrder.Unknown,
                 _ => byteOrders.First().ByteOrder
             };
         }

@@ -3,6 +3,8 @@ using MELRONIX.DataPlatforms.StarProcessor.Core.Factories;
 using MELRONIX.DataPlatforms.StarProcessor.Core.FileSystem;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Models;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Models.Cfg;
+using MELRONIX.DataPlatforms.StarProcessor.Core.Models.Common;
+using MELRONIX.DataPlatforms.StarProcessor.Core.Models.Pgv;
 using MELRONIX.DataPlatforms.StarProcessor.Core.Serialisers.Xml;
 using MELRONIX.DataPlatforms.StarProcessor.Ecu.Abstractions;
 using MELRONIX.DataPlatforms.StarProcessor.Ecu.Extensions;
@@ -89,14 +91,32 @@ public sealed class StarProcessorTests : IDisposable
         var config = factory.CreateConfigSerialiser().Deserialise(StarTestFiles.CfgBytes(), $"{StarTestFiles.ConfigId:X8}");
         var pgv = factory.CreatePgvSerialiser().Deserialise(StarTestFiles.PgvBytes(), $"{StarTestFiles.ProgramId:X4}", false);
         var serializer = new A9Serializer(new A9XmlFactory());
+        pgv.Body.ParamsDescription.ScalarParams.Add(new ScalarParam { Name = "pEdit", EditParam = new EditParam
+        {
+            RecordLayoutHolder = new IdObject { Identifier = "UWORD" },
+            MeasParam = new MeasParam { IdObject = new IdObject { Identifier = "pEdit" }, Units = "bar", MaxRefresh = 25 }
+        } });
 
         var configXml = serializer.GenerateXml(config).OuterXml;
-        var pgvXml = serializer.GenerateXml(pgv).OuterXml;
+        var pgvXml = serializer.GenerateXml(pgv);
+        var edit = pgvXml.SelectSingleNode("//EditParameters/Parameter")!;
 
         Assert.Contains(StarTestFiles.MeasuredParameter, configXml);
         Assert.Contains(StarTestFiles.VirtualExpression, configXml);
-        Assert.Contains(StarTestFiles.ConversionName, pgvXml);
-        Assert.Contains(StarTestFiles.MeasuredParameter, pgvXml);
+        Assert.Contains(StarTestFiles.ConversionName, pgvXml.OuterXml);
+        Assert.Contains(StarTestFiles.MeasuredParameter, pgvXml.OuterXml);
+        Assert.Equal(("bar", "25"), (edit["Units"]?.InnerText, edit["Display"]?["MaxRefresh"]?.InnerText));
+    }
+
+    [Fact]
+    public void Buffers_in_a_range_that_agree_give_their_byte_order_and_ones_that_differ_give_unknown()
+    {
+        var configuration = new CfgConfiguration(StarTestFiles.ConfigId);
+        configuration.AddBufferByteOrders([new BufferByteOrder(1, ByteOrder.BigEndian, 0x00, 0x0F), new BufferByteOrder(1, ByteOrder.BigEndian, 0x10, 0x1F),
+            new BufferByteOrder(2, ByteOrder.BigEndian, 0x00, 0x0F), new BufferByteOrder(2, ByteOrder.LittleEndian, 0x10, 0x1F)]);
+
+        Assert.Equal(ByteOrder.BigEndian, configuration.GetByteOrder(1, 0x00, 0x1F));
+        Assert.Equal(ByteOrder.Unknown, configuration.GetByteOrder(2, 0x00, 0x1F));
     }
 
     [Fact]

@@ -35,6 +35,9 @@ public class EditParameterXml : ParameterXml
             DataTypeEnum = parameterXml.DataTypeEnum,
             Conversion = parameterXml.Conversion,
             Properties = parameterXml.Properties,
+            Display = parameterXml.Display,
+            Expression = parameterXml.Expression,
+            Units = parameterXml.Units,
             // For some reason, these attributes come last
             Address = $"0x{editParam.Address:X8}",
             EditDataType = editParam.RecordLayoutHolder.Identifier,
