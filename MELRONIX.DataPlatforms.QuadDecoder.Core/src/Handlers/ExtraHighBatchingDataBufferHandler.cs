@@ -43,14 +43,16 @@ namespace MELRONIX.DataPlatforms.QuadDecoder.Core.Handlers
             try
             {
                 var allMessageBlockInfos = new List<IMessageBlockInfo>();
-                // Session key and data source are taken from the first buffer for the whole batch,
-                // which assumes a batch never mixes sessions. An empty list throws here and is
-                // only logged by the outer catch.
+                // Session key and data source are taken from each buffer in turn, so a batch may
+                // end one session and start the next; the published-block count goes to the last
+                // buffer's. An empty list throws here and is only logged by the outer catch.
                 var sessionKey = dataBuffers[0].SessionKey;
                 var dataSource = dataBuffers[0].DataSource;
 
                 foreach (var buffer in dataBuffers)
                 {
+                    sessionKey = buffer.SessionKey;
+                    dataSource = buffer.DataSource;
                     // Every buffer is disposed after it is handled, including marker buffers.
                     using (buffer)
                     {

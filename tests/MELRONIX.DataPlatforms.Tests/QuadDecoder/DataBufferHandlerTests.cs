@@ -129,6 +129,20 @@ public class DataBufferHandlerTests
     }
 
     [Fact]
+    public void A_batch_that_ends_one_session_and_starts_the_next_labels_each_block_with_its_own_session()
+    {
+        var collector = new Collector();
+        var buffers = new[] { EndOfSession(), StartOfSession(), Wrap(PeriodicQuad(1, FrequencyCode.OneHz, 1)) };
+        buffers[0].SessionKey = "first";
+        buffers[1].SessionKey = buffers[2].SessionKey = "second";
+
+        new DataBufferHandlerFactory().Create(new DataBufferHandlerFactoryOption(
+            new QuadDecodingConfig(BatchDecodingLevel.ExtraHigh), new TestLogger(), collector, new QuadDecoderMetricUpdater())).Handle(buffers);
+
+        Assert.Equal(["first", "second", "second"], collector.All.Select(i => i.SessionKey));
+    }
+
+    [Fact]
     public void Dropped_and_version_zero_quads_vanish()
     {
         var buffer = Wrap(
