@@ -54,18 +54,20 @@ namespace MELRONIX.DataPlatforms.ServiceConnectors.NetMqComponent.Core
             {
                 try
                 {
-                    // A failed bind is only logged, and the address is then left out of the set,
-                    // so a later call retries it.
+                    // A failed bind is logged and thrown, and the address is then left out of the
+                    // set, so a later call retries it.
                     ServerSocket.Bind(address);
                     Address.Add(address);
                 }
                 catch (AddressAlreadyInUseException alreadyInUseException)
                 {
                     logger.Warning($"address already bind:{alreadyInUseException}");
+                    throw;
                 }
                 catch (Exception e)
                 {
                     logger.Error($"exception happened in socket binding : {address} {Environment.NewLine} {e}");
+                    throw;
                 }
             }
             SetInitiated();

@@ -177,6 +177,18 @@ public class ConnectorModuleTests
     }
 
     [Fact]
+    public async Task NetMq_publisher_on_a_port_in_use_fails_to_initiate()
+    {
+        var busy = new TcpListener(IPAddress.Any, 0);
+        busy.Start();
+        var port = ((IPEndPoint)busy.LocalEndpoint).Port.ToString();
+
+        await Assert.ThrowsAsync<NetMQ.AddressAlreadyInUseException>(() => Start(ModuleType.NetMq, PublishStrategy.Single, new NetMqEndpointFactory(),
+            [new PublishingServiceConfig("pub", [new NetEndPointConfig("out", "127.0.0.1", port, new NetMqEndpointDetailConfig("busy"))])]));
+        busy.Stop();
+    }
+
+    [Fact]
     public async Task NetMq_module_delivers_every_message_in_order_after_the_subscriber_joined()
     {
         var listener = new TcpListener(IPAddress.Loopback, 0);
