@@ -61,10 +61,10 @@ public class ErrorPacketDto(
     [Key(9)]
     public string AppName { get; } = appName;
 
-    [Key(10)]
+    [Key(11)]
     public ulong MessageId { get; } = messageId;
 
-    [Key(11)]
+    [Key(10)]
     public ulong DataBufferId { get; } = dataBufferId;
 
     [Key(12)] 
