@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
 using MELRONIX.DataPlatforms.Abstractions;
+using MELRONIX.DataPlatforms.Abstractions.Logging;
 using MELRONIX.DataPlatforms.Contracts.Base;
 using MELRONIX.DataPlatforms.Contracts.EngineeringConversion;
 using MELRONIX.DataPlatforms.Contracts.MessageValidator.Entities;
@@ -18,6 +19,7 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Handlers
     /// </summary>
     internal sealed class RowSampleWordsHandler : IHandler<RowSampleWordsInfo>
     {
+        private readonly ILogger logger;
         private readonly IRowDataConverter dataConverter;
         private readonly IHandler<ErrorPacketInfo> errorPacketDtoHandler;
         private readonly IHandler<RowDataPacketDto> rowDataPacketDtoHandler;
@@ -27,12 +29,14 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Handlers
         private readonly IDictionary<string, ulong> knownDataFormats;
 
         public RowSampleWordsHandler(
+            ILogger logger,
             IRowDataConverter dataConverter,
             IHandler<RowDataPacketDto> rowDataPacketDtoHandler,
             IHandler<ErrorPacketInfo> errorPacketDtoHandler,
             IDataFormatManagerServiceClient dataFormatManagerServiceClient,
             ITimestampUtilities timestampUtilities)
         {
+            this.logger = logger;
             this.dataConverter = dataConverter;
             this.errorPacketDtoHandler = errorPacketDtoHandler;
             this.rowDataPacketDtoHandler = rowDataPacketDtoHandler;
@@ -127,8 +131,9 @@ namespace MELRONIX.DataPlatforms.EngineeringConversion.Core.Handlers
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
+                logger.Error($"exception processing row sample {e}");
             }
         }
     }
