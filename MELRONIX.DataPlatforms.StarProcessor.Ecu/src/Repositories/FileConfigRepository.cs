@@ -178,8 +178,12 @@ public class FileConfigRepository : FileRepositoryBase, IFileConfigRepository
          return null;
       }
 
-      // Iterates the cached list without taking its lock, while OnFileDetected may still be adding
-      // to it.
+      // Iterates a copy taken under the list's lock, as OnFileDetected may still be adding to it.
+      lock (cachedLocations)
+      {
+         cachedLocations = cachedLocations.ToList();
+      }
+
       foreach (var cacheLocation in cachedLocations)
       {
          logger.Debug($"CFG {configId:X8} found at '{cacheLocation}' (scanned)");
